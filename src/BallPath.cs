@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class BallPath : MonoBehaviour
+{
+    //Node Index
+    public int[] availablePoints;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+[CreateAssetMenu(menuName = "GameUtils/Bonus Sprites")]
+public class BonusSprites : ScriptableObject
+{
+    public Sprite[] bonusSprites;
+}

@@ -1,0 +1,20 @@
+using Sfs2X.Core;
+using UnityEngine;
+using UnityEngine.UI;
+
+
+
+public class RetryConnection : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+}
