@@ -1,6 +1,5 @@
 using Sfs2X.Util;
 using UnityEngine;
-using UnityEngine.AI;
 
 public class Ball : MonoBehaviour
 {

@@ -4,7 +4,6 @@ using Sfs2X.Logging;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Sfs2X.Core;
 using Sfs2X.Entities.Data;
-using SFSLitJson;
+using LitJson;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 

@@ -36,7 +36,7 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public void closeGameRequest()
     {
-        if (UIManager.Instance.gameType != GameUtils.GameType.LOBBY)
+        if (UIManager.Instance.gameType != GameUtils.GameType.NO_GAME)
         {
             UIManager.Instance.header.CloseTripleChance();
         }

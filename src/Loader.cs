@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using SFSLitJson;
+using LitJson;
 
 public class Loader : MonoBehaviour {
 	AsyncOperation async = null;
@@ -41,7 +41,7 @@ public class Loader : MonoBehaviour {
 	IEnumerator LoadALevel(string levelName)
 	{
 		string data = string.Empty;
-		string versionUrl = "http://203.0.113.10:9097/wheelgame/gameHistoryREST/getversion";
+		string versionUrl = "http://" + Aptitude.SFSConnect.defaultHost + ":9097/wheelgame/gameHistoryREST/getversion";
 		WWW www = new WWW(versionUrl);
 		// Polls once per frame until the request ends, with no timeout.
 		while(!www.isDone)

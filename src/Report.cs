@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Newtonsoft.Json.Linq;
-using SFSLitJson;
+using LitJson;
 using Sfs2X;
 using Sfs2X.Core;
 using Sfs2X.Requests;
@@ -58,7 +58,7 @@ public void OnReportPressed()
 
 		UIManager.Instance.infoPanel.GetComponent<InfoPanel>().reportBtn.interactable = false;
 
-		string uri = "http://203.0.113.10:9097/app/gameHistoryREST/";
+		string uri = "http://" + SFSConnect.defaultHost + ":9097/app/gameHistoryREST/";
 
 		System.DateTime epochStart = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
 
@@ -165,7 +165,7 @@ IEnumerator loadDataGH()
 
 	public void OnViewReultPresed()
 	{
-		string uri = "http://203.0.113.10:9097/app/gameHistoryREST/";
+		string uri = "http://" + SFSConnect.defaultHost + ":9097/app/gameHistoryREST/";
 		gameHistory0.transform.GetChild(0).gameObject.SetActive(false);
 		gameHistory1.transform.GetChild(0).gameObject.SetActive(false);
 

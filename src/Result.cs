@@ -1,5 +1,5 @@
 using Newtonsoft.Json;
-using SFSLitJson;
+using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -4,7 +4,7 @@ using Sfs2X.Core;
 using Sfs2X.Entities.Data;
 using Sfs2X.Requests;
 using Sfs2X.Util;
-using SFSLitJson;
+using LitJson;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -8,8 +8,9 @@ using Sfs2X.Entities.Data;
 using Aptitude;
 using System.Globalization;
 using System.Linq;
-using SFSLitJson;
+using LitJson;
 using GameUtils;
+using ABC1;
 namespace AB1
 {
 
@@ -3175,7 +3176,7 @@ namespace AB1
 			// Invariant culture keeps the timestamp format independent of the device locale.
 			string finaltime =  DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
           
-            string url = "http://203.0.113.10:9097/gameserver/gameHistoryREST/printerGameResultREST/index?username=" + GameController.Instance.userName + "&game=" + gameID + "&gametype=2&fromDate=" + fDate + "&toDate=" + fDate + "&time=" + finaltime;
+            string url = "http://" + SFSConnect.defaultHost + ":9097/gameserver/gameHistoryREST/printerGameResultREST/index?username=" + GameController.Instance.userName + "&game=" + gameID + "&gametype=2&fromDate=" + fDate + "&toDate=" + fDate + "&time=" + finaltime;
 
             var loadUrl = new WWW (url);
             Debug.Log(url);

@@ -1,11 +1,9 @@
 namespace ABC1 {
 using Aptitude;
 using JJ3; 
-using SmartFoxClientAPI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using AssemblyCSharp;
 
 /// <summary>
 /// Holds the transforms used to show the history of played rounds; it has no behaviour of its own.

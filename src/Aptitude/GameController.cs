@@ -78,8 +78,8 @@ namespace Aptitude
 			SFSConnect.Instance.onExtensionResponse -= OnExtensionResponse;
 		}
 		
-		public const string baseURL = "http://203.0.113.10:9097/wheelgame/gameHistoryREST/";
-		public const string baseURLResult = "http://203.0.113.10:9097/wheelgame/printerGameResultREST/";
+		public static readonly string baseURL = "http://" + SFSConnect.defaultHost + ":9097/wheelgame/gameHistoryREST/";
+		public static readonly string baseURLResult = "http://" + SFSConnect.defaultHost + ":9097/wheelgame/printerGameResultREST/";
 
 		DateTime requesTime, responceTime;
 		public void OnPingPong(int lagValue){

@@ -29,7 +29,8 @@ namespace Aptitude
         /// </summary>
         private static int RECONNECT_WAIT_TIME = 3;
 
-        private const string defaultHost = "203.0.113.10";
+        // The server's address; the GAMES_SERVER_HOST setting points it at another machine.
+        public static readonly string defaultHost = Environment.GetEnvironmentVariable("GAMES_SERVER_HOST") ?? "203.0.113.10";
         // defines Instance of type SFSConnect for SFSConnect Singleton Class
         private static SFSConnect mInstance;
         private string defaultZone = "NPL";

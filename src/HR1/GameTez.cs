@@ -11,7 +11,7 @@ using Sfs2X.Core;
 using System.Linq;
 using Aptitude;
 using System.Globalization;
-using SFSLitJson;
+using LitJson;
 using UnityEngine.UI;
 
 namespace HR1
@@ -1721,7 +1721,7 @@ namespace HR1
 
 			string time = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
 
-			string url = "http://203.0.113.10:9097/valdario/gameHistoryREST/printerGameResultREST/index?username="+GameController.Instance.userName+"&game="+gameID+"&gametype=2&fromDate="+milliSeconds+"&toDate="+milliSeconds+"&time="+time;
+			string url = "http://" + SFSConnect.defaultHost + ":9097/valdario/gameHistoryREST/printerGameResultREST/index?username="+GameController.Instance.userName+"&game="+gameID+"&gametype=2&fromDate="+milliSeconds+"&toDate="+milliSeconds+"&time="+time;
 			Debug.Log(url);
 			StartCoroutine(LoadData(url, printType));
 		}

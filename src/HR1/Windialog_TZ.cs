@@ -1,4 +1,3 @@
-using Michsky.UI.Heat;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -152,7 +152,7 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
     {
         AudioManager.Instance.PlayMusic(Music.BUTTON);
         gameS.EnablePlayButton(GameUtils.ButtonType.REPEAT, false);
-        if (UIManager.Instance.inputType == UIManager.InputType.Click)       // if player click on number to bet
+        if (UIManager.Instance.inputType == UIManager.InputType.Mouse)       // if player click on number to bet
         {
             gameS.SendBetRequest(gameObject.name, (e) => OnError(e));
             // Keeps the undo stack in step with the click bet just sent.

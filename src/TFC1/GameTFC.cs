@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using SFSLitJson;
+using LitJson;
 using GameUtils;
 using Sfs2X.Entities.Data;
 using UnityEngine.UI;
@@ -2333,7 +2333,7 @@ namespace TFC1
 
             string nowDateTime = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss.fff", System.Globalization.CultureInfo.InvariantCulture);
 
-            string url = "http://203.0.113.10:9097/wheelgame/gameHistoryREST/printerGameResultREST/index?username=" + GameController.Instance.userName + "&game=" + gameID + "&gametype=2&fromDate=" + fromDateMillis + "&toDate=" + fromDateMillis + "&time=" + nowDateTime;
+            string url = "http://" + SFSConnect.defaultHost + ":9097/wheelgame/gameHistoryREST/printerGameResultREST/index?username=" + GameController.Instance.userName + "&game=" + gameID + "&gametype=2&fromDate=" + fromDateMillis + "&toDate=" + fromDateMillis + "&time=" + nowDateTime;
 
             Debug.Log(url);
 

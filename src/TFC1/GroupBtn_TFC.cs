@@ -1,6 +1,5 @@
 namespace TFC1
 {
-    using SimpleJSON;
     using System;
     using System.Collections.Generic;
     using System.Linq;
