@@ -38,7 +38,11 @@ public class LTDescr
 
     public int id { get; internal set; }
     public int uniqueId { get { return id; } }
-    public Transform trans { get; internal set; }
+    public Transform trans
+    {
+        get { return gameObject != null ? gameObject.transform : null; }
+    }
+
     public GameObject gameObject { get; internal set; }
     public float time { get; internal set; }
     public float delay { get; internal set; }

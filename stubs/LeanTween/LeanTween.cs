@@ -36,7 +36,7 @@ public class LeanTween : MonoBehaviour
 
     static LTDescr Begin(LTDescr.Kind kind, GameObject gameObject, float time)
     {
-        if (gameObject == null)
+        if (gameObject == null && kind != LTDescr.Kind.Value)
         {
             Debug.LogError("LeanTween - a tween was given no GameObject.");
         }
@@ -45,7 +45,6 @@ public class LeanTween : MonoBehaviour
         d.kind = kind;
         d.id = ++nextId;
         d.gameObject = gameObject;
-        d.trans = gameObject != null ? gameObject.transform : null;
         d.time = time;
         tweens.Add(d);
         return d;
@@ -61,8 +60,9 @@ public class LeanTween : MonoBehaviour
             {
                 continue;
             }
-            // A tween whose object was destroyed ends without completing.
-            if (d.kind != LTDescr.Kind.Value && d.trans == null)
+            // A tween whose object was destroyed ends without completing (a value tween may have
+            // no object).
+            if (d.gameObject is null ? d.kind != LTDescr.Kind.Value : d.gameObject == null)
             {
                 Remove(d);
                 continue;
@@ -343,17 +343,16 @@ public class LeanTween : MonoBehaviour
 
     internal static void SetAlpha(GameObject gameObject, float a)
     {
-        Graphic[] graphics = gameObject.GetComponentsInChildren<Graphic>(true);
-        if (graphics.Length == 0)
+        if (gameObject.GetComponent<Graphic>() == null)
         {
             CanvasGroup group = gameObject.GetComponent<CanvasGroup>();
             if (group != null)
             {
                 group.alpha = a;
+                return;
             }
-            return;
         }
-        foreach (Graphic g in graphics)
+        foreach (Graphic g in gameObject.GetComponentsInChildren<Graphic>(true))
         {
             Color c = g.color;
             c.a = a;

@@ -5,8 +5,8 @@ namespace UnityEngine
 {
     public class Texture : Object
     {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
+        public int width { get; protected set; }
+        public int height { get; protected set; }
     }
 
     public class Texture2D : Texture
@@ -29,8 +29,6 @@ namespace UnityEngine
         {
             this.name = name;
         }
-
-        public Texture2D texture { get; internal set; }
     }
 
     public class ScriptableObject : Object
