@@ -1726,6 +1726,7 @@ public class UIManager : MonoBehaviour
                 }
             }
             SceneManager.UnloadSceneAsync(scene);
+            gc = null;
         }
     }
 
