@@ -15,7 +15,7 @@ namespace UnityEngine
 
         public static int FrameCount { get; private set; }
 
-        // Runs one frame: posted actions, scene loads, Start, FixedUpdate, Update, coroutines,
+        // Runs one frame: posted actions, scene loads, Start, FixedUpdate, Start, Update, coroutines,
         // Invoke, LateUpdate, end-of-frame coroutines, then the objects destroyed this frame go.
         public static void Frame()
         {
@@ -46,6 +46,9 @@ namespace UnityEngine
                 Input.BeginFrame();
                 Engine.RunStarts();
                 Engine.RunMessage(m => m.FixedUpdate);
+                // As Unity's delayed start after the fixed step: what FixedUpdate enabled starts
+                // before this frame's Update, not a frame later.
+                Engine.RunStarts();
                 Engine.RunMessage(m => m.Update);
                 CoroutineRunner.RunFrame();
                 Engine.RunInvokes();
