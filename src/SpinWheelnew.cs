@@ -30,8 +30,8 @@ using System.Collections.Generic;
 
   	public void startRotation(string number, int wheelIndex)
   	{   
-		  // temp picks which entry of gameItemNumber is the target slot.
-		  itemNumber = gameItemNumber[temp];
+		  // The drawn digit picks which entry of gameItemNumber is the target slot.
+		  itemNumber = gameItemNumber[int.Parse(number)];
 		  
 		  if(plus)
 		  {
@@ -52,7 +52,7 @@ using System.Collections.Generic;
 	public void startRotationImmediate(string number, int wheelIndex)
   	{                                         
 
-		itemNumber = gameItemNumber[temp];
+		itemNumber = gameItemNumber[int.Parse(number)];
 
 		if(plus)
 		{

@@ -648,6 +648,7 @@ namespace AB1
                 // Slots are named by their two-digit number, so 7 becomes "07". This lets
                 // HighlightWonNumber find the winning slot with the raw result string.
                 slotBtn.name = i.ToString("D2");
+                section2Slots.Add(slotBtn.name);
             }
         }
 
@@ -1422,7 +1423,7 @@ namespace AB1
                 EnableBettingState();
             }
             UpdateBalance(balance);
-            UpdateRoomID(spinID);
+            UpdateRoomID(roomID);
             UpdateTimer(gameTime);
             UpdateInPlayChips(inplay);
             Debug.Log(spinID + " :spinID");
@@ -1527,6 +1528,7 @@ namespace AB1
             // must be changed together.
             if (gameTimeR == 0 || gameSpinState == default(GameSpinState))
             {
+                gameState = GameState.COUNTDOWN;
                 EnableBettingState();
                 if (countdownTimerCo != null)
                     StopCoroutine(countdownTimerCo);
@@ -1545,7 +1547,6 @@ namespace AB1
                         previousBet.Add(pair.Key, pair.Value);
                     }
                 }
-                gameState = GameState.COUNTDOWN;
                 UpdateNextSpinTxt(rData.nextSpin);
                 winSingleBetSlotInfoUI.SetActive(false);
                 winDoubleBetSlotInfoUI.SetActive(false);
@@ -2725,6 +2726,11 @@ namespace AB1
                             break;
                         case GameDeviceType.NORMAL:
                             balance += inPlay;
+                            // The stakes just sent are kept for Repeat before the table empties.
+                            if (seatBetDict.Count > 0)
+                            {
+                                previousBet = new Dictionary<string, int>(seatBetDict);
+                            }
                             seatBetDict.Clear();
                             inPlay = 0;
                             UpdateInPlayChips(inPlay);

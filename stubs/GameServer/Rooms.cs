@@ -180,7 +180,6 @@ namespace GameServer
         public int Id;
         public Random Random;
         public long RoundId;
-        public int SpinNo;
         public RoundPhase Phase;
         public DateTime RoundEnd;
         public DateTime ResetAt;

@@ -283,7 +283,6 @@ namespace GameServer
         {
             double seconds = options.RoundSeconds ?? room.Def.RoundSeconds;
             room.RoundId = ++nextRoundId;
-            room.SpinNo++;
             room.Phase = RoundPhase.Betting;
             room.RoundSeconds = (int)Math.Ceiling(seconds);
             room.StopBettingSeconds = Math.Min(room.Def.StopBettingSeconds, room.RoundSeconds);
@@ -375,7 +374,7 @@ namespace GameServer
                 ["balance"] = Typed.I(s.User.Balance),
                 ["inPlay"] = Typed.I(StakeThisRound(s, room)),
                 ["sec"] = Typed.I(room.SecondsLeft(now)),
-                ["spin_no"] = Typed.I(room.SpinNo),
+                ["spin_no"] = Typed.I((int)room.RoundId),
                 ["result"] = HistoryArray(room),
                 ["power_spin_mode"] = Typed.B(false),
                 ["power_spin_value"] = Typed.I(1),
@@ -399,7 +398,7 @@ namespace GameServer
         {
             JObject data = new JObject
             {
-                ["spin_no"] = Typed.I(room.SpinNo),
+                ["spin_no"] = Typed.I((int)room.RoundId),
                 ["sec"] = Typed.I(room.SecondsLeft(now)),
                 ["game_id"] = Typed.L(room.RoundId)
             };
