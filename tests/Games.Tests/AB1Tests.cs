@@ -153,6 +153,9 @@ namespace Games.Tests
                 Assert.True(s.Until(() => Angle(s, "midWheel") > 1f && Angle(s, "innerWheel") > 1f, 10), "the wheels did not turn");
                 Assert.True(s.Until(() => s.Text(G + "WheelPanel/Highlight/Inner/Text") == draw.Substring(1), 10), "the draw was not highlighted");
                 Assert.Equal(draw.Substring(0, 1), s.Text(G + "WheelPanel/Highlight/Mid/Text"));
+                // the wheels stop at the drawn digits, ten slots of 36 degrees
+                Assert.InRange(Mathf.DeltaAngle(Angle(s, "midWheel"), (draw[0] - '0') * 36f), -1f, 1f);
+                Assert.InRange(Mathf.DeltaAngle(Angle(s, "innerWheel"), (draw[1] - '0') * 36f), -1f, 1f);
                 // shown within the round's result time, before the next round opens
                 Assert.Equal(0, Timer(s));
                 Assert.Equal("Win", s.Find(Seat(andar)).GetComponent<Animator>().stateName);
