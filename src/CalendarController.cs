@@ -63,16 +63,6 @@ public class CalendarController : MonoBehaviour
         ShowMonth(shownMonth.AddMonths(1));
     }
 
-    public void YearPrev()
-    {
-        ShowMonth(shownMonth.AddYears(-1));
-    }
-
-    public void YearNext()
-    {
-        ShowMonth(shownMonth.AddYears(1));
-    }
-
     /// <summary>
     /// A day item's click with its text; blank items carry no day and are ignored.
     /// </summary>

@@ -28,13 +28,6 @@ public class Signup : MonoBehaviour
         gameObject.SetActive(false);
     }
 
-    void OnEnable()
-    {
-        msgTxt.text = string.Empty;
-        usernameField.Select();
-        usernameField.ActivateInputField();
-    }
-
     public void OnSubmit()
     {
         msgTxt.text = Check();

@@ -341,10 +341,8 @@ namespace Host.SceneBuilders
             GameObject panel = Ui.Child(go, "Panel");
             panel.AddComponent<Image>();
             calendar.monthTxt = Ui.Text(panel, "MonthTxt");
-            Ui.Button(panel, "PrevYear", calendar.YearPrev, "<<");
             Ui.Button(panel, "PrevMonth", calendar.MonthPrev, "<");
             Ui.Button(panel, "NextMonth", calendar.MonthNext, ">");
-            Ui.Button(panel, "NextYear", calendar.YearNext, ">>");
             calendar.dayContainer = Ui.Child(panel, "Days").transform;
             calendar.dayItemPrefab = dayItem;
             Button dateButton = Ui.Button(go, "DateButton", calendar.ShowCalendar);

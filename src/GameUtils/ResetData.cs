@@ -10,20 +10,16 @@ namespace GameUtils
     [Serializable]
     public class ResetData
     {
-        public string spinNo;
         public int gameTime;
         public string gameID;
         public string nextSpin;
-        public string nextSpinHis;
         public bool hasData;
 
         public ResetData(string spinNo, int gameTime, string gameID, string nextSpin, string nextSpinHis)
         {
-            this.spinNo = spinNo;
             this.gameTime = gameTime;
             this.gameID = gameID;
             this.nextSpin = nextSpin;
-            this.nextSpinHis = nextSpinHis;
             this.hasData = true;
         }
     }

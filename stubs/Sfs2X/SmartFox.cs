@@ -27,7 +27,6 @@ namespace Sfs2X
     /// Messages are read on a background thread. With ThreadSafeMode (the default) their events
     /// are queued and dispatched by ProcessEvents on the caller's thread; without it they are
     /// dispatched at once on the network thread.
-    /// Only loopback addresses are dialled: a host that resolves to none fails the connection.
     /// </summary>
     public class SmartFox
     {
@@ -326,12 +325,7 @@ namespace Sfs2X
             TcpClient client = null;
             try
             {
-                IPAddress[] addresses = Dns.GetHostAddresses(host).Where(IPAddress.IsLoopback).ToArray();
-                if (addresses.Length == 0)
-                {
-                    throw new IOException("Only loopback hosts are dialled; " + host + " is not one");
-                }
-                client = Dial(addresses, port);
+                client = Dial(Dns.GetHostAddresses(host), port);
                 client.NoDelay = true;
             }
             catch (Exception e)
