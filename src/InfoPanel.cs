@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Linq;
+using GameUtils;
 using UnityEngine;
 using UnityEngine.UI;
 using Aptitude;
@@ -6,8 +8,9 @@ using Aptitude;
 /// <summary>
 /// A game's info panel with four pages: the rules, the pay table, the player's game history and
 /// the game info. Each Pressed handler opens the panel on its page; the history page lists
-/// GameController's gameHistory, one GameHistoryItem a game, named by its game number. Picking
-/// an item makes it the selected ticket and enables the details button.
+/// GameController's gameHistory, one GameHistoryItem a game, named by its game number, and has the
+/// open game load today's tickets into it where the game has such a load. Picking an item makes it
+/// the selected ticket and enables the details button.
 /// </summary>
 public class InfoPanel : MonoBehaviour
 {
@@ -25,6 +28,7 @@ public class InfoPanel : MonoBehaviour
     public string selectedTicket;
 
     readonly List<GameObject> historyItems = new List<GameObject>();
+    readonly List<GameHistory> listedGames = new List<GameHistory>();
 
     public void EnablePanel(bool enable)
     {
@@ -42,12 +46,38 @@ public class InfoPanel : MonoBehaviour
     }
 
     /// <summary>
-    /// Opens the history page and lists the games again, so a claim or a cancel shows at once.
-    /// Nothing is selected afterwards.
+    /// Opens the history page, has the open game load today's tickets and lists the games again,
+    /// so a claim or a cancel shows at once. Nothing is selected afterwards.
     /// </summary>
     public void OnHistoryPressed()
     {
         ShowPage(gameHistoryCont);
+        switch (UIManager.Instance.gameType)
+        {
+            case GameType.DC_AB1:
+                GetComponentInParent<AB1.GameAB>().loadHistory(PrintType.REPRINT);
+                break;
+            case GameType.TFC1:
+                GetComponentInParent<TFC1.GameTFC>().LoadHistory(PrintType.REPRINT);
+                break;
+            case GameType.HR1:
+                GetComponentInParent<HR1.GameTez>().LoadHistory(PrintType.REPRINT);
+                break;
+        }
+        ListGames();
+    }
+
+    /// <summary>The load ends after the page has opened: the page lists its games once they are in.</summary>
+    void Update()
+    {
+        if (gameHistoryCont.activeSelf && !listedGames.SequenceEqual(GameController.Instance.gameHistory))
+        {
+            ListGames();
+        }
+    }
+
+    void ListGames()
+    {
         selectedTicket = string.Empty;
         detailsBtn.interactable = false;
 
@@ -56,6 +86,8 @@ public class InfoPanel : MonoBehaviour
             Destroy(item);
         }
         historyItems.Clear();
+        listedGames.Clear();
+        listedGames.AddRange(GameController.Instance.gameHistory);
 
         foreach (GameHistory game in GameController.Instance.gameHistory)
         {

@@ -185,6 +185,15 @@ namespace Games.Tests
                 Assert.Equal("10", Chips(s, andar));
                 Assert.Equal("20", Chips(s, draw));
                 Assert.Equal("40", InPlay(s));
+
+                // the info panel's history page lists the round's ticket, once loaded from the server
+                s.Do("click " + G + "Buttons/InfoButton");
+                Assert.True(s.Until(() => s.Find(G + "InfoPanel/GameHistoryCont/Items").transform.childCount == 1, 10), "the history page lists nothing");
+                GameObject ticket = s.Find(G + "InfoPanel/GameHistoryCont/Items").transform.GetChild(0).gameObject;
+                Assert.Equal("AB1  40  1980  " + draw, ticket.GetComponentInChildren<Text>().text);
+                Assert.False(s.Find(G + "InfoPanel/GameHistoryCont/DetailsButton").GetComponent<Button>().interactable);
+                s.Do("click " + G + "InfoPanel/GameHistoryCont/Items/" + ticket.name);
+                Assert.True(s.Find(G + "InfoPanel/GameHistoryCont/DetailsButton").GetComponent<Button>().interactable);
             }
         }
 
