@@ -322,6 +322,11 @@ namespace TFC1
                     {
                         case GameDeviceType.NORMAL:
                             balance = balance + inPlay;
+                            // The stakes just sent are kept for Repeat before the table empties.
+                            if (seatBetDict.Count > 0)
+                            {
+                                previousBet = new Dictionary<string, int>(seatBetDict);
+                            }
                             seatBetDict.Clear();
                             inPlay = 0;
                             UpdatePlayForChips(inPlay);
@@ -463,7 +468,8 @@ namespace TFC1
             UpdateStatusMsg(Constants_TFC.PLACE_YOUR_CHIPS);
             audioManager.PlayMusic(Music.PLACE_BETS);
 
-            previousBet.Clear();
+            if (seatBetDict.Count > 0)
+                previousBet.Clear();
             foreach (var bet in seatBetDict)
                 previousBet.Add(bet.Key, bet.Value);
             if (previousBet.Count > 0)
@@ -997,7 +1003,7 @@ namespace TFC1
             }
             this.spinID = spinID;
             UpdateBalance(balance);
-            UpdateRoomID(spinID);
+            UpdateRoomID(roomID);
             UpdateTimer(gameTime, TimeFormat.SEC);
             UpdatePlayForChips(inplay);            
 
@@ -1028,6 +1034,7 @@ namespace TFC1
 
             powerSpinMode = powerSpinM;
             powerSpinValue = powerSpinV;
+            balance = bal;
 
             UpdateSpinHistory(spinHistory);
 
@@ -2051,9 +2058,9 @@ namespace TFC1
             string seat = null;
             if (row)
             {
-                for (int i = 0; i < 3; i++)
+                for (int i = 0; i < 6; i++)
                 {
-                    chipsReq = (curChip) * 3;
+                    chipsReq = (curChip) * 6;
                     if (chipsReq > balance)
                     {
                         throw new NotEnoughCoinsException();
