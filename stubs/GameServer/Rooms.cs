@@ -20,6 +20,8 @@ namespace GameServer
         public string Seat;
         public Dictionary<string, string> Map;
         public int Multiplier;
+        /// <summary>When given, what a group stake pays by the count of seats it covers.</summary>
+        public Dictionary<int, int> GroupMultipliers;
         public string WonKey;
 
         public string WinningSeat(string outcome)
@@ -141,6 +143,10 @@ namespace GameServer
                         section.Map = map.Properties().ToDictionary(m => m.Name, m => (string)m.Value);
                     }
                     section.Multiplier = (int)s["multiplier"];
+                    if (s["group_multipliers"] is JObject groups)
+                    {
+                        section.GroupMultipliers = groups.Properties().ToDictionary(g => int.Parse(g.Name), g => (int)g.Value);
+                    }
                     section.WonKey = (string)s["won_key"];
                     room.Sections.Add(section);
                     foreach (string outcome in room.Outcomes)
@@ -241,7 +247,8 @@ namespace GameServer
 
         /// <summary>
         /// Pays each stake for every section whose winning seat it covers: a seat stake times the
-        /// multiplier; a group stake shares it among its seats (stake * multiplier / seats).
+        /// multiplier; a group stake shares it among its seats (stake * multiplier / seats), or is
+        /// paid the section's multiplier for its count of seats when the room gives one.
         /// </summary>
         public void Settle(RoomDef room, string outcome)
         {
@@ -256,7 +263,10 @@ namespace GameServer
                     string seat = section.WinningSeat(outcome);
                     if (seat != null && bet.Seats.Contains(seat))
                     {
-                        int win = bet.Stake * section.Multiplier / bet.Seats.Count;
+                        int multiplier;
+                        int win = bet.Seats.Count > 1 && section.GroupMultipliers != null && section.GroupMultipliers.TryGetValue(bet.Seats.Count, out multiplier)
+                            ? bet.Stake * multiplier
+                            : bet.Stake * section.Multiplier / bet.Seats.Count;
                         bet.Win += win;
                         int sum;
                         WonByKey.TryGetValue(section.WonKey, out sum);

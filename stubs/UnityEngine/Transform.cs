@@ -1,4 +1,4 @@
-// Stand-in for Unity's Transform: parent and ordered children, paths, and position, rotation and scale as plain stored values (a world position is the sum of the local ones).
+// Stand-in for Unity's Transform: parent and ordered children, paths, and position, rotation and scale as plain stored values (a world position adds the local ones, each scaled by its parents' scales; rotations are not applied).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -28,8 +28,18 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get { return parentTransform == null ? localPos : parentTransform.position + localPos; }
-            set { localPos = parentTransform == null ? value : value - parentTransform.position; }
+            get { return parentTransform == null ? localPos : parentTransform.position + Vector3.Scale(parentTransform.lossyScale, localPos); }
+            set { localPos = parentTransform == null ? value : Unscale(value - parentTransform.position, parentTransform.lossyScale); }
+        }
+
+        public Vector3 lossyScale
+        {
+            get { return parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl); }
+        }
+
+        private static Vector3 Unscale(Vector3 v, Vector3 s)
+        {
+            return new Vector3(s.x == 0f ? 0f : v.x / s.x, s.y == 0f ? 0f : v.y / s.y, s.z == 0f ? 0f : v.z / s.z);
         }
 
         public Quaternion localRotation
