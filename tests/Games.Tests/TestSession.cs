@@ -53,8 +53,17 @@ namespace Games.Tests
 
         public void StartServer(double roundSeconds = 12, int seed = 7)
         {
+            serverStart = DateTime.Now;
             Server = new Server(new ServerOptions { Host = Address, Seed = seed, RoundSeconds = roundSeconds });
             Server.Start();
+        }
+
+        DateTime serverStart;
+
+        /// <summary>Runs the frames until the server has run that long (its rooms' first round ends after roundSeconds).</summary>
+        public void WaitForServerTime(double seconds)
+        {
+            App.RunFor(Math.Max(0, seconds - (DateTime.Now - serverStart).TotalSeconds));
         }
 
         public string Do(string command)
@@ -82,6 +91,13 @@ namespace Games.Tests
         {
             GameObject go = Find(path);
             return go == null ? null : go.GetComponent<Text>().text;
+        }
+
+        /// <summary>The whole number a Text shows, or -1.</summary>
+        public int Number(string path)
+        {
+            int n;
+            return int.TryParse(Text(path), out n) ? n : -1;
         }
 
         /// <summary>Waits for the login form to be usable, then logs in; true once the lobby shows.</summary>
