@@ -58,6 +58,7 @@ namespace Host
                 SceneManager.RegisterBuilder("wheel", WheelScene.Build);
                 SceneManager.RegisterBuilder("GameAB", GameABScene.Build);
                 SceneManager.RegisterBuilder("GameTFC1", GameTFC1Scene.Build);
+                SceneManager.RegisterBuilder("GameR", GameRScene.Build);
                 registered = true;
             }
         }
