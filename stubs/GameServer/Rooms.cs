@@ -11,7 +11,7 @@ namespace GameServer
     /// One kind of bet of a room: which seat an outcome makes win, and what it pays.
     /// Seat is a template on the drawn outcome: "{}" is the whole outcome, "{1}" its character 1,
     /// other characters are kept ("A{1}" for "47" is "A7"). Map, when given, names the seat of
-    /// each outcome instead.
+    /// what the template gives ("{2}" with {"0": "SPADE"} makes "0601" a SPADE win).
     /// </summary>
     public class SectionDef
     {
@@ -24,11 +24,6 @@ namespace GameServer
 
         public string WinningSeat(string outcome)
         {
-            if (Map != null)
-            {
-                string mapped;
-                return Map.TryGetValue(outcome, out mapped) ? mapped : null;
-            }
             StringBuilder seat = new StringBuilder();
             int i = 0;
             while (i < Seat.Length)
@@ -57,6 +52,11 @@ namespace GameServer
                     seat.Append(Seat[i]);
                     i++;
                 }
+            }
+            if (Map != null)
+            {
+                string mapped;
+                return Map.TryGetValue(seat.ToString(), out mapped) ? mapped : null;
             }
             return seat.ToString();
         }
