@@ -416,6 +416,11 @@ namespace Host
                     sb.Append("(off)");
                 }
             }
+            Outline outline = go.GetComponent<Outline>();
+            if (outline != null && outline.enabled)
+            {
+                sb.Append(" outline");
+            }
             InputField field = go.GetComponent<InputField>();
             Toggle toggle = go.GetComponent<Toggle>();
             Slider slider = go.GetComponent<Slider>();
