@@ -59,6 +59,7 @@ namespace Host
                 SceneManager.RegisterBuilder("GameAB", GameABScene.Build);
                 SceneManager.RegisterBuilder("GameTFC1", GameTFC1Scene.Build);
                 SceneManager.RegisterBuilder("GameR", GameRScene.Build);
+                SceneManager.RegisterBuilder("GameABC", GameABCScene.Build);
                 registered = true;
             }
         }
