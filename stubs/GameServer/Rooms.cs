@@ -75,6 +75,8 @@ namespace GameServer
         public int TripleLimit;
         public List<string> Outcomes = new List<string>();
         public List<SectionDef> Sections = new List<SectionDef>();
+        /// <summary>The power-spin multipliers a round may draw (1: none); empty, always 1.</summary>
+        public List<int> PowerSpins = new List<int>();
         /// <summary>Every seat that some outcome makes win: the seats a bet may name.</summary>
         public HashSet<string> Seats = new HashSet<string>();
 
@@ -105,6 +107,7 @@ namespace GameServer
                 room.StopBettingSeconds = (int?)r["stop_betting_seconds"] ?? 6;
                 room.ResultSeconds = (int?)r["result_seconds"] ?? 2;
                 room.Rules = (string)r["rules"] ?? string.Empty;
+                room.PowerSpins.AddRange((r["power_spins"] ?? new JArray()).Select(v => (int)v));
                 JObject limits = r["limits"] as JObject ?? new JObject();
                 room.SingleLimit = (int?)limits["single"] ?? 5000;
                 room.DoubleLimit = (int?)limits["double"] ?? 5000;
@@ -241,9 +244,10 @@ namespace GameServer
 
         /// <summary>
         /// Pays each stake for every section whose winning seat it covers: a seat stake times the
-        /// multiplier; a group stake shares it among its seats (stake * multiplier / seats).
+        /// multiplier; a group stake shares it among its seats (stake * multiplier / seats); a
+        /// power spin multiplies that again.
         /// </summary>
-        public void Settle(RoomDef room, string outcome)
+        public void Settle(RoomDef room, string outcome, int power = 1)
         {
             LuckyNo = outcome;
             Win = 0;
@@ -256,7 +260,7 @@ namespace GameServer
                     string seat = section.WinningSeat(outcome);
                     if (seat != null && bet.Seats.Contains(seat))
                     {
-                        int win = bet.Stake * section.Multiplier / bet.Seats.Count;
+                        int win = bet.Stake * section.Multiplier * power / bet.Seats.Count;
                         bet.Win += win;
                         int sum;
                         WonByKey.TryGetValue(section.WonKey, out sum);

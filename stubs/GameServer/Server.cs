@@ -294,7 +294,8 @@ namespace GameServer
         void FinishRound(RoomState room, DateTime now)
         {
             string outcome = room.DrawOutcome();
-            room.History.Insert(0, new Draw { RoundId = room.RoundId, LuckyNo = outcome, Bonus = 1, Time = now });
+            int power = room.Def.PowerSpins.Count > 0 ? room.Def.PowerSpins[room.Random.Next(room.Def.PowerSpins.Count)] : 1;
+            room.History.Insert(0, new Draw { RoundId = room.RoundId, LuckyNo = outcome, Bonus = power, Time = now });
             int keep = (int?)settings["history_size"] ?? 10;
             if (room.History.Count > keep)
             {
@@ -303,7 +304,7 @@ namespace GameServer
             List<Ticket> round = RoundTickets(room).ToList();
             foreach (Ticket ticket in round)
             {
-                ticket.Settle(room.Def, outcome);
+                ticket.Settle(room.Def, outcome, power);
                 // A printed ticket's win is claimed at the counter; other wins are paid now.
                 if (!ticket.Printer)
                 {
@@ -415,7 +416,7 @@ namespace GameServer
         {
             JObject data = new JObject
             {
-                ["psv"] = Typed.I(1),
+                ["psv"] = Typed.I(room.History[0].Bonus),
                 ["tc"] = Typed.S(outcome),
                 ["gid"] = Typed.I((int)room.RoundId),
                 ["lucky_nos"] = HistoryArray(room)
