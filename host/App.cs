@@ -60,6 +60,7 @@ namespace Host
                 SceneManager.RegisterBuilder("GameTFC1", GameTFC1Scene.Build);
                 SceneManager.RegisterBuilder("GameR", GameRScene.Build);
                 SceneManager.RegisterBuilder("GameABC", GameABCScene.Build);
+                SceneManager.RegisterBuilder("GameS2W2", GameS2W2Scene.Build);
                 registered = true;
             }
         }
