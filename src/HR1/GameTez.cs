@@ -363,6 +363,7 @@ namespace HR1
 					// The lucky number is 1-based: "1" selects horselist[0]. A non-numeric value
 					// makes int.Parse throw a FormatException.
 					winDialog.SetWinData (totalWinAmount, bonusValue, winTotal, horselist[int.Parse (lN) - 1]);
+					UpdateBalance (balance);
 
 					UIManager.Instance.header.EnableCloseGameBtn (true);
 
