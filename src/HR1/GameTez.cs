@@ -825,6 +825,9 @@ namespace HR1
 			// progress. Otherwise it is stored, and WaitForGameOver applies it through
 			// PopulateResetData after the race starts.
 			if ((gameTime == 0) || gameSpinState == GameUtils.GameSpinState.SESSION) {
+				// The round opens for bets first, so that EnableBettingState clears the table and
+				// enables Info for a player who joined after the bets had closed.
+				gameState = GameUtils.GameState.COUNTDOWN;
 				EnableBettingState ();
 				UpdateNextSpinTxt (rData.nextSpin);
 
