@@ -61,6 +61,7 @@ namespace Host
                 SceneManager.RegisterBuilder("GameR", GameRScene.Build);
                 SceneManager.RegisterBuilder("GameABC", GameABCScene.Build);
                 SceneManager.RegisterBuilder("GameS2W2", GameS2W2Scene.Build);
+                SceneManager.RegisterBuilder("GameTez", GameTezScene.Build);
                 registered = true;
             }
         }
