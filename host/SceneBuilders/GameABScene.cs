@@ -365,7 +365,7 @@ namespace Host.SceneBuilders
         /// The info panel with its four pages and their buttons. Its report button opens the
         /// main scene's Report.
         /// </summary>
-        static InfoPanel BuildInfoPanel(GameObject root, GameObject prefabs)
+        internal static InfoPanel BuildInfoPanel(GameObject root, GameObject prefabs)
         {
             GameObject go = Ui.Child(root, "InfoPanel");
             go.AddComponent<Image>();
