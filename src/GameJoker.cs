@@ -393,17 +393,9 @@ public class GameJoker : MonoBehaviour, GameCentre
             try
             {
                 ValidateSingleBet(curChip, betName);
-                inPlay += curChip;
-                balance -= curChip;
+                AddToSeat(betName, curChip);
                 UpdateBalance(balance);
                 UpdatePlayForChips(inPlay);
-                int bet = curChip;
-                if (seatBetDict.ContainsKey(betName))
-                {
-                    bet += seatBetDict[betName];
-                }
-                seatBetDict[betName] = bet;
-                UpdateChipsOnSeat(betName, bet);
             }
             catch (Exception e)
             {
@@ -415,16 +407,12 @@ public class GameJoker : MonoBehaviour, GameCentre
     // A right click on a card takes back its last chip, lastB
     public void SendClearSingleBetRequest(int lastB, string seat, bool v)
     {
-        balance += lastB;
-        inPlay -= lastB;
-        UpdateBalance(balance);
-        UpdatePlayForChips(inPlay);
         if (lastB > 0)
         {
-            int chip = seatBetDict[seat] - lastB;
-            seatBetDict[seat] = chip;
-            OnUndo(seat, chip);
+            TakeFromSeat(seat, lastB);
         }
+        UpdateBalance(balance);
+        UpdatePlayForChips(inPlay);
     }
 
     /// <summary>
@@ -449,15 +437,7 @@ public class GameJoker : MonoBehaviour, GameCentre
                     btn.parentName.Add(name);
                     btn.lastbetGroup = row;
                     group.childBetValue[int.Parse(seat.Substring(row ? 0 : 1, 1))]++;
-                    int bet = curChip;
-                    if (seatBetDict.ContainsKey(seat))
-                    {
-                        bet += seatBetDict[seat];
-                    }
-                    seatBetDict[seat] = bet;
-                    UpdateChipsOnSeat(seat, bet);
-                    inPlay += curChip;
-                    balance -= curChip;
+                    AddToSeat(seat, curChip);
                 }
                 UpdateBalance(balance);
                 UpdatePlayForChips(inPlay);
@@ -473,18 +453,10 @@ public class GameJoker : MonoBehaviour, GameCentre
     // A right click on a group takes back one chip from each of its cards: betArray [{seat, bet}]
     public void SendUndoGroupBetRequest(ISFSArray betArray)
     {
-        int undoSum = 0;
         foreach (ISFSObject o in betArray)
         {
-            string seat = o.GetText("seat");
-            int bet = o.GetInt("bet");
-            undoSum += bet;
-            int chip = seatBetDict[seat] - bet;
-            seatBetDict[seat] = chip;
-            OnUndo(seat, chip);
+            TakeFromSeat(o.GetText("seat"), o.GetInt("bet"));
         }
-        balance += undoSum;
-        inPlay -= undoSum;
         UpdateBalance(balance);
         UpdatePlayForChips(inPlay);
         UpdateTotalBalanceGroup();
@@ -536,13 +508,12 @@ public class GameJoker : MonoBehaviour, GameCentre
         {
             return;
         }
-        int cost = 0;
         bool notEnough = false;
         bool exceeded = false;
         foreach (string seat in seatBetDict.Keys.ToList())
         {
             int chip = seatBetDict[seat];
-            if (cost + chip > balance)
+            if (chip > balance)
             {
                 notEnough = true;
             }
@@ -552,9 +523,7 @@ public class GameJoker : MonoBehaviour, GameCentre
             }
             else
             {
-                cost += chip;
-                seatBetDict[seat] = chip * 2;
-                UpdateChipsOnSeat(seat, chip * 2);
+                AddToSeat(seat, chip);
             }
         }
         if (notEnough)
@@ -565,8 +534,6 @@ public class GameJoker : MonoBehaviour, GameCentre
         {
             UpdateStatusMsg(Constants.MAX_LIMIT_REACHED);
         }
-        balance -= cost;
-        inPlay += cost;
         UpdateBalance(balance);
         UpdatePlayForChips(inPlay);
         UpdateTotalBalanceGroup();
@@ -589,11 +556,8 @@ public class GameJoker : MonoBehaviour, GameCentre
         ClearTable();
         foreach (KeyValuePair<string, int> pair in previousBet)
         {
-            seatBetDict[pair.Key] = pair.Value;
-            UpdateChipsOnSeat(pair.Key, pair.Value);
-            inPlay += pair.Value;
+            AddToSeat(pair.Key, pair.Value);
         }
-        balance -= inPlay;
         UpdateBalance(balance);
         UpdatePlayForChips(inPlay);
         EnablePlayButton(ButtonType.REPEAT, false);
@@ -794,9 +758,28 @@ public class GameJoker : MonoBehaviour, GameCentre
         GameObject.Find(seat).GetComponent<ButtonJJ>().valueUpdates(chip);
     }
 
-    void OnUndo(string seat, int chip)
+    // Moves chip from the balance to a card's stake, and shows the stake
+    void AddToSeat(string seat, int chip)
     {
-        GameObject.Find(seat).GetComponent<ButtonJJ>().OnUndo(chip);
+        int bet = chip;
+        if (seatBetDict.ContainsKey(seat))
+        {
+            bet += seatBetDict[seat];
+        }
+        seatBetDict[seat] = bet;
+        UpdateChipsOnSeat(seat, bet);
+        inPlay += chip;
+        balance -= chip;
+    }
+
+    // Moves chip from a card's stake back to the balance; the card undoes its last step
+    void TakeFromSeat(string seat, int chip)
+    {
+        int bet = seatBetDict[seat] - chip;
+        seatBetDict[seat] = bet;
+        GameObject.Find(seat).GetComponent<ButtonJJ>().OnUndo(bet);
+        inPlay -= chip;
+        balance += chip;
     }
 
     // Empties the table: every card and group back to its empty look, with its counters

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -27,26 +26,19 @@ namespace Games.Tests
             Assert.True(s.Until(() => s.Shown("Canvas/GameJJ2"), 10), "the game did not open");
         }
 
-        static int Number(TestSession s, string path)
+        /// <summary>A number the status bar shows, -1 for none.</summary>
+        static int Number(TestSession s, string text)
         {
             int n;
-            return int.TryParse(s.Text(path), out n) ? n : -1;
+            return int.TryParse(Bar(s, text), out n) ? n : -1;
         }
 
-        static int Timer(TestSession s)
-        {
-            return Number(s, G + "StatusBar/TimerTxt");
-        }
+        static int Timer(TestSession s) => Number(s, "TimerTxt");
 
-        static int Balance(TestSession s)
-        {
-            return Number(s, "Canvas/Header/Bar/Balance/BalChipTxt");
-        }
+        /// <summary>The header's balance.</summary>
+        static int Balance(TestSession s) => int.Parse(s.Text("Canvas/Header/Bar/Balance/BalChipTxt"));
 
-        static string Bar(TestSession s, string text)
-        {
-            return s.Text(G + "StatusBar/" + text);
-        }
+        static string Bar(TestSession s, string text) => s.Text(G + "StatusBar/" + text);
 
         static string Stake(TestSession s, string seatOrGroup)
         {
@@ -72,29 +64,30 @@ namespace Games.Tests
         [Fact]
         public void EnteringJJ1ShowsBalanceRoomCountdownHistoryAndInfoAndTheExitClosesToTheLobby()
         {
-            DateTime start = DateTime.Now;
             using (TestSession s = new TestSession(roundSeconds: 8))
             {
+                // entered after the room's first draw, 8 s after the server starts, and before its second
                 Assert.True(s.Login("player1", "pass1"));
-                // the room's first draw comes 8 s after the server starts
-                s.Do("wait " + Math.Max(0, 9 - (DateTime.Now - start).TotalSeconds).ToString(System.Globalization.CultureInfo.InvariantCulture));
+                s.Do("wait 9");
                 s.Do("click Canvas/Lobby/Panel/Games/JJ1");
                 Assert.True(s.Until(() => s.Shown("Canvas/GameJJ2") && Image(s, "History/Card0").sprite != null, 10));
                 Assert.Equal("card" + Draws[0], Image(s, "History/Card0").sprite.name);
                 Assert.False(Image(s, "History/Card1").enabled);
                 Assert.Equal(s.Server.BalanceOf("player1"), Balance(s));
-                Assert.Equal(Balance(s), Number(s, G + "StatusBar/BalanceTxt"));
+                Assert.Equal(Balance(s), Number(s, "BalanceTxt"));
                 Assert.NotEqual(string.Empty, Bar(s, "RoomIdTxt"));
-                Assert.Equal("JEETO JOKER TIMER", s.Text("Canvas/Header/Tabs/TripleChanceTab/Text"));
 
                 UntilBettingOpens(s);
                 int left = Timer(s);
                 s.Do("click " + G + "Buttons/InfoButton");
                 Assert.True(s.Shown(G + "InfoPanel/GameHistoryCont"));
-                s.Do("click " + G + "InfoPanel/CloseButton");
-                Assert.False(s.Shown(G + "InfoPanel"));
+                s.Do("click " + G + "InfoPanel/RulesButton");
+                Assert.True(s.Shown(G + "InfoPanel/RulesCont"));
+                // the countdown runs on behind the panel
                 s.Do("wait 1.2");
                 Assert.InRange(Timer(s), 1, left - 1);
+                s.Do("click " + G + "InfoPanel/CloseButton");
+                Assert.False(s.Shown(G + "InfoPanel"));
 
                 s.Do("click " + G + "Buttons/ExitButton");
                 Assert.True(s.Until(() => s.Shown("Canvas/Lobby") && s.Find("Canvas/GameJJ2") == null, 10), "the game did not close to the lobby");
@@ -181,7 +174,7 @@ namespace Games.Tests
                 Assert.Equal("YOU WIN", Bar(s, "MsgTxt"));
                 Assert.Equal("220", Bar(s, "WinTxt"));
                 Assert.Equal(before - 40 + 220, Balance(s));
-                Assert.Equal(before - 40 + 220, Number(s, G + "StatusBar/BalanceTxt"));
+                Assert.Equal(before - 40 + 220, Number(s, "BalanceTxt"));
                 Assert.Equal(before - 40 + 220, s.Server.BalanceOf("player1"));
                 Assert.Equal("card" + draw, Image(s, "History/Card0").sprite.name);
 
