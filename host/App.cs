@@ -62,6 +62,7 @@ namespace Host
                 SceneManager.RegisterBuilder("GameABC", GameABCScene.Build);
                 SceneManager.RegisterBuilder("GameS2W2", GameS2W2Scene.Build);
                 SceneManager.RegisterBuilder("GameTez", GameTezScene.Build);
+                SceneManager.RegisterBuilder("GameJJ2", GameJJ2Scene.Build);
                 registered = true;
             }
         }
