@@ -57,6 +57,7 @@ namespace Host
                 SceneManager.RegisterBuilder(FirstScene, SceneBuilders.FirstScene.Build);
                 SceneManager.RegisterBuilder("wheel", WheelScene.Build);
                 SceneManager.RegisterBuilder("GameAB", GameABScene.Build);
+                SceneManager.RegisterBuilder("GameDC", GameDCScene.Build);
                 registered = true;
             }
         }

@@ -125,7 +125,7 @@ namespace Host.SceneBuilders
             return go;
         }
 
-        static GameObject InfoBoxPrefab(GameObject prefabs, string name)
+        internal static GameObject InfoBoxPrefab(GameObject prefabs, string name)
         {
             GameObject go = Ui.Child(prefabs, name);
             go.AddComponent<Image>();
@@ -147,7 +147,7 @@ namespace Host.SceneBuilders
             return go;
         }
 
-        static GameObject MessageBox(GameObject parent, string name)
+        internal static GameObject MessageBox(GameObject parent, string name)
         {
             GameObject go = Ui.Child(parent, name);
             go.AddComponent<Image>();
@@ -365,7 +365,7 @@ namespace Host.SceneBuilders
         /// The info panel with its four pages and their buttons. Its report button opens the
         /// main scene's Report.
         /// </summary>
-        static InfoPanel BuildInfoPanel(GameObject root, GameObject prefabs)
+        internal static InfoPanel BuildInfoPanel(GameObject root, GameObject prefabs)
         {
             GameObject go = Ui.Child(root, "InfoPanel");
             go.AddComponent<Image>();
