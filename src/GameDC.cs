@@ -33,8 +33,6 @@ public class GameDC : MonoBehaviour, GameCentre
     public GameObject doubleBetContainer;
     public GameObject betSlotInfoLayer;
     public GameObject betSlotInfoPrefab;
-    public GameObject betSlotInfoRPrefab;
-    public GameObject totalPlayInfoPrefab;
     public GameObject totalPlayInfoRPrefab;
     public WinDialog winDialog;
     public Button clearBtn;
@@ -63,7 +61,7 @@ public class GameDC : MonoBehaviour, GameCentre
     private int doubleBetLimit;
     private List<SpinHistory> spinHistory = new List<SpinHistory>();
     private IEnumerator countdownCo;
-    // A reset that comes while the draw is shown waits for the end of the show.
+    // A reset that comes while the wheel turns waits for the draw to be shown.
     private ResetData resetData;
     private bool showingResult;
 
@@ -88,20 +86,14 @@ public class GameDC : MonoBehaviour, GameCentre
     #endregion
 
     #region Called by the game's scripts and UIManager
-    // The hover and error boxes of the seats and groups, hidden until used.
+    // The hover boxes of the seats and of the groups, hidden until used. betSlotInfoRUI and
+    // totalPlayInfoUI serve three-digit seats and their groups, which this game has not.
     public void InitSlotInfo()
     {
-        betSlotInfoUI = SlotInfo(betSlotInfoPrefab);
-        betSlotInfoRUI = SlotInfo(betSlotInfoRPrefab);
-        totalPlayInfoUI = SlotInfo(totalPlayInfoPrefab);
-        totalPlayInfoRUI = SlotInfo(totalPlayInfoRPrefab);
-    }
-
-    private GameObject SlotInfo(GameObject prefab)
-    {
-        GameObject info = Instantiate(prefab, betSlotInfoLayer.transform);
-        info.SetActive(false);
-        return info;
+        betSlotInfoUI = Instantiate(betSlotInfoPrefab, betSlotInfoLayer.transform);
+        betSlotInfoUI.SetActive(false);
+        totalPlayInfoRUI = Instantiate(totalPlayInfoRPrefab, betSlotInfoLayer.transform);
+        totalPlayInfoRUI.SetActive(false);
     }
 
     public void InitSingleBetContainer()
@@ -206,9 +198,6 @@ public class GameDC : MonoBehaviour, GameCentre
             case ButtonType.REPEAT:
                 rebetBtn.interactable = enable;
                 break;
-            case ButtonType.INFO:
-                infoBtn.interactable = enable;
-                break;
         }
     }
 
@@ -247,7 +236,6 @@ public class GameDC : MonoBehaviour, GameCentre
         InitDoubleBetContainer();
         InitSlotInfo();
         infoPanel.GetComponent<InfoPanel>().EnablePanel(false);
-        winDialog.DisableDia();
         EnableWinLabel(false);
         clearBtn.onClick.AddListener(SendClearRequest);
         rebetBtn.onClick.AddListener(SendRebetRequest);
@@ -341,9 +329,8 @@ public class GameDC : MonoBehaviour, GameCentre
         StartCoroutine(ShowResult(luckyNumber, winAmount, TWA, spinHistory));
     }
 
-    // When the countdown is over the wheel turns for 4 s, then stops on the draw: its digits on the
-    // highlight, the seats marked, the win, the balance and the history; 3 s later the table is
-    // cleared for the next round, its bets kept for Repeat.
+    // When the countdown is over the wheel turns for 3 s, then stops on the draw: its digits on the
+    // highlight, the seats marked, the win, the balance and the history, until the next round.
     private IEnumerator ShowResult(string lucky, int winAmount, TotalWinAmount win, List<SpinHistory> history)
     {
         while (gameTime > 0)
@@ -357,7 +344,7 @@ public class GameDC : MonoBehaviour, GameCentre
         Result.text = string.Empty;
         wheelDC.StartCenterWheelRotation("2xAnim");
         GameController.Instance.wheelSpinSound.Play();
-        yield return new WaitForSeconds(4f);
+        yield return new WaitForSeconds(3f);
 
         GameController.Instance.wheelSpinSound.Stop();
         AudioManager.Instance.PlayMusic(Music.WHEEL_STOP);
@@ -377,16 +364,6 @@ public class GameDC : MonoBehaviour, GameCentre
         UpdateBalance(balance);
         spinHistory = history;
         ShowSpinHistory();
-        yield return new WaitForSeconds(3f);
-
-        if (seatBetDict.Count > 0)
-        {
-            previousBet = new Dictionary<string, int>(seatBetDict);
-        }
-        inPlay = 0;
-        UpdatePlayForChips(inPlay);
-        ClearTable();
-        winDialog.DisableDia();
         showingResult = false;
         if (resetData != null)
         {
@@ -415,12 +392,22 @@ public class GameDC : MonoBehaviour, GameCentre
         }
     }
 
-    // The next round: its id, its time, the table open for bets.
+    // The next round: its id, its time, the table emptied, its bets kept for Repeat, and open for bets.
     private void PopulateResetData()
     {
+        if (seatBetDict.Count > 0)
+        {
+            previousBet = new Dictionary<string, int>(seatBetDict);
+        }
+        inPlay = 0;
+        UpdatePlayForChips(inPlay);
+        ClearTable();
+        winDialog.DisableDia();
         gameTime = resetData.gameTime;
         txtRoomID.text = resetData.gameID;
         resetData = null;
+        // The next ping may correct this round's time again.
+        GameController.Instance.lagProcessed = false;
         EnableWinLabel(false);
         highlight.GetComponent<Highlight>().StopHighlightAnim();
         OpenBetting();

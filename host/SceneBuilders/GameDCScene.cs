@@ -13,12 +13,13 @@ namespace Host.SceneBuilders
     ///   Table/DoubleBetContainer/00..99
     ///   Table/Rows/0..9, Table/Columns/0..9 {GroupBtnScript}   row and column bets
     ///   Chips/Chip2.. {HoverButton}, Chips/ChipHighLight
-    ///   Buttons/ClearButton, RepeatButton, DoubleButton, InfoButton, CloseButton (closes the game)
+    ///   Buttons/ClearButton, RepeatButton, DoubleButton, InfoButton, and CloseButton, since
+    ///                                      the main header is hidden and inert in this game
     ///   RandomButtons/Random5..Random75
     ///   StatusBar/BalanceTxt, InPlayTxt, TimerTxt, MsgTxt, RoomIdTxt
     ///   History/Row0..Row9                 Number, Bonus
     ///   BetSlotInfoLayer                   the hover boxes go here
-    ///   InsuffBalanceBox, InsuffBalanceBoxR, WinDialog {WinDialog}
+    ///   InsuffBalanceBox, WinDialog {WinDialog}
     ///   InfoPanel {InfoPanel}              as GameAB's
     /// GameCanvas                           takes the game back when the scene is unloaded
     /// ~Prefabs (inactive)                  info boxes, coin particles, history item
@@ -27,8 +28,7 @@ namespace Host.SceneBuilders
     {
         public static void Build()
         {
-            // Inactive until UIManager has set it up; the game's header is its own, since the
-            // main one hides in this game.
+            // Inactive until UIManager has set it up.
             GameObject root = Ui.Inactive(Ui.Root("GameDC"));
             GameDC game = root.AddComponent<GameDC>();
             GameObject gameCanvas = Ui.Root("GameCanvas");
@@ -42,8 +42,6 @@ namespace Host.SceneBuilders
             game.greenSelectedImg = Ui.Asset<Sprite>("greenSelected");
             game.wonImg = Ui.Asset<Sprite>("won");
             game.betSlotInfoPrefab = GameABScene.InfoBoxPrefab(prefabs, "BetSlotInfo");
-            game.betSlotInfoRPrefab = GameABScene.InfoBoxPrefab(prefabs, "BetSlotInfoR");
-            game.totalPlayInfoPrefab = GameABScene.InfoBoxPrefab(prefabs, "TotalPlayInfo");
             game.totalPlayInfoRPrefab = GameABScene.InfoBoxPrefab(prefabs, "TotalPlayInfoR");
 
             BuildWheelPanel(root, game, prefabs);
@@ -98,8 +96,7 @@ namespace Host.SceneBuilders
 
             game.betSlotInfoLayer = Ui.Child(root, "BetSlotInfoLayer");
             game.insuffBalanceBox = Ui.Inactive(GameABScene.MessageBox(root, "InsuffBalanceBox"));
-            game.insuffBalanceBoxR = Ui.Inactive(GameABScene.MessageBox(root, "InsuffBalanceBoxR"));
-            GameObject winDialog = Ui.Child(root, "WinDialog");
+            GameObject winDialog = Ui.Inactive(Ui.Child(root, "WinDialog"));
             winDialog.AddComponent<Image>();
             game.winDialog = winDialog.AddComponent<WinDialog>();
             game.winDialog.winTxt = Ui.Text(winDialog, "WinTxt");
