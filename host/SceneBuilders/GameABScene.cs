@@ -125,7 +125,7 @@ namespace Host.SceneBuilders
             return go;
         }
 
-        static GameObject InfoBoxPrefab(GameObject prefabs, string name)
+        internal static GameObject InfoBoxPrefab(GameObject prefabs, string name)
         {
             GameObject go = Ui.Child(prefabs, name);
             go.AddComponent<Image>();
@@ -147,7 +147,7 @@ namespace Host.SceneBuilders
             return go;
         }
 
-        static GameObject MessageBox(GameObject parent, string name)
+        internal static GameObject MessageBox(GameObject parent, string name)
         {
             GameObject go = Ui.Child(parent, name);
             go.AddComponent<Image>();
