@@ -57,6 +57,7 @@ namespace Host
                 SceneManager.RegisterBuilder(FirstScene, SceneBuilders.FirstScene.Build);
                 SceneManager.RegisterBuilder("wheel", WheelScene.Build);
                 SceneManager.RegisterBuilder("GameAB", GameABScene.Build);
+                SceneManager.RegisterBuilder("Game90", Game90Scene.Build);
                 registered = true;
             }
         }

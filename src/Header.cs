@@ -101,6 +101,7 @@ public class Header : MonoBehaviour {
     public void OnSelectTC()
     {
 		UIManager.Instance.RestLoginAndLobby (false, false);
+		UIManager.Instance.frontPanel.SetActive(false);
 		UIManager.Instance.SwitchTab (false);		
     }
 
@@ -130,8 +131,7 @@ public class Header : MonoBehaviour {
     }
 
     /// <summary>
-    /// Every game type ends with the header hidden and non-interactive through its CanvasGroup.
-    /// Types not listed only get the close button enabled. SwitchToLobby undoes this.
+    /// Types not listed only get the close button enabled.
     /// </summary>
     public void SwitchGame(GameUtils.GameType gameType)
     {        
@@ -188,10 +188,6 @@ public class Header : MonoBehaviour {
 
                 break;
         }        
-        
-        // Requires a CanvasGroup on this object.
-        GetComponent<CanvasGroup>().alpha = 0f;
-        GetComponent<CanvasGroup>().interactable = false;   
     }
 
     public void SwitchToLobby()
