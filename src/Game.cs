@@ -699,11 +699,11 @@ public class Game : MonoBehaviour, GameCentre
 
     public void RepeatBtnPressed()
     {
-        int total = previousBet.Values.Sum();
         if (gameState != GameState.COUNTDOWN)
         {
             return;
         }
+        int total = previousBet.Values.Sum();
         if (total > balance + inPlay)
         {
             UpdateStatusMsg(Constants.NOT_ENOUGH_POINTS);

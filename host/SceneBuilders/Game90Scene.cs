@@ -16,7 +16,7 @@ namespace Host.SceneBuilders
     ///       TripleBetContainer/Panel0..Panel9   InnerFrame (000..999 made by Game), Rows/0..9,
     ///                                      Columns/0..9 {GroupBtnScript} section 3 of its tab
     ///       RandomButtons/Random5..Random75
-    ///     Wheel {Wheel}                    CenterWheel {Animator}, PowerSpinImg, InnerWheel
+    ///     Wheel {Wheel}                    CenterWheel {Animator}, InnerWheel
     ///     Highlight {Highlight}            Outer, Mid, Inner (child 0 Text), Frame
     ///     Result, WinTxt, WinDialog {WinDialog}
     ///     Chips/Chip2..Chip100 {HoverButton}
@@ -197,12 +197,6 @@ namespace Host.SceneBuilders
             wheel.centerWheel = Ui.Child(wheelGo, "CenterWheel");
             wheel.centerWheel.AddComponent<Animator>();
             Ui.Image(wheel.centerWheel, "Image");
-            wheel.powerSpinImg = Ui.Image(wheelGo, "PowerSpinImg");
-            wheel.powerValSprite = new Sprite[10];
-            for (int i = 0; i < wheel.powerValSprite.Length; i++)
-            {
-                wheel.powerValSprite[i] = Ui.Asset<Sprite>("power" + (i + 1) + "x");
-            }
             wheel.coinPSPrefab = Ui.Child(prefabs, "CoinPS");
             wheel.coinPSPrefab.AddComponent<ParticleSystem>();
             Ui.Child<InnerWheel>(wheelGo, "InnerWheel");
