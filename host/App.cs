@@ -58,6 +58,10 @@ namespace Host
                 SceneManager.RegisterBuilder("wheel", WheelScene.Build);
                 SceneManager.RegisterBuilder("GameAB", GameABScene.Build);
                 SceneManager.RegisterBuilder("Game90", Game90Scene.Build);
+                SceneManager.RegisterBuilder("GameTFC1", GameTFC1Scene.Build);
+                SceneManager.RegisterBuilder("GameR", GameRScene.Build);
+                SceneManager.RegisterBuilder("GameABC", GameABCScene.Build);
+                SceneManager.RegisterBuilder("GameS2W2", GameS2W2Scene.Build);
                 registered = true;
             }
         }

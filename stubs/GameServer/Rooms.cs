@@ -11,7 +11,7 @@ namespace GameServer
     /// One kind of bet of a room: which seat an outcome makes win, and what it pays.
     /// Seat is a template on the drawn outcome: "{}" is the whole outcome, "{1}" its character 1,
     /// other characters are kept ("A{1}" for "47" is "A7"). Map, when given, names the seat of
-    /// each outcome instead.
+    /// what the template gives ("{2}" with {"0": "SPADE"} makes "0601" a SPADE win).
     /// </summary>
     public class SectionDef
     {
@@ -20,15 +20,12 @@ namespace GameServer
         public string Seat;
         public Dictionary<string, string> Map;
         public int Multiplier;
+        /// <summary>When given, what a group stake pays by the count of seats it covers.</summary>
+        public Dictionary<int, int> GroupMultipliers;
         public string WonKey;
 
         public string WinningSeat(string outcome)
         {
-            if (Map != null)
-            {
-                string mapped;
-                return Map.TryGetValue(outcome, out mapped) ? mapped : null;
-            }
             StringBuilder seat = new StringBuilder();
             int i = 0;
             while (i < Seat.Length)
@@ -58,6 +55,11 @@ namespace GameServer
                     i++;
                 }
             }
+            if (Map != null)
+            {
+                string mapped;
+                return Map.TryGetValue(seat.ToString(), out mapped) ? mapped : null;
+            }
             return seat.ToString();
         }
     }
@@ -75,6 +77,8 @@ namespace GameServer
         public int TripleLimit;
         public List<string> Outcomes = new List<string>();
         public List<SectionDef> Sections = new List<SectionDef>();
+        /// <summary>The power-spin multipliers a round may draw (1: none); empty, always 1.</summary>
+        public List<int> PowerSpins = new List<int>();
         /// <summary>Every seat that some outcome makes win: the seats a bet may name.</summary>
         public HashSet<string> Seats = new HashSet<string>();
 
@@ -105,6 +109,7 @@ namespace GameServer
                 room.StopBettingSeconds = (int?)r["stop_betting_seconds"] ?? 6;
                 room.ResultSeconds = (int?)r["result_seconds"] ?? 2;
                 room.Rules = (string)r["rules"] ?? string.Empty;
+                room.PowerSpins.AddRange((r["power_spins"] ?? new JArray()).Select(v => (int)v));
                 JObject limits = r["limits"] as JObject ?? new JObject();
                 room.SingleLimit = (int?)limits["single"] ?? 5000;
                 room.DoubleLimit = (int?)limits["double"] ?? 5000;
@@ -141,6 +146,10 @@ namespace GameServer
                         section.Map = map.Properties().ToDictionary(m => m.Name, m => (string)m.Value);
                     }
                     section.Multiplier = (int)s["multiplier"];
+                    if (s["group_multipliers"] is JObject groups)
+                    {
+                        section.GroupMultipliers = groups.Properties().ToDictionary(g => int.Parse(g.Name), g => (int)g.Value);
+                    }
                     section.WonKey = (string)s["won_key"];
                     room.Sections.Add(section);
                     foreach (string outcome in room.Outcomes)
@@ -241,9 +250,11 @@ namespace GameServer
 
         /// <summary>
         /// Pays each stake for every section whose winning seat it covers: a seat stake times the
-        /// multiplier; a group stake shares it among its seats (stake * multiplier / seats).
+        /// multiplier; a group stake shares it among its seats (stake * multiplier / seats), or is
+        /// paid the section's multiplier for its count of seats when the room gives one; a power
+        /// spin multiplies that again.
         /// </summary>
-        public void Settle(RoomDef room, string outcome)
+        public void Settle(RoomDef room, string outcome, int power = 1)
         {
             LuckyNo = outcome;
             Win = 0;
@@ -256,7 +267,10 @@ namespace GameServer
                     string seat = section.WinningSeat(outcome);
                     if (seat != null && bet.Seats.Contains(seat))
                     {
-                        int win = bet.Stake * section.Multiplier / bet.Seats.Count;
+                        int multiplier;
+                        int win = (bet.Seats.Count > 1 && section.GroupMultipliers != null && section.GroupMultipliers.TryGetValue(bet.Seats.Count, out multiplier)
+                            ? bet.Stake * multiplier
+                            : bet.Stake * section.Multiplier / bet.Seats.Count) * power;
                         bet.Win += win;
                         int sum;
                         WonByKey.TryGetValue(section.WonKey, out sum);
