@@ -48,6 +48,7 @@ public class Game : MonoBehaviour, GameCentre
     public Button rebetBtn;
     public Button doubleUpBtn;
     public Button infoBtn;
+    public Button exitBtn;
     // Random bets: the left ones on the double table, the right ones on the triple tab shown
     public Button[] secLeftRandom;
     public Button[] secRightRandom;
@@ -327,6 +328,8 @@ public class Game : MonoBehaviour, GameCentre
         rebetBtn.onClick.AddListener(RepeatBtnPressed);
         doubleUpBtn.onClick.AddListener(DoubleBtnPressed);
         infoBtn.onClick.AddListener(() => infoPanel.GetComponent<InfoPanel>().OnRulesPressed());
+        // The header is hidden while this game shows (Header.SwitchGame), so the game closes itself
+        exitBtn.onClick.AddListener(UIManager.Instance.header.CloseTripleChance);
         for (int i = 0; i < randBetChips.Length; i++)
         {
             int chips = randBetChips[i];

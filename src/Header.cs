@@ -101,7 +101,6 @@ public class Header : MonoBehaviour {
     public void OnSelectTC()
     {
 		UIManager.Instance.RestLoginAndLobby (false, false);
-		UIManager.Instance.frontPanel.SetActive(false);
 		UIManager.Instance.SwitchTab (false);		
     }
 
@@ -131,7 +130,8 @@ public class Header : MonoBehaviour {
     }
 
     /// <summary>
-    /// Types not listed only get the close button enabled.
+    /// Every game type ends with the header hidden and non-interactive through its CanvasGroup.
+    /// Types not listed only get the close button enabled. SwitchToLobby undoes this.
     /// </summary>
     public void SwitchGame(GameUtils.GameType gameType)
     {        
@@ -188,6 +188,10 @@ public class Header : MonoBehaviour {
 
                 break;
         }        
+        
+        // Requires a CanvasGroup on this object.
+        GetComponent<CanvasGroup>().alpha = 0f;
+        GetComponent<CanvasGroup>().interactable = false;   
     }
 
     public void SwitchToLobby()

@@ -1031,6 +1031,7 @@ public class UIManager : MonoBehaviour
                 else
                 {
                     bulletinBoard.GetComponent<BulletinBoard>().Enable(false);
+                    lobbyTab.GetComponent<Button>().interactable = false;
                     lobbyText.color = new Color(68f / 255f, 48f / 255f, 11f / 255f);
 					SwapLobbyTabSprite(false);
 					SwapTCTabSprite(true);

@@ -20,7 +20,7 @@ namespace Host.SceneBuilders
     ///     Highlight {Highlight}            Outer, Mid, Inner (child 0 Text), Frame
     ///     Result, WinTxt, WinDialog {WinDialog}
     ///     Chips/Chip2..Chip100 {HoverButton}
-    ///     Buttons/ClearButton, RepeatButton, DoubleButton, InfoButton
+    ///     Buttons/ClearButton, RepeatButton, DoubleButton, InfoButton, ExitButton
     ///     StatusBar/BalanceTxt, InPlayTxt, TimerTxt, Timer {Timer}, MsgTxt, RoomIdTxt
     ///     History/Row0..Row9               Number, Bonus
     ///     BetSlotInfoLayer, InsuffBalanceBox, InsuffBalanceBoxR, InfoPanel {InfoPanel}
@@ -85,6 +85,7 @@ namespace Host.SceneBuilders
             game.rebetBtn = Ui.Button(buttons, "RepeatButton", null, "REPEAT");
             game.doubleUpBtn = Ui.Button(buttons, "DoubleButton", null, "DOUBLE");
             game.infoBtn = Ui.Button(buttons, "InfoButton", null, "INFO");
+            game.exitBtn = Ui.Button(buttons, "ExitButton", null, "X");
 
             GameObject bar = Ui.Child(root, "StatusBar");
             game.txtBalance = Ui.Text(bar, "BalanceTxt");

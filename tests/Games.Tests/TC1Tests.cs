@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using GameServer;
 using Newtonsoft.Json.Linq;
@@ -26,12 +25,6 @@ namespace Games.Tests
             Assert.True(s.Until(() => s.Shown("Canvas/Game90"), 10), "the game did not open");
         }
 
-        static int Number(TestSession s, string path)
-        {
-            int n;
-            return int.TryParse(s.Text(path), out n) ? n : -1;
-        }
-
         static string Msg(TestSession s)
         {
             return s.Text(G + "StatusBar/MsgTxt");
@@ -44,14 +37,14 @@ namespace Games.Tests
 
         static int Balance(TestSession s)
         {
-            int game = Number(s, G + "StatusBar/BalanceTxt");
-            Assert.Equal(game, Number(s, "Canvas/Header/Bar/Balance/BalChipTxt"));
+            int game = s.Number(G + "StatusBar/BalanceTxt");
+            Assert.Equal(game, s.Number("Canvas/Header/Bar/Balance/BalChipTxt"));
             return game;
         }
 
         static void UntilBettingOpens(TestSession s)
         {
-            Assert.True(s.Until(() => Number(s, G + "StatusBar/TimerTxt") >= 7 && Msg(s) == "Place your chips", 30), "no round opened for bets");
+            Assert.True(s.Until(() => s.Number(G + "StatusBar/TimerTxt") >= 7 && Msg(s) == "Place your chips", 30), "no round opened for bets");
         }
 
         static string Seat(string seat)
@@ -81,14 +74,13 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void EnteringShowsBalanceRoomCountdownAndHistoryAndTheTabsInfoAndCloseWork()
+        public void EnteringShowsBalanceRoomCountdownAndHistoryAndInfoAndCloseWork()
         {
-            DateTime start = DateTime.Now;
             using (TestSession s = new TestSession(roundSeconds: 8))
             {
                 Assert.True(s.Login("player1", "pass1"));
                 // the room's first draw comes 8 s after the server starts
-                s.Do("wait " + Math.Max(0, 9 - (DateTime.Now - start).TotalSeconds).ToString(System.Globalization.CultureInfo.InvariantCulture));
+                s.WaitForServerTime(9);
                 s.Do("click Canvas/Lobby/Panel/Games/TC1");
                 Assert.True(s.Until(() => s.Shown("Canvas/Game90") && s.Text(G + "History/Row0/Number") == Draws[0], 10));
                 Assert.Equal(string.Empty, s.Text(G + "History/Row1/Number"));
@@ -96,21 +88,15 @@ namespace Games.Tests
                 Assert.NotEqual(string.Empty, s.Text(G + "StatusBar/RoomIdTxt"));
 
                 UntilBettingOpens(s);
-                int left = Number(s, G + "StatusBar/TimerTxt");
+                int left = s.Number(G + "StatusBar/TimerTxt");
                 s.Do("click " + G + "Buttons/InfoButton");
                 Assert.True(s.Shown(G + "InfoPanel/RulesCont"));
                 s.Do("click " + G + "InfoPanel/CloseButton");
                 Assert.False(s.Shown(G + "InfoPanel"));
                 s.Do("wait 1.2");
-                Assert.InRange(Number(s, G + "StatusBar/TimerTxt"), 1, left - 1);
+                Assert.InRange(s.Number(G + "StatusBar/TimerTxt"), 1, left - 1);
 
-                s.Do("click Canvas/Header/Tabs/LobbyTab");
-                Assert.True(s.Shown("Canvas/Lobby") && s.Shown("Canvas/FrontPanel"));
-                s.Do("click Canvas/Header/Tabs/TripleChanceTab");
-                Assert.False(s.Shown("Canvas/Lobby") || s.Shown("Canvas/FrontPanel"));
-                Assert.True(s.Shown("Canvas/Game90"));
-
-                s.Do("click Canvas/Header/Bar/CloseGameButton");
+                s.Do("click " + G + "Buttons/ExitButton");
                 Assert.True(s.Until(() => s.Shown("Canvas/Lobby") && s.Find("Canvas/Game90") == null, 10), "the game did not close to the lobby");
                 Assert.Contains(s.Server.Received, r => r.Cmd == "close_game");
             }
