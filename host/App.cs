@@ -57,6 +57,7 @@ namespace Host
                 SceneManager.RegisterBuilder(FirstScene, SceneBuilders.FirstScene.Build);
                 SceneManager.RegisterBuilder("wheel", WheelScene.Build);
                 SceneManager.RegisterBuilder("GameAB", GameABScene.Build);
+                SceneManager.RegisterBuilder("Game90", Game90Scene.Build);
                 SceneManager.RegisterBuilder("GameTFC1", GameTFC1Scene.Build);
                 SceneManager.RegisterBuilder("GameR", GameRScene.Build);
                 SceneManager.RegisterBuilder("GameABC", GameABCScene.Build);
