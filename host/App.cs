@@ -20,6 +20,8 @@ namespace Host
         public string DataPath;
         /// <summary>Where PlayerPrefs are kept; null: the engine stand-in's default.</summary>
         public string PrefsFile;
+        /// <summary>UIManager's input mode: bets by click (Mouse) or typed into the seats (Keyboard).</summary>
+        public UIManager.InputType InputType;
     }
 
     /// <summary>
@@ -64,6 +66,7 @@ namespace Host
                 SceneManager.RegisterBuilder("GameTez", GameTezScene.Build);
                 SceneManager.RegisterBuilder("GameJJ2", GameJJ2Scene.Build);
                 SceneManager.RegisterBuilder("GameDC", GameDCScene.Build);
+                SceneManager.RegisterBuilder("GameJJ3", GameJJ3Scene.Build);
                 registered = true;
             }
         }
@@ -79,6 +82,7 @@ namespace Host
             {
                 PlayerPrefs.FilePath = o.PrefsFile;
             }
+            WheelScene.InputType = o.InputType;
             if (!registered)
             {
                 RegisterScenes();

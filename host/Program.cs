@@ -8,7 +8,7 @@ namespace Host
 {
     public static class Program
     {
-        const string Usage = "usage: Host [--version V] [--prefs FILE]\n" +
+        const string Usage = "usage: Host [--version V] [--prefs FILE] [--input mouse|keyboard]\n" +
             "Then one command a line on standard input: " + Commands.Help;
 
         public static int Main(string[] args)
@@ -20,8 +20,9 @@ namespace Host
                 {
                     case "--version":
                     case "--prefs":
+                    case "--input":
                         string value = Next(args, ref i);
-                        if (value == null)
+                        if (value == null || (args[i - 1] == "--input" && !Enum.TryParse(value, true, out options.InputType)))
                         {
                             Console.Error.WriteLine(args[i] + " needs a value");
                             Console.Error.WriteLine(Usage);
@@ -31,7 +32,7 @@ namespace Host
                         {
                             options.Version = value;
                         }
-                        else
+                        else if (args[i - 1] == "--prefs")
                         {
                             options.PrefsFile = value;
                         }

@@ -1,4 +1,5 @@
 // The start (host/): stand-in doing Unity's part. Builds the scene "GameJJ2" of Jeeto Joker (rooms JJ1 and JJ2).
+using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -78,23 +79,29 @@ namespace Host.SceneBuilders
         /// </summary>
         public static GameObject Table(GameObject parent, int columns, int rows)
         {
+            return Table(parent, columns, rows, (p, name) => Seat(p, name), (p, name, row, tab, seats) => Group(p, name, row, tab, seats));
+        }
+
+        /// <summary>The same table, with the given makers of a card and of a group.</summary>
+        public static GameObject Table(GameObject parent, int columns, int rows, Action<GameObject, string> seat, Action<GameObject, string, bool, int, string[]> group)
+        {
             GameObject table = Ui.Child(parent, "Table");
             for (int x = 0; x < columns; x++)
             {
                 for (int y = 0; y < rows; y++)
                 {
-                    Seat(table, x + "" + y);
+                    seat(table, x + "" + y);
                 }
             }
             GameObject rowGroups = Ui.Child(table, "Rows");
             for (int y = 0; y < rows; y++)
             {
-                Group(rowGroups, "R" + y, true, y, Enumerable.Range(0, columns).Select(x => x + "" + y).ToArray());
+                group(rowGroups, "R" + y, true, y, Enumerable.Range(0, columns).Select(x => x + "" + y).ToArray());
             }
             GameObject columnGroups = Ui.Child(table, "Columns");
             for (int x = 0; x < columns; x++)
             {
-                Group(columnGroups, "C" + x, false, x, Enumerable.Range(0, rows).Select(y => x + "" + y).ToArray());
+                group(columnGroups, "C" + x, false, x, Enumerable.Range(0, rows).Select(y => x + "" + y).ToArray());
             }
             return table;
         }

@@ -37,6 +37,9 @@ namespace Host.SceneBuilders
             "TC1", "DC1", "STW1", "JJ1", "JJ2", "JJ3", "SC1", "FC1", "RT1", "ABC1", "TFC1", "HR1", "AB1"
         };
 
+        /// <summary>UIManager's input mode (mouse or keyboard bets), a value of its inspector.</summary>
+        public static UIManager.InputType InputType;
+
         public static void Build()
         {
             // SFSConnect first: its Awake makes the instance that GameController's Awake uses.
@@ -60,6 +63,7 @@ namespace Host.SceneBuilders
             GameObject canvas = Ui.Root("Canvas");
             canvas.AddComponent<Canvas>();
             UIManager ui = canvas.AddComponent<UIManager>();
+            ui.inputType = InputType;
 
             ui.frontPanel = Ui.Child(canvas, "FrontPanel");
             ui.frontPanel.AddComponent<Image>();
