@@ -63,6 +63,7 @@ namespace Host
                 SceneManager.RegisterBuilder("GameS2W2", GameS2W2Scene.Build);
                 SceneManager.RegisterBuilder("GameTez", GameTezScene.Build);
                 SceneManager.RegisterBuilder("GameJJ2", GameJJ2Scene.Build);
+                SceneManager.RegisterBuilder("Game16C", Game16CScene.Build);
                 SceneManager.RegisterBuilder("GameDC", GameDCScene.Build);
                 registered = true;
             }

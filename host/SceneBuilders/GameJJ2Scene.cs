@@ -1,4 +1,5 @@
 // The start (host/): stand-in doing Unity's part. Builds the scene "GameJJ2" of Jeeto Joker (rooms JJ1 and JJ2).
+using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -27,8 +28,14 @@ namespace Host.SceneBuilders
     {
         public static void Build()
         {
-            GameObject root = Ui.Root("GameJJ2");
-            GameJoker game = root.AddComponent<GameJoker>();
+            Build<GameJoker>("GameJJ2", root => Table(root, 3, 4));
+        }
+
+        /// <summary>The scene of a game of these scripts: its controller T, its name and its table.</summary>
+        public static void Build<T>(string name, Func<GameObject, GameObject> makeTable) where T : GameJoker
+        {
+            GameObject root = Ui.Root(name);
+            T game = root.AddComponent<T>();
             GameObject gameCanvas = Ui.Root("GameCanvas");
             gameCanvas.AddComponent<Canvas>();
             GameObject prefabs = Ui.Inactive(new GameObject("~Prefabs"));
@@ -40,7 +47,7 @@ namespace Host.SceneBuilders
             game.wheel = Wheel(root, prefabs).gameObject;
             game.Result = Result(root);
             game.highlight = Highlight(root).gameObject;
-            GameObject table = Table(root, 3, 4);
+            GameObject table = makeTable(root);
             game.buttonBlocker = Ui.Inactive(Ui.Image(table, "ButtonBlocker").gameObject);
             game.selectedChip = Chips(root, GameABScene.ChipValues, out game.chipHighlight);
 
