@@ -64,6 +64,7 @@ namespace Host
                 SceneManager.RegisterBuilder("GameTez", GameTezScene.Build);
                 SceneManager.RegisterBuilder("GameJJ2", GameJJ2Scene.Build);
                 SceneManager.RegisterBuilder("Game16C", Game16CScene.Build);
+                SceneManager.RegisterBuilder("Game52C", Game52CScene.Build);
                 SceneManager.RegisterBuilder("GameDC", GameDCScene.Build);
                 registered = true;
             }

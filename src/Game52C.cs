@@ -1,204 +1,45 @@
-// Controller of Game52C, 52 CARDS TIMER: members its callers use; the game's play is not written yet.
-using System;
-using System.Collections.Generic;
-using GameUtils;
-using Sfs2X.Entities.Data;
+// Controller of Game52C, 52 CARDS TIMER: the 52 cards on a table of seats "00".."51" (card n the rank
+// n % 13 of the suit n / 13), with a group for each suit and each rank that puts a chip on each of its
+// cards; one card is drawn each round. Its round is that of Jeeto Joker (GameJoker); its cards carry
+// Button52C.
 using UnityEngine;
 
-public class Game52C : MonoBehaviour, GameCentre
+public class Game52C : GameJoker
 {
-    #region Scene objects
-    public GameObject wheel;
-    public GameObject highlight;
-    public GameObject infoPanel;
-    public Transform Result;
-    public Transform chipHighlight;
-    public GameObject[] selectedChip;
-    public Sprite normalSprite;
-    public Sprite betSprite;
-    #endregion
+    #region Seats
+    protected override void UpdateChipsOnSeat(string seat, int chip)
+    {
+        GameObject.Find(seat).GetComponent<Button52C>().valueUpdates(chip);
+    }
 
-    #region GameCentre state
-    public Dictionary<string, int> seatBetDict { get; set; } = new Dictionary<string, int>();
-    public Dictionary<string, int> groupBetDict { get; set; } = new Dictionary<string, int>();
-    public Dictionary<string, int> previousBet { get; set; } = new Dictionary<string, int>();
-    public Dictionary<string, int> previousGroupBet { get; set; } = new Dictionary<string, int>();
-    public int curChip { get; set; }
-    public int inPlay { get; set; }
-    public bool powerSpinMode { get; set; }
-    public int powerSpinValue { get; set; }
-    public int tripleBetTabIndex { get; set; }
-    public int gameTime { get; set; }
-    #endregion
+    protected override void UndoOnSeat(string seat, int chip)
+    {
+        GameObject.Find(seat).GetComponent<Button52C>().OnUndo(chip);
+    }
 
-    #region Called by the game's scripts and UIManager
-    public void UpdateTotalBalanceGroup()
+    // The highlight frame alone marks the drawn card
+    protected override void PlayWinOnSeat(GameObject seat)
     {
     }
 
-    public void EnablePlayButton(ButtonType bttonType, bool enable)
+    protected override void ClearSeats()
     {
+        foreach (Button52C seat in GameManager.clearbtn52c)
+        {
+            seat.clear();
+        }
     }
 
-    public void EnableWinLabel(bool enable)
+    protected override void ClearPlayOnSeats()
     {
+        foreach (Button52C seat in GameManager.clearbtn52c)
+        {
+            seat.clearPlay(true);
+        }
     }
 
-    public void SwitchSpritePlayWin(bool b)
-    {
-    }
-
-    public void HighlightWonNumber(string number, int totalWin, int s, int d, int t)
-    {
-    }
-
-    public void UpdateGamePlayHistory(int index, string data, int bonus)
-    {
-    }
-    #endregion
-
-    #region GameCentre
-    public void Init(string rName)
-    {
-    }
-
-    public void UpdateBalance(int v)
-    {
-    }
-
-    public void UpdatePlayForChips(int v)
-    {
-    }
-
-    public void UpdateStatusMsg(string msg)
-    {
-    }
-
-    public void UpdateWonChips(string chips)
-    {
-    }
-
-    public void StopGame()
-    {
-    }
-
-    public void ClearGame()
-    {
-    }
-
-    public void UpdateInitResponse(int balance, int inplay, string roomID, int gameTime, string rules, int singleBetLimit, int doubleBetLimit, int tripleBetLimit, bool powerSpinMode, int powerSpinValue, List<SpinHistory> spinHistory, bool gameStarted, string spinID, string nextSpin, bool autoClaim)
-    {
-    }
-
-    public void UpdateCurrentTimeResponse(int sec)
-    {
-    }
-
-    public void UpdateRoundTwoResponse(int sec, Dictionary<string, int> seatBet)
-    {
-    }
-
-    public void UpdateLuckyResponse(string luckyNumber, bool hasWin, int betAmount, int winAmount, TotalWinAmount TWA, List<SpinHistory> spinHistory, int bal, string gID, bool powerSpinM, int powerSpinV)
-    {
-    }
-
-    public void UpdateCheckNetworkResponse(string cmd, SFSObject obj)
-    {
-    }
-
-    public void UpdateStopResponse()
-    {
-    }
-
-    public void UpdateBonusResponse(bool powerMode, int powerValue)
-    {
-    }
-
-    public void UpdateResetResponse(ResetData rData)
-    {
-    }
-
-    public void UpdateBetSavedResponse(GameHistory ticketData, int balance, string ticketID, string nextSpinHis)
-    {
-    }
-
-    public void UpdateClaimTicketResponse(string ticketID, int bal)
-    {
-    }
-
-    public void UpdateAutoClaimResponse(bool autoC)
-    {
-    }
-
-    public void UpdateClaimTodayTicketResponse(int bal)
-    {
-    }
-
-    public void UpdateNotClaimedResponse(string cmd, SFSObject obj)
-    {
-    }
-
-    public void UpdateDeleteResponse(string tid, int balance)
-    {
-    }
-
-    public void UpdateBetResponse(int bal, int betInplay)
-    {
-    }
-
-    public void UpdateBetErrorResponse()
-    {
-    }
-
-    public void UpdateStopBettingResponse()
-    {
-    }
-
-    public void UpdateBetNotSavedResponse(int bal)
-    {
-    }
-
-    public void UpdateClearResponse(int bal, int betInplay)
-    {
-    }
-
-    public void UpdateBettingResponse(ISFSObject dt, int bal, int betInplay)
-    {
-    }
-
-    public void UpdateDoubleResponse(int bal, int betInplay, ISFSArray seatsChipsDoubeArr)
-    {
-    }
-
-    public void UpdateTransferPointResponse(int tPoint)
-    {
-    }
-
-    public void UpdateAdjustPointResponse(int aPoint)
-    {
-    }
-
-    public void SendBetRequest(string betName, Action<Exception> onError)
-    {
-    }
-
-    public void SendClearSingleBetRequest(int lastB, string seat, bool v)
-    {
-    }
-
-    public void SendBetArrayRequest(int v, bool row, int tab, string name, Action<Exception> onError)
-    {
-    }
-
-    public void SendUndoGroupBetRequest(ISFSArray betArray)
-    {
-    }
-
-    public void SendGroupBetRequest(string name1, string name2, Action<Exception> onError)
-    {
-    }
-
-    public void UpdateGameTimer(int v)
+    // A card's right click takes back its own last step only, so it keeps no group steps
+    protected override void AddGroupStep(GroupButtonJJ group, string seat)
     {
     }
     #endregion

@@ -129,7 +129,7 @@ public class GameJoker : MonoBehaviour, GameCentre
         highLightJJ.frame.SetActive(true);
         highLightJJ.frame.transform.position = seat.transform.position;
         highLightJJ.PlayHighlightAnim();
-        seat.GetComponent<ButtonJJ>().PlayAnimation();
+        PlayWinOnSeat(seat);
         if (totalWin > 0)
         {
             UpdateWonChips(totalWin.ToString());
@@ -432,11 +432,7 @@ public class GameJoker : MonoBehaviour, GameCentre
                 group.chipValueHistory.Add(curChip);
                 foreach (string seat in group.ConnectButtons)
                 {
-                    ButtonJJ btn = GameObject.Find(seat).GetComponent<ButtonJJ>();
-                    btn.groupBetCount++;
-                    btn.parentName.Add(name);
-                    btn.lastbetGroup = row;
-                    group.childBetValue[int.Parse(seat.Substring(row ? 0 : 1, 1))]++;
+                    AddGroupStep(group, seat);
                     AddToSeat(seat, curChip);
                 }
                 UpdateBalance(balance);
@@ -593,10 +589,7 @@ public class GameJoker : MonoBehaviour, GameCentre
         EnablePlayButton(ButtonType.INFO, false);
         infoPanel.GetComponent<InfoPanel>().EnablePanel(false);
         UIManager.Instance.header.EnableCloseGameBtn(false);
-        foreach (ButtonJJ seat in GameManager.clearbtnJJ)
-        {
-            seat.clearPlay(true);
-        }
+        ClearPlayOnSeats();
         foreach (GroupButtonJJ group in GameManager.clearbtnCJJ)
         {
             group.clearPlay(true);
@@ -751,13 +744,6 @@ public class GameJoker : MonoBehaviour, GameCentre
         }
     }
 
-    void UpdateChipsOnSeat(string seat, int chip)
-    {
-        EnableWinLabel(false);
-        SwitchSpritePlayWin(false);
-        GameObject.Find(seat).GetComponent<ButtonJJ>().valueUpdates(chip);
-    }
-
     // Moves chip from the balance to a card's stake, and shows the stake
     void AddToSeat(string seat, int chip)
     {
@@ -767,6 +753,8 @@ public class GameJoker : MonoBehaviour, GameCentre
             bet += seatBetDict[seat];
         }
         seatBetDict[seat] = bet;
+        EnableWinLabel(false);
+        SwitchSpritePlayWin(false);
         UpdateChipsOnSeat(seat, bet);
         inPlay += chip;
         balance -= chip;
@@ -777,7 +765,7 @@ public class GameJoker : MonoBehaviour, GameCentre
     {
         int bet = seatBetDict[seat] - chip;
         seatBetDict[seat] = bet;
-        GameObject.Find(seat).GetComponent<ButtonJJ>().OnUndo(bet);
+        UndoOnSeat(seat, bet);
         inPlay -= chip;
         balance += chip;
     }
@@ -787,10 +775,7 @@ public class GameJoker : MonoBehaviour, GameCentre
     {
         seatBetDict.Clear();
         groupBetDict.Clear();
-        foreach (ButtonJJ seat in GameManager.clearbtnJJ)
-        {
-            seat.clear();
-        }
+        ClearSeats();
         foreach (GroupButtonJJ group in GameManager.clearbtnCJJ)
         {
             group.clearV();
@@ -820,6 +805,52 @@ public class GameJoker : MonoBehaviour, GameCentre
         ISFSObject obj = new SFSObject();
         obj.PutUtfString("cmd", "current_time");
         SFSConnect.Instance.SendExtensionRequest("current_time", obj);
+    }
+    #endregion
+
+    #region Seats
+    // A card's script does these: ButtonJJ on these tables; a table of other cards overrides them
+
+    protected virtual void UpdateChipsOnSeat(string seat, int chip)
+    {
+        GameObject.Find(seat).GetComponent<ButtonJJ>().valueUpdates(chip);
+    }
+
+    protected virtual void UndoOnSeat(string seat, int chip)
+    {
+        GameObject.Find(seat).GetComponent<ButtonJJ>().OnUndo(chip);
+    }
+
+    protected virtual void PlayWinOnSeat(GameObject seat)
+    {
+        seat.GetComponent<ButtonJJ>().PlayAnimation();
+    }
+
+    protected virtual void ClearSeats()
+    {
+        foreach (ButtonJJ seat in GameManager.clearbtnJJ)
+        {
+            seat.clear();
+        }
+    }
+
+    protected virtual void ClearPlayOnSeats()
+    {
+        foreach (ButtonJJ seat in GameManager.clearbtnJJ)
+        {
+            seat.clearPlay(true);
+        }
+    }
+
+    // The card counts the group's step where its right click finds it (parentName, and the
+    // group's childBetValue by the card's column digit in a row, its row digit in a column)
+    protected virtual void AddGroupStep(GroupButtonJJ group, string seat)
+    {
+        ButtonJJ btn = GameObject.Find(seat).GetComponent<ButtonJJ>();
+        btn.groupBetCount++;
+        btn.parentName.Add(group.name);
+        btn.lastbetGroup = group.row;
+        group.childBetValue[int.Parse(seat.Substring(group.row ? 0 : 1, 1))]++;
     }
     #endregion
 }

@@ -178,9 +178,7 @@ public class GroupButtonJJ : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
         }
         else
         {
-            // With no group chip history, each seat's own last bet is sent instead. This branch
-            // reads bclear after the lookup, so each linked seat that has a bet must carry a
-            // ButtonJJ.
+            // With no group chip history, each seat's own last bet is sent instead.
             foreach (var seat in ConnectButtons)
             {
                 if (UIManager.Instance.seatBetDict.ContainsKey(seat))
@@ -192,7 +190,7 @@ public class GroupButtonJJ : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
                         bclear.groupBetCount--;
                         UpdateTotalAmount();
                     }
-                    int btnValue = bclear.betHistory.LastOrDefault();
+                    int btnValue = bclear != null ? bclear.betHistory.LastOrDefault() : GameObject.Find(seat).GetComponent<Button52C>().betHistory.LastOrDefault();
                     var data2 = new SFSObject();
                     data2.PutText("seat", seat);
                     data2.PutInt("bet", btnValue);

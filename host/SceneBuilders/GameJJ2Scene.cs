@@ -106,16 +106,22 @@ namespace Host.SceneBuilders
             return table;
         }
 
-        /// <summary>
-        /// A card: Image, Button (a click bets), ButtonJJ (a right click undoes), Animator
-        /// ("WinAnim"); child 0 its face (0 the card's art "card" + name, 1 its name, 2 the bet
-        /// marker), 1 hover, 2 glow, 3 its stake.
-        /// </summary>
+        /// <summary>A card with ButtonJJ (a click bets, a right click undoes).</summary>
         public static ButtonJJ Seat(GameObject parent, string name)
         {
-            Button button = Ui.Button(parent, name, null);
+            Button button = Card(parent, name);
             ButtonJJ seat = button.gameObject.AddComponent<ButtonJJ>();
             button.onClick.AddListener(seat.numberSelection);
+            return seat;
+        }
+
+        /// <summary>
+        /// A card: Image, Button, Animator ("WinAnim"); child 0 its face (0 the card's art "card" +
+        /// name, 1 its name, 2 the bet marker), 1 hover, 2 glow, 3 its stake.
+        /// </summary>
+        public static Button Card(GameObject parent, string name)
+        {
+            Button button = Ui.Button(parent, name, null);
             button.gameObject.AddComponent<Animator>();
             GameObject face = Ui.Image(button.gameObject, "Face").gameObject;
             Ui.Image(face, "Card").sprite = Ui.Asset<Sprite>("card" + name);
@@ -124,7 +130,7 @@ namespace Host.SceneBuilders
             Ui.Image(button.gameObject, "Hover");
             Ui.Image(button.gameObject, "Glow");
             Stake(button.gameObject, "Play");
-            return seat;
+            return button;
         }
 
         /// <summary>

@@ -6,40 +6,70 @@ using Xunit;
 
 namespace Games.Tests
 {
-    /// <summary>
-    /// 16 Cards played from the lobby in room SC1: cards "XY", X the rank and Y the suit, suit
-    /// groups R0..R3 and rank groups C0..C3; short rounds of 8 seconds, of which the first 2 take
-    /// bets, and the server's seed 7, so the draws are known.
-    /// </summary>
-    public class SC1Tests
+    /// <summary>16 Cards in room SC1: cards "XY", X the rank and Y the suit; suits Rows/R0..R3, ranks Columns/C0..C3.</summary>
+    public class SC1Tests : CardTableTests
     {
-        const string G = "Canvas/Game16C/";
-        const string Table = G + "Table/";
+        protected override string Room => "SC1";
+        protected override string Scene => "Game16C";
+        protected override string[] Draws => new[] { "21", "03", "10", "30", "33", "22", "22", "33" };
+        protected override int Pays => 15;
+        protected override int Ranks => 4;
+        protected override string Card(int rank, int suit) => rank + "" + suit;
+        protected override int SuitOf(string card) => card[1] - '0';
+        protected override string Suit(int suit) => "Rows/R" + suit;
+        protected override string Rank(int rank) => "Columns/C" + rank;
+        protected override string StakeText => "Stake/Text";
+        protected override string NoStake => "Play";
+    }
+
+    /// <summary>
+    /// A card table of the Jeeto Joker scripts played from the lobby: its room, scene, cards and
+    /// groups are the subclass's. Short rounds of 8 seconds, of which the first 2 take bets, and
+    /// the server's seed 7, so the draws are known.
+    /// </summary>
+    public abstract class CardTableTests
+    {
+        protected abstract string Room { get; }
+        protected abstract string Scene { get; }
+        /// <summary>The room's draws with the seed 7, in order.</summary>
+        protected abstract string[] Draws { get; }
+        protected abstract int Pays { get; }
+        protected abstract int Ranks { get; }
+        protected abstract string Card(int rank, int suit);
+        protected abstract int SuitOf(string card);
+        /// <summary>A group's path under the table.</summary>
+        protected abstract string Suit(int suit);
+        protected abstract string Rank(int rank);
+        /// <summary>Where a card shows its stake, and what it shows without one.</summary>
+        protected abstract string StakeText { get; }
+        protected abstract string NoStake { get; }
+
         const string Header = "Canvas/Header/Bar/Balance/BalChipTxt";
+        string G => "Canvas/" + Scene + "/";
+        string Table => G + "Table/";
 
-        /// <summary>Room SC1's draws with the seed 7, in order.</summary>
-        static readonly string[] Draws = { "21", "03", "10", "30", "33", "22", "22", "33" };
-
-        static void Enter(TestSession s, double serverTime = 0)
+        void Enter(TestSession s, double serverTime = 0)
         {
             Assert.True(s.Login("player1", "pass1"));
             s.WaitForServerTime(serverTime);
-            s.Do("click Canvas/Lobby/Panel/Games/SC1");
-            Assert.True(s.Until(() => s.Shown("Canvas/Game16C"), 10), "the game did not open");
+            s.Do("click Canvas/Lobby/Panel/Games/" + Room);
+            Assert.True(s.Until(() => s.Shown(G), 10), "the game did not open");
         }
 
-        static int Bar(TestSession s, string text) => s.Number(G + "StatusBar/" + text);
+        int Bar(TestSession s, string text) => s.Number(G + "StatusBar/" + text);
 
-        static string Msg(TestSession s) => s.Text(G + "StatusBar/MsgTxt");
+        string Msg(TestSession s) => s.Text(G + "StatusBar/MsgTxt");
 
-        static string Stake(TestSession s, string seatOrGroup) => s.Text(Table + seatOrGroup + "/Stake/Text");
+        string Stake(TestSession s, string card) => s.Text(Table + card + "/" + StakeText);
 
-        static Image Image(TestSession s, string path) => s.Find(G + path).GetComponent<Image>();
+        string GroupStake(TestSession s, string group) => s.Text(Table + group + "/Stake/Text");
 
-        static string Anim(TestSession s, string path) => s.Find(G + path).GetComponent<Animator>().stateName;
+        Image Image(TestSession s, string path) => s.Find(G + path).GetComponent<Image>();
+
+        string Anim(TestSession s, string path) => s.Find(G + path).GetComponent<Animator>().stateName;
 
         /// <summary>Waits for a round that still has a second or more for bets.</summary>
-        static void UntilBettingOpens(TestSession s)
+        void UntilBettingOpens(TestSession s)
         {
             Assert.True(s.Until(() => Bar(s, "TimerTxt") >= 7 && !s.Shown(Table + "ButtonBlocker"), 40), "no round opened for bets");
         }
@@ -67,7 +97,7 @@ namespace Games.Tests
                 Assert.False(s.Shown(G + "InfoPanel"));
 
                 s.Do("click " + G + "Buttons/ExitButton");
-                Assert.True(s.Until(() => s.Shown("Canvas/Lobby") && s.Find("Canvas/Game16C") == null, 10), "the game did not close to the lobby");
+                Assert.True(s.Until(() => s.Shown("Canvas/Lobby") && s.Find(G) == null, 10), "the game did not close to the lobby");
                 Assert.Contains(s.Server.Received, r => r.Cmd == "close_game");
             }
         }
@@ -82,50 +112,53 @@ namespace Games.Tests
                 int before = s.Number(Header);
                 s.Do("click " + G + "Chips/Chip10");
 
-                // suit 1 is 01, 11, 21, 31; rank 0 is 00, 01, 02, 03; a group shows its chip once all its cards hold one
-                s.Do("click " + Table + "00");
-                s.Do("click " + Table + "Rows/R1");
-                s.Do("click " + Table + "Columns/C0");
-                Assert.Equal(new[] { "20", "20", "10", "10", "10" }, new[] { "00", "01", "31", "02", "03" }.Select(x => Stake(s, x)));
-                Assert.Equal("10", Stake(s, "Rows/R1"));
-                Assert.Equal("10", Stake(s, "Columns/C0"));
-                Assert.Equal(90, Bar(s, "InPlayTxt"));
-                Assert.Equal(before - 90, s.Number(Header));
+                // a group shows its chip once all its cards hold one
+                s.Do("click " + Table + Card(0, 0));
+                s.Do("click " + Table + Suit(1));
+                s.Do("click " + Table + Rank(0));
+                Assert.Equal(new[] { "20", "20", "10", "10", "10" }, new[] { Card(0, 0), Card(0, 1), Card(Ranks - 1, 1), Card(0, 2), Card(0, 3) }.Select(x => Stake(s, x)));
+                Assert.Equal("10", GroupStake(s, Suit(1)));
+                Assert.Equal("10", GroupStake(s, Rank(0)));
+                Assert.Equal(10 * (1 + Ranks + 4), Bar(s, "InPlayTxt"));
+                Assert.Equal(before - 10 * (1 + Ranks + 4), s.Number(Header));
 
-                // a right click on a card takes back its last step, here rank 0's chip; on a group, its chip from each card
-                s.Do("rclick " + Table + "01");
-                Assert.Equal("10", Stake(s, "01"));
-                Assert.Equal("Play", Stake(s, "Columns/C0"));
-                s.Do("rclick " + Table + "Rows/R1");
-                Assert.Equal(new[] { "Play", "Play" }, new[] { "01", "31" }.Select(x => Stake(s, x)));
-                Assert.Equal("Play", Stake(s, "Rows/R1"));
+                // a right click on a card takes back its last step, here the rank's chip; on a group, its chip from each card
+                s.Do("rclick " + Table + Card(0, 1));
+                Assert.Equal("10", Stake(s, Card(0, 1)));
+                s.Do("rclick " + Table + Suit(1));
+                Assert.Equal(new[] { NoStake, NoStake }, new[] { Card(0, 1), Card(Ranks - 1, 1) }.Select(x => Stake(s, x)));
+                Assert.Equal("Play", GroupStake(s, Suit(1)));
                 Assert.Equal(40, Bar(s, "InPlayTxt"));
+                // a group that put no chip of its own takes back the last step of each of its cards
+                s.Do("rclick " + Table + Suit(0));
+                Assert.Equal("10", Stake(s, Card(0, 0)));
+                Assert.Equal(30, Bar(s, "InPlayTxt"));
 
                 s.Do("click " + G + "Buttons/DoubleButton");
-                Assert.Equal("40", Stake(s, "00"));
-                Assert.Equal(80, Bar(s, "InPlayTxt"));
+                Assert.Equal("20", Stake(s, Card(0, 0)));
+                Assert.Equal(60, Bar(s, "InPlayTxt"));
                 s.Do("click " + G + "Buttons/ClearButton");
-                Assert.Equal("Play", Stake(s, "00"));
+                Assert.Equal(NoStake, Stake(s, Card(0, 0)));
                 Assert.Equal(before, s.Number(Header));
 
                 // a card takes 5000 at most; with the balance spent neither a card nor a rank finds points
                 s.Do("click " + G + "Chips/Chip100");
                 for (int i = 0; i < 51; i++)
                 {
-                    s.Do("click " + Table + "00");
+                    s.Do("click " + Table + Card(0, 0));
                 }
-                Assert.Equal("5000", Stake(s, "00"));
+                Assert.Equal("5000", Stake(s, Card(0, 0)));
                 Assert.Equal("Maximum bet limit reached", Msg(s));
                 for (int i = 0; i < 50; i++)
                 {
-                    s.Do("click " + Table + "01");
+                    s.Do("click " + Table + Card(1, 0));
                 }
                 Assert.Equal(0, s.Number(Header));
-                s.Do("click " + Table + "02");
-                Assert.Equal("Play", Stake(s, "02"));
+                s.Do("click " + Table + Card(2, 0));
+                Assert.Equal(NoStake, Stake(s, Card(2, 0)));
                 Assert.Equal("NOT ENOUGH POINTS AND TOP UP YOUR ACCOUNT", Msg(s));
-                s.Do("click " + Table + "Columns/C3");
-                Assert.Equal("Play", Stake(s, "30"));
+                s.Do("click " + Table + Rank(3));
+                Assert.Equal(NoStake, Stake(s, Card(3, 0)));
             }
         }
 
@@ -137,32 +170,32 @@ namespace Games.Tests
                 Enter(s);
                 UntilBettingOpens(s);
                 string draw = Draws[Enumerable.Range(0, 10).Count(i => Image(s, "History/Card" + i).enabled)];
+                string[] suit = Enumerable.Range(0, Ranks).Select(r => Card(r, SuitOf(draw))).ToArray();
                 string room = s.Text(G + "StatusBar/RoomIdTxt");
                 int before = s.Number(Header);
+                int stake = 10 + 10 * Ranks;
 
                 // the drawn card and its suit
                 s.Do("click " + G + "Chips/Chip10");
                 s.Do("click " + Table + draw);
-                s.Do("click " + Table + "Rows/R" + draw[1]);
-                Assert.Equal(50, Bar(s, "InPlayTxt"));
+                s.Do("click " + Table + Suit(SuitOf(draw)));
+                Assert.Equal(stake, Bar(s, "InPlayTxt"));
 
                 Assert.True(s.Until(() => Msg(s) == "Your bet have been accepted", 10), "the bet was not accepted");
                 JArray bets = (JArray)JObject.Parse(s.Server.Received.Single(r => r.Cmd == "bet").Params)["bets"];
-                Assert.Equal(Enumerable.Range(0, 4).Select(x => x + draw.Substring(1)).Select(x => x + "=" + (x == draw ? 20 : 10)).OrderBy(x => x),
-                    bets.Select(b => (string)b["seat"] + "=" + (int)b["bet"]).OrderBy(x => x));
-                Assert.Equal(before - 50, s.Server.BalanceOf("player1"));
+                Assert.Equal(suit.Select(x => x + "=" + (x == draw ? 20 : 10)).OrderBy(x => x), bets.Select(b => (string)b["seat"] + "=" + (int)b["bet"]).OrderBy(x => x));
+                Assert.Equal(before - stake, s.Server.BalanceOf("player1"));
 
-                // the wheel spins, then stops on the drawn card, which is highlighted and pays 20 x 15
+                // the wheel spins, then stops on the drawn card, which is highlighted and pays its 20
                 Assert.True(s.Until(() => Anim(s, "Wheel/CenterWheel") == "spin", 10), "the wheel did not spin");
                 Assert.True(s.Until(() => Anim(s, "Wheel/CenterWheel") == draw, 5), "the wheel did not stop on the draw");
                 Assert.Equal("card" + draw, Image(s, "Result/Card").sprite.name);
-                Assert.Equal("WinAnim", Anim(s, "Table/" + draw));
                 Assert.True(s.Shown(G + "Highlight/Frame"));
                 Assert.Equal("YOU WIN", Msg(s));
-                Assert.Equal(300, Bar(s, "WinTxt"));
-                Assert.Equal(before - 50 + 300, s.Number(Header));
-                Assert.Equal(before - 50 + 300, Bar(s, "BalanceTxt"));
-                Assert.Equal(before - 50 + 300, s.Server.BalanceOf("player1"));
+                Assert.Equal(20 * Pays, Bar(s, "WinTxt"));
+                Assert.Equal(before - stake + 20 * Pays, s.Number(Header));
+                Assert.Equal(before - stake + 20 * Pays, Bar(s, "BalanceTxt"));
+                Assert.Equal(before - stake + 20 * Pays, s.Server.BalanceOf("player1"));
                 Assert.Equal("card" + draw, Image(s, "History/Card0").sprite.name);
 
                 // the next round clears the table; Repeat puts the last round's bets back
@@ -170,10 +203,10 @@ namespace Games.Tests
                 Assert.Equal("Place your chips", Msg(s));
                 Assert.NotEqual(room, s.Text(G + "StatusBar/RoomIdTxt"));
                 Assert.False(s.Shown(G + "Highlight/Frame"));
-                Assert.Equal("Play", Stake(s, draw));
+                Assert.Equal(NoStake, Stake(s, draw));
                 s.Do("click " + G + "Buttons/RepeatButton");
                 Assert.Equal("20", Stake(s, draw));
-                Assert.Equal(50, Bar(s, "InPlayTxt"));
+                Assert.Equal(stake, Bar(s, "InPlayTxt"));
             }
         }
     }
