@@ -66,6 +66,8 @@ namespace Host
                 SceneManager.RegisterBuilder("GameS2W2", GameS2W2Scene.Build);
                 SceneManager.RegisterBuilder("GameTez", GameTezScene.Build);
                 SceneManager.RegisterBuilder("GameJJ2", GameJJ2Scene.Build);
+                SceneManager.RegisterBuilder("Game16C", Game16CScene.Build);
+                SceneManager.RegisterBuilder("Game52C", Game52CScene.Build);
                 SceneManager.RegisterBuilder("GameDC", GameDCScene.Build);
                 SceneManager.RegisterBuilder("GameJJ3", GameJJ3Scene.Build);
                 registered = true;

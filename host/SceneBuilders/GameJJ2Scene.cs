@@ -28,8 +28,14 @@ namespace Host.SceneBuilders
     {
         public static void Build()
         {
-            GameObject root = Ui.Root("GameJJ2");
-            GameJoker game = root.AddComponent<GameJoker>();
+            Build<GameJoker>("GameJJ2", root => Table(root, 3, 4));
+        }
+
+        /// <summary>The scene of a game of these scripts: its controller T, its name and its table.</summary>
+        public static void Build<T>(string name, Func<GameObject, GameObject> makeTable) where T : GameJoker
+        {
+            GameObject root = Ui.Root(name);
+            T game = root.AddComponent<T>();
             GameObject gameCanvas = Ui.Root("GameCanvas");
             gameCanvas.AddComponent<Canvas>();
             GameObject prefabs = Ui.Inactive(new GameObject("~Prefabs"));
@@ -41,7 +47,7 @@ namespace Host.SceneBuilders
             game.wheel = Wheel(root, prefabs).gameObject;
             game.Result = Result(root);
             game.highlight = Highlight(root).gameObject;
-            GameObject table = Table(root, 3, 4);
+            GameObject table = makeTable(root);
             game.buttonBlocker = Ui.Inactive(Ui.Image(table, "ButtonBlocker").gameObject);
             game.selectedChip = Chips(root, GameABScene.ChipValues, out game.chipHighlight);
 
@@ -106,16 +112,22 @@ namespace Host.SceneBuilders
             return table;
         }
 
-        /// <summary>
-        /// A card: Image, Button (a click bets), ButtonJJ (a right click undoes), Animator
-        /// ("WinAnim"); child 0 its face (0 the card's art "card" + name, 1 its name, 2 the bet
-        /// marker), 1 hover, 2 glow, 3 its stake.
-        /// </summary>
+        /// <summary>A card with ButtonJJ (a click bets, a right click undoes).</summary>
         public static ButtonJJ Seat(GameObject parent, string name)
         {
-            Button button = Ui.Button(parent, name, null);
+            Button button = Card(parent, name);
             ButtonJJ seat = button.gameObject.AddComponent<ButtonJJ>();
             button.onClick.AddListener(seat.numberSelection);
+            return seat;
+        }
+
+        /// <summary>
+        /// A card: Image, Button, Animator ("WinAnim"); child 0 its face (0 the card's art "card" +
+        /// name, 1 its name, 2 the bet marker), 1 hover, 2 glow, 3 its stake.
+        /// </summary>
+        public static Button Card(GameObject parent, string name)
+        {
+            Button button = Ui.Button(parent, name, null);
             button.gameObject.AddComponent<Animator>();
             GameObject face = Ui.Image(button.gameObject, "Face").gameObject;
             Ui.Image(face, "Card").sprite = Ui.Asset<Sprite>("card" + name);
@@ -124,7 +136,7 @@ namespace Host.SceneBuilders
             Ui.Image(button.gameObject, "Hover");
             Ui.Image(button.gameObject, "Glow");
             Stake(button.gameObject, "Play");
-            return seat;
+            return button;
         }
 
         /// <summary>
