@@ -19,27 +19,9 @@ namespace Games.Tests
         /// <summary>Room AB1's draws with the seed 7, in order.</summary>
         static readonly string[] Draws = { "69", "97", "44", "04", "68", "91", "31", "97" };
 
-        static void Enter(TestSession s)
-        {
-            Assert.True(s.Login("player1", "pass1"));
-            s.Do("click Canvas/Lobby/Panel/Games/AB1");
-            Assert.True(s.Until(() => s.Shown("Canvas/GameAB"), 10), "the game did not open");
-        }
-
-        static int Number(TestSession s, string path)
-        {
-            int n;
-            return int.TryParse(s.Text(path), out n) ? n : -1;
-        }
-
         static int Timer(TestSession s)
         {
-            return Number(s, G + "StatusBar/TimerTxt");
-        }
-
-        static int Balance(TestSession s)
-        {
-            return Number(s, "Canvas/Header/Bar/Balance/BalChipTxt");
+            return s.Number(G + "StatusBar/TimerTxt");
         }
 
         static string InPlay(TestSession s)
@@ -99,7 +81,7 @@ namespace Games.Tests
                 Assert.Equal("6", s.Text(G + "History/Row0/Digit1"));
                 Assert.Equal("9", s.Text(G + "History/Row0/Digit2"));
                 Assert.Equal(string.Empty, s.Text(G + "History/Row1/Number"));
-                Assert.Equal(s.Server.BalanceOf("player1"), Balance(s));
+                Assert.Equal(s.Server.BalanceOf("player1"), s.HeaderBalance());
                 Assert.NotEqual(string.Empty, s.Text(G + "StatusBar/RoomIdTxt"));
 
                 UntilBettingOpens(s);
@@ -122,13 +104,13 @@ namespace Games.Tests
         {
             using (TestSession s = new TestSession(roundSeconds: 8))
             {
-                Enter(s);
+                s.Enter("AB1", "Canvas/GameAB");
                 UntilBettingOpens(s);
                 string draw = NextDraw(s);
                 string andar = "A" + draw[1];
                 string bahar = "B" + draw[0];
                 string room = s.Text(G + "StatusBar/RoomIdTxt");
-                int before = Balance(s);
+                int before = s.HeaderBalance();
 
                 s.Do("click " + G + "Chips/Chip10");
                 foreach (string seat in new[] { andar, bahar, draw, draw })
@@ -139,7 +121,7 @@ namespace Games.Tests
                 Assert.Equal("10", Chips(s, bahar));
                 Assert.Equal("20", Chips(s, draw));
                 Assert.Equal("40", InPlay(s));
-                Assert.Equal(before - 40, Balance(s));
+                Assert.Equal(before - 40, s.HeaderBalance());
 
                 // sent at stop_betting and accepted
                 Assert.True(s.Until(() => Msg(s) == "Your bet have been accepted", 10), "the bet was not accepted");
@@ -168,7 +150,7 @@ namespace Games.Tests
                 Assert.Equal("90", s.Text(G + "BetSlotInfoLayer/WinDialog(Clone)/AndarWinTxt"));
                 Assert.Equal("90", s.Text(G + "BetSlotInfoLayer/WinDialog(Clone)/BaharWinTxt"));
                 Assert.Equal("1800", s.Text(G + "BetSlotInfoLayer/WinDialog(Clone)/DoubleWinTxt"));
-                Assert.Equal(before - 40 + 1980, Balance(s));
+                Assert.Equal(before - 40 + 1980, s.HeaderBalance());
                 Assert.Equal(before - 40 + 1980, s.Server.BalanceOf("player1"));
                 Assert.Equal(draw, s.Text(G + "History/Row0/Number"));
 
@@ -202,9 +184,9 @@ namespace Games.Tests
         {
             using (TestSession s = new TestSession(roundSeconds: 8))
             {
-                Enter(s);
+                s.Enter("AB1", "Canvas/GameAB");
                 UntilBettingOpens(s);
-                int before = Balance(s);
+                int before = s.HeaderBalance();
                 s.Do("click " + G + "Chips/Chip10");
 
                 s.Do("click " + G + "RandomButtons/Random5");
@@ -234,13 +216,13 @@ namespace Games.Tests
                 s.Do("click " + G + "Buttons/TripleButton");
                 Assert.Equal("60", Chips(s, "A1"));
                 Assert.Equal("1560", InPlay(s));
-                Assert.Equal(before - 1560, Balance(s));
+                Assert.Equal(before - 1560, s.HeaderBalance());
 
                 s.Do("click " + G + "Buttons/ClearButton");
                 Assert.Equal(string.Empty, Chips(s, "A1"));
                 Assert.Empty(DoubleSeatsWithChips(s));
                 Assert.Equal("0", InPlay(s));
-                Assert.Equal(before, Balance(s));
+                Assert.Equal(before, s.HeaderBalance());
             }
         }
 
@@ -249,7 +231,7 @@ namespace Games.Tests
         {
             using (TestSession s = new TestSession(roundSeconds: 8))
             {
-                Enter(s);
+                s.Enter("AB1", "Canvas/GameAB");
                 UntilBettingOpens(s);
                 s.Do("click " + G + "Chips/Chip100");
                 // a seat takes 5000 at most
@@ -265,7 +247,7 @@ namespace Games.Tests
                 {
                     s.Do("click " + G + "Table/Rows/R" + row);
                 }
-                Assert.Equal(0, Balance(s));
+                Assert.Equal(0, s.HeaderBalance());
                 s.Do("click " + Seat("B2"));
                 Assert.Equal(string.Empty, Chips(s, "B2"));
                 Assert.Equal("NOT ENOUGH POINTS AND TOP UP YOUR ACCOUNT", Msg(s));

@@ -19,16 +19,7 @@ namespace Games.Tests
         /// <summary>Room ABC1's draws with the seed 7, in order: value, suit, side (0 andar).</summary>
         static readonly string[] Draws = { "0121", "0110", "0420", "0501", "0410" };
 
-        static void Enter(TestSession s)
-        {
-            Assert.True(s.Login("player1", "pass1"));
-            s.Do("click Canvas/Lobby/Panel/Games/ABC1");
-            Assert.True(s.Until(() => s.Shown("Canvas/GameABC"), 10), "the game did not open");
-        }
-
-        static int Number(TestSession s, string path) => int.TryParse(s.Text(path), out int n) ? n : -1;
-        static int Timer(TestSession s) => Number(s, G + "StatusBar/TimerTxt");
-        static int Balance(TestSession s) => Number(s, "Canvas/Header/Bar/Balance/BalChipTxt");
+        static int Timer(TestSession s) => s.Number(G + "StatusBar/TimerTxt");
         static string InPlay(TestSession s) => s.Text(G + "StatusBar/InPlayTxt");
         static string Msg(TestSession s) => s.Text(G + "StatusBar/MsgTxt");
         static string Sprite(TestSession s, string path) => s.Find(path).GetComponent<Image>().sprite?.name;
@@ -65,8 +56,8 @@ namespace Games.Tests
                 Assert.True(s.Until(() => s.Shown(G + "ScoreCard/Row0") && s.Text(G + "ScoreCard/Row0/Side") == "BAHAR", 10));
                 Assert.Equal("TWO_Club", Sprite(s, G + "ScoreCard/Row0/Card"));
                 Assert.False(s.Shown(G + "ScoreCard/Row1"));
-                Assert.Equal(s.Server.BalanceOf("player1"), Balance(s));
-                Assert.Equal(s.Server.BalanceOf("player1"), Number(s, G + "StatusBar/BalanceTxt"));
+                Assert.Equal(s.Server.BalanceOf("player1"), s.HeaderBalance());
+                Assert.Equal(s.Server.BalanceOf("player1"), s.Number(G + "StatusBar/BalanceTxt"));
                 Assert.NotEqual(string.Empty, s.Text(G + "StatusBar/RoomIdTxt"));
 
                 UntilBettingOpens(s);
@@ -89,7 +80,7 @@ namespace Games.Tests
         {
             using (TestSession s = new TestSession(roundSeconds: 8))
             {
-                Enter(s);
+                s.Enter("ABC1", "Canvas/GameABC");
                 UntilBettingOpens(s);
                 string draw = Draws[Enumerable.Range(0, 10).Count(i => s.Shown(G + "ScoreCard/Row" + i))];
                 string value = ((CardValue)int.Parse(draw.Substring(0, 2))).ToString();
@@ -97,7 +88,7 @@ namespace Games.Tests
                 string lost = draw[3] == '0' ? "BAHAR" : "ANDAR";
                 string card = value + "_" + (CardSuite)(draw[2] - '0');
                 string room = s.Text(G + "StatusBar/RoomIdTxt");
-                int before = Balance(s);
+                int before = s.HeaderBalance();
 
                 s.Do("click " + G + "Chips/Chip100");
                 Click(s, value, side, lost);
@@ -121,8 +112,8 @@ namespace Games.Tests
                 Assert.True(s.Until(() => s.Shown(G + "WinDialog"), 2), "no win dialog");
                 Assert.Equal("1400", s.Text(G + "WinDialog/WinTxt"));
                 Assert.Equal(before + 1100, s.Server.BalanceOf("player1"));
-                Assert.Equal(before + 1100, Balance(s));
-                Assert.Equal(before + 1100, Number(s, G + "StatusBar/BalanceTxt"));
+                Assert.Equal(before + 1100, s.HeaderBalance());
+                Assert.Equal(before + 1100, s.Number(G + "StatusBar/BalanceTxt"));
 
                 // the next round, where Repeat puts the bets back
                 UntilBettingOpens(s);
@@ -142,9 +133,9 @@ namespace Games.Tests
         {
             using (TestSession s = new TestSession(roundSeconds: 8))
             {
-                Enter(s);
+                s.Enter("ABC1", "Canvas/GameABC");
                 UntilBettingOpens(s);
-                int before = Balance(s);
+                int before = s.HeaderBalance();
                 string[] each = { "KING", "SMALL", "PERFECT", "BIG", "SPADE", "HEART", "DIAMOND", "CLUB", "RED", "BLACK", "ANDAR", "BAHAR" };
                 s.Do("click " + G + "Chips/Chip100");
                 Click(s, each);
@@ -163,12 +154,12 @@ namespace Games.Tests
                 Assert.Equal("240", Bet(s, "KING"));
                 Assert.Equal("200", Bet(s, "BAHAR"));
                 Assert.Equal("2240", InPlay(s));
-                Assert.Equal(before - 2240, Balance(s));
+                Assert.Equal(before - 2240, s.HeaderBalance());
 
                 s.Do("click " + G + "Buttons/ClearButton");
                 Assert.All(each, b => Assert.Equal(string.Empty, Bet(s, b)));
                 Assert.Equal("0", InPlay(s));
-                Assert.Equal(before, Balance(s));
+                Assert.Equal(before, s.HeaderBalance());
             }
         }
 
@@ -177,7 +168,7 @@ namespace Games.Tests
         {
             using (TestSession s = new TestSession(roundSeconds: 8))
             {
-                Enter(s);
+                s.Enter("ABC1", "Canvas/GameABC");
                 UntilBettingOpens(s);
                 s.Do("click " + G + "Chips/Chip1000");
                 // a button takes 5000 at most
@@ -186,14 +177,14 @@ namespace Games.Tests
                 Assert.Equal("Maximum bet limit reached", Msg(s));
 
                 Click(s, "BLACK", "BLACK", "BLACK", "BLACK", "BLACK");
-                Assert.Equal(0, Balance(s));
+                Assert.Equal(0, s.HeaderBalance());
                 Click(s, "ANDAR");
                 Assert.Equal(string.Empty, Bet(s, "ANDAR"));
                 Assert.Equal("NOT ENOUGH POINTS AND TOP UP YOUR ACCOUNT", Msg(s));
 
                 s.Do("click Canvas/Header/Bar/CloseGameButton");
                 Assert.True(s.Until(() => s.Shown("Canvas/Lobby"), 10), "the game did not close to the lobby");
-                Assert.Equal(s.Server.BalanceOf("player1"), Balance(s));
+                Assert.Equal(s.Server.BalanceOf("player1"), s.HeaderBalance());
             }
         }
     }

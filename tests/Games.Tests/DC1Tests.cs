@@ -19,27 +19,9 @@ namespace Games.Tests
         /// <summary>Room DC1's draws with the seed 7, in order.</summary>
         static readonly string[] Draws = { "47", "04", "45", "90", "17", "17", "83", "96" };
 
-        static void Enter(TestSession s)
-        {
-            Assert.True(s.Login("player1", "pass1"));
-            s.Do("click Canvas/Lobby/Panel/Games/DC1");
-            Assert.True(s.Until(() => s.Shown("Canvas/GameDC"), 10), "the game did not open");
-        }
-
-        static int Number(TestSession s, string path)
-        {
-            int n;
-            return int.TryParse(s.Text(path), out n) ? n : -1;
-        }
-
         static int Timer(TestSession s)
         {
-            return Number(s, G + "StatusBar/TimerTxt");
-        }
-
-        static int Balance(TestSession s)
-        {
-            return Number(s, "Canvas/Header/Bar/Balance/BalChipTxt");
+            return s.Number(G + "StatusBar/TimerTxt");
         }
 
         static string InPlay(TestSession s)
@@ -92,8 +74,8 @@ namespace Games.Tests
                 s.Do("click Canvas/Lobby/Panel/Games/DC1");
                 Assert.True(s.Until(() => s.Shown("Canvas/GameDC") && s.Text(G + "History/Row0/Number") == Draws[0], 10));
                 Assert.Equal(string.Empty, s.Text(G + "History/Row1/Number"));
-                Assert.Equal(s.Server.BalanceOf("player1"), Balance(s));
-                Assert.Equal(Balance(s), Number(s, G + "StatusBar/BalanceTxt"));
+                Assert.Equal(s.Server.BalanceOf("player1"), s.HeaderBalance());
+                Assert.Equal(s.HeaderBalance(), s.Number(G + "StatusBar/BalanceTxt"));
                 Assert.NotEqual(string.Empty, s.Text(G + "StatusBar/RoomIdTxt"));
                 // in the game the lobby tab is off and the game tab names the game
                 Assert.False(s.Find("Canvas/Header/Tabs/LobbyTab").GetComponent<Button>().interactable);
@@ -121,12 +103,12 @@ namespace Games.Tests
         {
             using (TestSession s = new TestSession(roundSeconds: 8))
             {
-                Enter(s);
+                s.Enter("DC1", "Canvas/GameDC");
                 UntilBettingOpens(s);
                 string draw = NextDraw(s);
                 string single = draw.Substring(1);
                 string room = s.Text(G + "StatusBar/RoomIdTxt");
-                int before = Balance(s);
+                int before = s.HeaderBalance();
 
                 s.Do("click " + G + "Chips/Chip10");
                 Assert.True(s.Shown(G + "Chips/ChipHighLight"));
@@ -137,7 +119,7 @@ namespace Games.Tests
                 Assert.Equal("10", Chips(s, single));
                 Assert.Equal("20", Chips(s, draw));
                 Assert.Equal("30", InPlay(s));
-                Assert.Equal(before - 30, Balance(s));
+                Assert.Equal(before - 30, s.HeaderBalance());
 
                 // sent at stop_betting and accepted
                 Assert.True(s.Until(() => Msg(s) == "Your bet have been accepted", 10), "the bet was not accepted");
@@ -161,8 +143,8 @@ namespace Games.Tests
                 Assert.Equal("1890", s.Text(G + "WinDialog/WinTxt"));
                 Assert.Equal("90", s.Text(G + "WinDialog/SingleWinTxt"));
                 Assert.Equal("1800", s.Text(G + "WinDialog/DoubleWinTxt"));
-                Assert.Equal(before - 30 + 1890, Balance(s));
-                Assert.Equal(before - 30 + 1890, Number(s, G + "StatusBar/BalanceTxt"));
+                Assert.Equal(before - 30 + 1890, s.HeaderBalance());
+                Assert.Equal(before - 30 + 1890, s.Number(G + "StatusBar/BalanceTxt"));
                 Assert.Equal(before - 30 + 1890, s.Server.BalanceOf("player1"));
                 Assert.Equal(draw, s.Text(G + "History/Row0/Number"));
 
@@ -179,7 +161,7 @@ namespace Games.Tests
                 Assert.Equal("10", Chips(s, single));
                 Assert.Equal("20", Chips(s, draw));
                 Assert.Equal("30", InPlay(s));
-                Assert.Equal(before - 30 + 1890 - 30, Balance(s));
+                Assert.Equal(before - 30 + 1890 - 30, s.HeaderBalance());
             }
         }
 
@@ -188,9 +170,9 @@ namespace Games.Tests
         {
             using (TestSession s = new TestSession(roundSeconds: 8))
             {
-                Enter(s);
+                s.Enter("DC1", "Canvas/GameDC");
                 UntilBettingOpens(s);
-                int before = Balance(s);
+                int before = s.HeaderBalance();
                 s.Do("click " + G + "Chips/Chip10");
 
                 s.Do("click " + G + "RandomButtons/Random5");
@@ -220,13 +202,13 @@ namespace Games.Tests
                 s.Do("click " + G + "Buttons/DoubleButton");
                 Assert.Equal("20", Chips(s, "1"));
                 Assert.Equal("320", InPlay(s));
-                Assert.Equal(before - 320, Balance(s));
+                Assert.Equal(before - 320, s.HeaderBalance());
 
                 s.Do("click " + G + "Buttons/ClearButton");
                 Assert.Equal(string.Empty, Chips(s, "1"));
                 Assert.Empty(DoubleSeatsWithChips(s));
                 Assert.Equal("0", InPlay(s));
-                Assert.Equal(before, Balance(s));
+                Assert.Equal(before, s.HeaderBalance());
 
                 // a seat takes 5000 at most
                 s.Do("click " + G + "Chips/Chip100");
@@ -242,7 +224,7 @@ namespace Games.Tests
                 {
                     s.Do("click " + G + "Table/Rows/" + row);
                 }
-                Assert.Equal(0, Balance(s));
+                Assert.Equal(0, s.HeaderBalance());
                 s.Do("click " + Seat("2"));
                 Assert.Equal(string.Empty, Chips(s, "2"));
                 Assert.Equal("NOT ENOUGH POINTS AND TOP UP YOUR ACCOUNT", Msg(s));

@@ -13,23 +13,9 @@ namespace Games.Tests
     public class HR1Tests
     {
         const string G = "Canvas/GameTez/";
-        const string Balance = "Canvas/Header/Bar/Balance/BalChipTxt";
 
         /// <summary>Room HR1's winning horses with the seed 7, in order.</summary>
         static readonly string[] Draws = { "2", "7", "8", "9", "3", "1", "9", "5" };
-
-        static void Enter(TestSession s)
-        {
-            Assert.True(s.Login("player1", "pass1"));
-            s.Do("click Canvas/Lobby/Panel/Games/HR1");
-            Assert.True(s.Until(() => s.Shown("Canvas/GameTez"), 10), "the game did not open");
-        }
-
-        static int Number(TestSession s, string path)
-        {
-            int n;
-            return int.TryParse(s.Text(path), out n) ? n : -1;
-        }
 
         static string Msg(TestSession s)
         {
@@ -39,7 +25,7 @@ namespace Games.Tests
         /// <summary>Waits for a round that still has a second or more for bets.</summary>
         static void UntilBettingOpens(TestSession s)
         {
-            Assert.True(s.Until(() => Number(s, G + "StatusBar/TimerTxt") >= 7 && s.Shown(G + "Betting") && !s.Shown(G + "Betting/ButtonBlocker"), 40), "no round opened for bets");
+            Assert.True(s.Until(() => s.Number(G + "StatusBar/TimerTxt") >= 7 && s.Shown(G + "Betting") && !s.Shown(G + "Betting/ButtonBlocker"), 40), "no round opened for bets");
         }
 
         /// <summary>A horse's seat: horse 10 bets on seat 0.</summary>
@@ -73,19 +59,19 @@ namespace Games.Tests
                 Assert.Equal("horse2", s.Find(G + "PrevSpinPanel/HorsePhoto").GetComponent<UnityEngine.UI.Image>().sprite.name);
                 Assert.Equal(Draws[0], s.Text(G + "ScoreCard/Row0/LuckyNo"));
                 Assert.Equal(string.Empty, s.Text(G + "ScoreCard/Row1/LuckyNo"));
-                Assert.Equal(s.Server.BalanceOf("player1"), Number(s, G + "StatusBar/BalanceTxt"));
-                Assert.Equal(s.Server.BalanceOf("player1"), Number(s, Balance));
+                Assert.Equal(s.Server.BalanceOf("player1"), s.Number(G + "StatusBar/BalanceTxt"));
+                Assert.Equal(s.Server.BalanceOf("player1"), s.HeaderBalance());
                 Assert.Contains("TZ", s.Text(G + "StatusBar/RoomIdTxt"));
 
                 UntilBettingOpens(s);
                 Assert.False(s.Shown(G + "PrevSpinPanel"));
-                int left = Number(s, G + "StatusBar/TimerTxt");
+                int left = s.Number(G + "StatusBar/TimerTxt");
                 s.Do("click " + G + "Betting/Buttons/InfoButton");
                 Assert.True(s.Shown(G + "InfoPanel/GameHistoryCont"));
                 s.Do("click " + G + "InfoPanel/CloseButton");
                 Assert.False(s.Shown(G + "InfoPanel"));
                 s.Do("wait 1.2");
-                Assert.InRange(Number(s, G + "StatusBar/TimerTxt"), 1, left - 1);
+                Assert.InRange(s.Number(G + "StatusBar/TimerTxt"), 1, left - 1);
 
                 s.Do("click Canvas/Header/Bar/CloseGameButton");
                 Assert.True(s.Until(() => s.Shown("Canvas/Lobby") && !s.Shown("Canvas/GameTez"), 10), "the game did not close to the lobby");
@@ -98,9 +84,9 @@ namespace Games.Tests
         {
             using (TestSession s = new TestSession(roundSeconds: 8))
             {
-                Enter(s);
+                s.Enter("HR1", "Canvas/GameTez");
                 UntilBettingOpens(s);
-                int before = Number(s, Balance);
+                int before = s.HeaderBalance();
                 s.Do("click " + G + "Betting/Chips/Chip10");
                 s.Do("click " + Seat(3));
                 s.Do("click " + Seat(3));
@@ -121,12 +107,12 @@ namespace Games.Tests
                 Assert.Equal("40", Chips(s, 3));
                 Assert.Equal("20", Chips(s, 10));
                 Assert.Equal("220", s.Text(G + "StatusBar/InPlayTxt"));
-                Assert.Equal(before - 220, Number(s, Balance));
+                Assert.Equal(before - 220, s.HeaderBalance());
 
                 s.Do("click " + G + "Betting/Buttons/ClearButton");
                 Assert.All(Enumerable.Range(1, 10), h => Assert.Equal(string.Empty, Chips(s, h)));
                 Assert.Equal("0", s.Text(G + "StatusBar/InPlayTxt"));
-                Assert.Equal(before, Number(s, Balance));
+                Assert.Equal(before, s.HeaderBalance());
             }
         }
 
@@ -135,17 +121,17 @@ namespace Games.Tests
         {
             using (TestSession s = new TestSession(roundSeconds: 8))
             {
-                Enter(s);
+                s.Enter("HR1", "Canvas/GameTez");
                 UntilBettingOpens(s);
                 int draw = int.Parse(Draws[Enumerable.Range(0, 10).Count(i => s.Text(G + "ScoreCard/Row" + i + "/LuckyNo") != string.Empty)]);
                 int other = draw % 10 + 1;
                 string room = s.Text(G + "StatusBar/RoomIdTxt");
-                int before = Number(s, Balance);
+                int before = s.HeaderBalance();
                 s.Do("click " + G + "Betting/Chips/Chip20");
                 s.Do("click " + Seat(draw));
                 s.Do("click " + Seat(other));
                 Assert.Equal("40", s.Text(G + "StatusBar/InPlayTxt"));
-                Assert.Equal(before - 40, Number(s, Balance));
+                Assert.Equal(before - 40, s.HeaderBalance());
 
                 // sent at stop_betting and accepted
                 Assert.True(s.Until(() => Msg(s) == "Your bet have been accepted", 10), "the bet was not accepted");
@@ -167,8 +153,8 @@ namespace Games.Tests
                 Assert.Equal("180", s.Text(G + "InfoLayer/WinDialog/WinTxt"));
                 Assert.Equal("YOU WIN", Msg(s));
                 Assert.Equal(before - 40 + 180, s.Server.BalanceOf("player1"));
-                Assert.Equal(before - 40 + 180, Number(s, Balance));
-                Assert.Equal(before - 40 + 180, Number(s, G + "StatusBar/BalanceTxt"));
+                Assert.Equal(before - 40 + 180, s.HeaderBalance());
+                Assert.Equal(before - 40 + 180, s.Number(G + "StatusBar/BalanceTxt"));
                 Assert.Equal(draw.ToString(), s.Text(G + "ScoreCard/Row0/LuckyNo"));
 
                 // the next round, and Repeat puts the bets back
@@ -188,7 +174,7 @@ namespace Games.Tests
         {
             using (TestSession s = new TestSession(roundSeconds: 8))
             {
-                Enter(s);
+                s.Enter("HR1", "Canvas/GameTez");
                 UntilBettingOpens(s);
                 s.Do("click " + G + "Betting/Chips/Chip100");
                 // a horse takes 5000 at most
@@ -205,14 +191,14 @@ namespace Games.Tests
                 {
                     s.Do("click " + Seat(2));
                 }
-                Assert.Equal(0, Number(s, Balance));
+                Assert.Equal(0, s.HeaderBalance());
                 s.Do("click " + G + "Betting/EVENS");
                 Assert.Equal(string.Empty, Chips(s, 4));
                 Assert.Equal("NOT ENOUGH POINTS AND TOP UP YOUR ACCOUNT", Msg(s));
                 Assert.Equal("NOT ENOUGH POINTS AND TOP UP YOUR ACCOUNT OR CONTACT ADMINISTATOR", s.Text("Canvas/AlertDialog/Text"));
                 s.Do("click " + Seat(3));
                 Assert.Equal(string.Empty, Chips(s, 3));
-                Assert.Equal(0, Number(s, Balance));
+                Assert.Equal(0, s.HeaderBalance());
             }
         }
     }

@@ -14,13 +14,6 @@ namespace Games.Tests
         const string Bar = "Canvas/Header/Bar/";
         const string Game = "Canvas/GameAB/";
 
-        static void EnterAB1(TestSession s, string user = "player1", string password = "pass1")
-        {
-            Assert.True(s.Login(user, password));
-            s.Do("click Canvas/Lobby/Panel/Games/AB1");
-            Assert.True(s.Until(() => s.Shown("Canvas/GameAB"), 15), "the game did not open");
-        }
-
         static void LogOut(TestSession s)
         {
             s.Do("click " + Bar + "ExitButton");
@@ -34,7 +27,7 @@ namespace Games.Tests
         {
             using (TestSession s = new TestSession())
             {
-                EnterAB1(s);
+                s.Enter("AB1", "Canvas/GameAB", seconds: 15);
                 s.Do("click Canvas/Header/Tabs/LobbyTab");
                 Assert.True(s.Shown("Canvas/Lobby") && s.Shown("Canvas/FrontPanel") && s.Shown("Canvas/GameAB"));
                 s.Do("click " + Bar + "CloseGameButton");
@@ -50,10 +43,10 @@ namespace Games.Tests
         {
             using (TestSession s = new TestSession())
             {
-                EnterAB1(s);
+                s.Enter("AB1", "Canvas/GameAB", seconds: 15);
                 LogOut(s);
                 Assert.Null(s.Find("Canvas/GameAB"));
-                EnterAB1(s);
+                s.Enter("AB1", "Canvas/GameAB", seconds: 15);
                 s.Do("click " + Bar + "CloseGameButton");
                 Assert.True(s.Until(() => s.Find("Canvas/GameAB") == null && s.Shown("Canvas/Lobby"), 10));
                 LogOut(s);
@@ -133,7 +126,7 @@ namespace Games.Tests
             // Betting stops 6 s before the draw: 10 s rounds leave the bet a few seconds.
             using (TestSession s = new TestSession(roundSeconds: 10))
             {
-                EnterAB1(s);
+                s.Enter("AB1", "Canvas/GameAB", seconds: 15);
                 Button info = s.Find(Game + "Buttons/InfoButton").GetComponent<Button>();
                 // A round's first seconds (the timer shows once the game has its init).
                 int left = 0;

@@ -29,8 +29,6 @@ namespace Games.Tests
 
         static int Timer(TestSession s) => s.Number(G + "StatusBar/TimerTxt");
 
-        static int Balance(TestSession s) => s.Number("Canvas/Header/Bar/Balance/BalChipTxt");
-
         static string Bar(TestSession s, string text) => s.Text(G + "StatusBar/" + text);
 
         static string Stake(TestSession s, string seatOrGroup) => s.Text(Table + seatOrGroup + "/Stake/Value");
@@ -59,8 +57,8 @@ namespace Games.Tests
                 Assert.Equal("card" + FirstDraw, Image(s, "History/Card0").sprite.name);
                 Assert.NotEqual(string.Empty, s.Text(G + "History/Card0/Time"));
                 Assert.False(Image(s, "History/Card1").enabled);
-                Assert.Equal(s.Server.BalanceOf("player1"), Balance(s));
-                Assert.Equal(Balance(s), s.Number(G + "StatusBar/BalanceTxt"));
+                Assert.Equal(s.Server.BalanceOf("player1"), s.HeaderBalance());
+                Assert.Equal(s.HeaderBalance(), s.Number(G + "StatusBar/BalanceTxt"));
                 Assert.NotEqual(string.Empty, Bar(s, "RoomIdTxt"));
 
                 UntilBettingOpens(s);
@@ -87,7 +85,7 @@ namespace Games.Tests
             {
                 Enter(s);
                 UntilBettingOpens(s);
-                int before = Balance(s);
+                int before = s.HeaderBalance();
                 s.Do("click " + G + "Chips/Chip10");
 
                 // row 1 is 01, 11, 21; column 0 is 00, 01, 02, 03; a group shows its chip once all its cards hold one
@@ -99,7 +97,7 @@ namespace Games.Tests
                 Assert.Equal("10", Stake(s, "Rows/R1"));
                 Assert.Equal("10", Stake(s, "Columns/C0"));
                 Assert.Equal("90", Bar(s, "InPlayTxt"));
-                Assert.Equal(before - 90, Balance(s));
+                Assert.Equal(before - 90, s.HeaderBalance());
 
                 // a right click on a card takes back its last step, here column 0's chip
                 s.Do("rclick " + Table + "01");
@@ -117,12 +115,12 @@ namespace Games.Tests
                 Assert.Equal("60", Stake(s, "00"));
                 Assert.Equal("20", Stake(s, "03"));
                 Assert.Equal("100", Bar(s, "InPlayTxt"));
-                Assert.Equal(before - 100, Balance(s));
+                Assert.Equal(before - 100, s.HeaderBalance());
 
                 s.Do("click " + G + "Buttons/ClearButton");
                 Assert.Equal(string.Empty, Stake(s, "00"));
                 Assert.Equal("0", Bar(s, "InPlayTxt"));
-                Assert.Equal(before, Balance(s));
+                Assert.Equal(before, s.HeaderBalance());
                 Assert.True(s.Shown(G + "Buttons/DoubleButton"));
 
                 // a card takes 5000 at most; another card spends the other 5000, then neither a
@@ -138,7 +136,7 @@ namespace Games.Tests
                 {
                     s.Do("click " + Table + "01");
                 }
-                Assert.Equal(0, Balance(s));
+                Assert.Equal(0, s.HeaderBalance());
                 s.Do("click " + Table + "Columns/C2");
                 Assert.Equal(string.Empty, Stake(s, "20"));
                 Assert.Equal("NOT ENOUGH POINTS AND TOP UP YOUR ACCOUNT", Bar(s, "MsgTxt"));
@@ -155,7 +153,7 @@ namespace Games.Tests
                 Enter(s);
                 UntilBettingOpens(s);
                 string room = Bar(s, "RoomIdTxt");
-                int before = Balance(s);
+                int before = s.HeaderBalance();
 
                 // every card holds 10: the drawn one pays 10 x 11
                 s.Do("click " + G + "Chips/Chip10");
@@ -180,7 +178,7 @@ namespace Games.Tests
                 Assert.True(Anim(s, "Table/" + draw + "/Bet").enabled);
                 Assert.Equal("YOU WIN", Bar(s, "MsgTxt"));
                 Assert.Equal("110", Bar(s, "WinTxt"));
-                Assert.Equal(before - 10, Balance(s));
+                Assert.Equal(before - 10, s.HeaderBalance());
                 Assert.Equal(before - 10, s.Number(G + "StatusBar/BalanceTxt"));
                 Assert.Equal(before - 10, s.Server.BalanceOf("player1"));
 
@@ -215,7 +213,7 @@ namespace Games.Tests
             {
                 Enter(s, UIManager.InputType.Keyboard);
                 UntilBettingOpens(s);
-                int before = Balance(s);
+                int before = s.HeaderBalance();
 
                 // a click opens the card's field in place of a bet
                 s.Do("click " + Table + "00");
@@ -223,7 +221,7 @@ namespace Games.Tests
                 Assert.Equal("0", Bar(s, "InPlayTxt"));
                 s.Do("type " + Table + "00/Input/Field 250");
                 Assert.Equal("250", Stake(s, "00"));
-                Assert.Equal(before - 250, Balance(s));
+                Assert.Equal(before - 250, s.HeaderBalance());
 
                 s.Do("click " + Table + "01");
                 Assert.False(s.Shown(Table + "00/Input/Field"));
@@ -234,7 +232,7 @@ namespace Games.Tests
                 s.Do("type " + Table + "01/Input/Field ");
                 Assert.Equal(string.Empty, Stake(s, "01"));
                 Assert.Equal("250", Bar(s, "InPlayTxt"));
-                Assert.Equal(before - 250, Balance(s));
+                Assert.Equal(before - 250, s.HeaderBalance());
 
                 Assert.True(s.Until(() => Bar(s, "MsgTxt") == "Your bet have been accepted", 10), "the bet was not accepted");
                 JArray bets = (JArray)JObject.Parse(s.Server.Received.Single(r => r.Cmd == "bet").Params)["bets"];

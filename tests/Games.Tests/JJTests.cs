@@ -19,13 +19,6 @@ namespace Games.Tests
         /// <summary>Room JJ1's draws with the seed 7, in order.</summary>
         static readonly string[] Draws = { "23", "10", "01", "01", "13", "00", "03", "11" };
 
-        static void Enter(TestSession s, string room)
-        {
-            Assert.True(s.Login("player1", "pass1"));
-            s.Do("click Canvas/Lobby/Panel/Games/" + room);
-            Assert.True(s.Until(() => s.Shown("Canvas/GameJJ2"), 10), "the game did not open");
-        }
-
         /// <summary>A number the status bar shows, -1 for none.</summary>
         static int Number(TestSession s, string text)
         {
@@ -100,7 +93,7 @@ namespace Games.Tests
         {
             using (TestSession s = new TestSession(roundSeconds: 8))
             {
-                Enter(s, "JJ2");
+                s.Enter("JJ2", "Canvas/GameJJ2");
                 UntilBettingOpens(s);
                 int before = Balance(s);
                 s.Do("click " + G + "Chips/Chip10");
@@ -145,7 +138,7 @@ namespace Games.Tests
         {
             using (TestSession s = new TestSession(roundSeconds: 8))
             {
-                Enter(s, "JJ1");
+                s.Enter("JJ1", "Canvas/GameJJ2");
                 UntilBettingOpens(s);
                 string draw = Draws[Enumerable.Range(0, 10).Count(i => Image(s, "History/Card" + i).enabled)];
                 string[] row = Enumerable.Range(0, 3).Select(x => x + draw.Substring(1)).ToArray();
@@ -196,7 +189,7 @@ namespace Games.Tests
         {
             using (TestSession s = new TestSession(roundSeconds: 8))
             {
-                Enter(s, "JJ2");
+                s.Enter("JJ2", "Canvas/GameJJ2");
                 UntilBettingOpens(s);
                 s.Do("click " + G + "Chips/Chip100");
                 // a card takes 5000 at most

@@ -16,7 +16,6 @@ namespace Games.Tests
         const string G = "Canvas/GameR/";
         const string Table = G + "Table/Numbers/";
         const string Bar = G + "StatusBar/";
-        const string HeaderBalance = "Canvas/Header/Bar/Balance/BalChipTxt";
 
         /// <summary>Room RT1's draws with the seed 7, in order.</summary>
         static readonly int[] Draws = { 23, 30, 24, 7, 33, 15, 19, 36, 3, 20 };
@@ -106,7 +105,7 @@ namespace Games.Tests
                 Assert.NotEqual(string.Empty, s.Text(G + "History/Row0/Time"));
                 Assert.Equal(string.Empty, s.Text(G + "History/Row1/Number"));
                 Assert.Equal(s.Server.BalanceOf("player1"), s.Number(Bar + "BalanceTxt"));
-                Assert.Equal(s.Server.BalanceOf("player1"), s.Number(HeaderBalance));
+                Assert.Equal(s.Server.BalanceOf("player1"), s.HeaderBalance());
                 // the game names itself on the header's game tab; the header stays hidden and the
                 // lobby tab disabled while it shows
                 Assert.Equal("JEETO VIP 36 TIMER", s.Text("Canvas/Header/Tabs/TripleChanceTab/Text"));
@@ -150,7 +149,7 @@ namespace Games.Tests
                 Assert.All(groups, group => Assert.Equal("10", Chips(s, group)));
                 Assert.Equal("90", s.Text(Bar + "InPlayTxt"));
                 Assert.Equal(before - 90, s.Number(Bar + "BalanceTxt"));
-                Assert.Equal(before - 90, s.Number(HeaderBalance));
+                Assert.Equal(before - 90, s.HeaderBalance());
 
                 // sent at stop_betting and accepted: the numbers by seat, the groups with their seats
                 Assert.True(s.Until(() => s.Text(Bar + "MsgTxt") == "Your bet have been accepted", 10), "the bet was not accepted");
@@ -170,7 +169,7 @@ namespace Games.Tests
                 Assert.True(s.Shown(G + "WinDialog"));
                 Assert.Equal("890.00", s.Text(G + "WinDialog/WinTxt"));
                 Assert.Equal(before - 90 + 890, s.Number(Bar + "BalanceTxt"));
-                Assert.Equal(before - 90 + 890, s.Number(HeaderBalance));
+                Assert.Equal(before - 90 + 890, s.HeaderBalance());
                 Assert.Equal(before - 90 + 890, s.Server.BalanceOf("player1"));
                 Assert.Equal(draw.ToString(), s.Text(G + "History/Row0/Number"));
 

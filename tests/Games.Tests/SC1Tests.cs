@@ -44,7 +44,6 @@ namespace Games.Tests
         protected abstract string StakeText { get; }
         protected abstract string NoStake { get; }
 
-        const string Header = "Canvas/Header/Bar/Balance/BalChipTxt";
         string G => "Canvas/" + Scene + "/";
         string Table => G + "Table/";
 
@@ -83,8 +82,8 @@ namespace Games.Tests
                 Assert.True(s.Until(() => Image(s, "History/Card0").sprite != null, 10));
                 Assert.Equal("card" + Draws[0], Image(s, "History/Card0").sprite.name);
                 Assert.False(Image(s, "History/Card1").enabled);
-                Assert.Equal(s.Server.BalanceOf("player1"), s.Number(Header));
-                Assert.Equal(s.Number(Header), Bar(s, "BalanceTxt"));
+                Assert.Equal(s.Server.BalanceOf("player1"), s.HeaderBalance());
+                Assert.Equal(s.HeaderBalance(), Bar(s, "BalanceTxt"));
                 Assert.NotEqual(string.Empty, s.Text(G + "StatusBar/RoomIdTxt"));
 
                 UntilBettingOpens(s);
@@ -109,7 +108,7 @@ namespace Games.Tests
             {
                 Enter(s);
                 UntilBettingOpens(s);
-                int before = s.Number(Header);
+                int before = s.HeaderBalance();
                 s.Do("click " + G + "Chips/Chip10");
 
                 // a group shows its chip once all its cards hold one
@@ -120,7 +119,7 @@ namespace Games.Tests
                 Assert.Equal("10", GroupStake(s, Suit(1)));
                 Assert.Equal("10", GroupStake(s, Rank(0)));
                 Assert.Equal(10 * (1 + Ranks + 4), Bar(s, "InPlayTxt"));
-                Assert.Equal(before - 10 * (1 + Ranks + 4), s.Number(Header));
+                Assert.Equal(before - 10 * (1 + Ranks + 4), s.HeaderBalance());
 
                 // a right click on a card takes back its last step, here the rank's chip; on a group, its chip from each card
                 s.Do("rclick " + Table + Card(0, 1));
@@ -139,7 +138,7 @@ namespace Games.Tests
                 Assert.Equal(60, Bar(s, "InPlayTxt"));
                 s.Do("click " + G + "Buttons/ClearButton");
                 Assert.Equal(NoStake, Stake(s, Card(0, 0)));
-                Assert.Equal(before, s.Number(Header));
+                Assert.Equal(before, s.HeaderBalance());
 
                 // a card takes 5000 at most; with the balance spent neither a card nor a rank finds points
                 s.Do("click " + G + "Chips/Chip100");
@@ -153,7 +152,7 @@ namespace Games.Tests
                 {
                     s.Do("click " + Table + Card(1, 0));
                 }
-                Assert.Equal(0, s.Number(Header));
+                Assert.Equal(0, s.HeaderBalance());
                 s.Do("click " + Table + Card(2, 0));
                 Assert.Equal(NoStake, Stake(s, Card(2, 0)));
                 Assert.Equal("NOT ENOUGH POINTS AND TOP UP YOUR ACCOUNT", Msg(s));
@@ -172,7 +171,7 @@ namespace Games.Tests
                 string draw = Draws[Enumerable.Range(0, 10).Count(i => Image(s, "History/Card" + i).enabled)];
                 string[] suit = Enumerable.Range(0, Ranks).Select(r => Card(r, SuitOf(draw))).ToArray();
                 string room = s.Text(G + "StatusBar/RoomIdTxt");
-                int before = s.Number(Header);
+                int before = s.HeaderBalance();
                 int stake = 10 + 10 * Ranks;
 
                 // the drawn card and its suit
@@ -193,7 +192,7 @@ namespace Games.Tests
                 Assert.True(s.Shown(G + "Highlight/Frame"));
                 Assert.Equal("YOU WIN", Msg(s));
                 Assert.Equal(20 * Pays, Bar(s, "WinTxt"));
-                Assert.Equal(before - stake + 20 * Pays, s.Number(Header));
+                Assert.Equal(before - stake + 20 * Pays, s.HeaderBalance());
                 Assert.Equal(before - stake + 20 * Pays, Bar(s, "BalanceTxt"));
                 Assert.Equal(before - stake + 20 * Pays, s.Server.BalanceOf("player1"));
                 Assert.Equal("card" + draw, Image(s, "History/Card0").sprite.name);

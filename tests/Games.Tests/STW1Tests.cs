@@ -19,22 +19,9 @@ namespace Games.Tests
         /// <summary>Room STW1's draws with the seed 7, in order: the wheel's number and the power spin.</summary>
         static readonly (string Number, int Power)[] Draws = { ("0", 3), ("7", 3), ("0", 1), ("6", 1), ("4", 5), ("9", 1), ("7", 3) };
 
-        static void Enter(TestSession s)
-        {
-            Assert.True(s.Login("player1", "pass1"));
-            s.Do("click Canvas/Lobby/Panel/Games/STW1");
-            Assert.True(s.Until(() => s.Shown("Canvas/GameS2W2"), 10), "the game did not open");
-        }
-
-        static int Number(TestSession s, string path)
-        {
-            int n;
-            return int.TryParse(s.Text(path), out n) ? n : -1;
-        }
-
         static int Timer(TestSession s)
         {
-            return Number(s, G + "StatusBar/TimerTxt");
+            return s.Number(G + "StatusBar/TimerTxt");
         }
 
         static string Msg(TestSession s)
@@ -56,7 +43,7 @@ namespace Games.Tests
         static int Balance(TestSession s)
         {
             Assert.Equal(s.Text("Canvas/Header/Bar/Balance/BalChipTxt"), s.Text(G + "StatusBar/BalanceTxt"));
-            return Number(s, G + "StatusBar/BalanceTxt");
+            return s.Number(G + "StatusBar/BalanceTxt");
         }
 
         static void UntilBettingOpens(TestSession s)
@@ -106,7 +93,7 @@ namespace Games.Tests
         {
             using (TestSession s = new TestSession(roundSeconds: 8))
             {
-                Enter(s);
+                s.Enter("STW1", "Canvas/GameS2W2");
                 UntilBettingOpens(s);
                 while (NextDraw(s).Power == 1)
                 {
@@ -175,7 +162,7 @@ namespace Games.Tests
         {
             using (TestSession s = new TestSession(roundSeconds: 8))
             {
-                Enter(s);
+                s.Enter("STW1", "Canvas/GameS2W2");
                 UntilBettingOpens(s);
                 int before = Balance(s);
                 s.Do("click " + G + "Chips/Chip10");

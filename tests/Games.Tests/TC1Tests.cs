@@ -18,13 +18,6 @@ namespace Games.Tests
         /// <summary>Room TC1's draws with the seed 7, in order.</summary>
         static readonly string[] Draws = { "428", "458", "058", "479", "269", "423", "938", "957" };
 
-        static void Enter(TestSession s)
-        {
-            Assert.True(s.Login("player1", "pass1"));
-            s.Do("click Canvas/Lobby/Panel/Games/TC1");
-            Assert.True(s.Until(() => s.Shown("Canvas/Game90"), 10), "the game did not open");
-        }
-
         static string Msg(TestSession s)
         {
             return s.Text(G + "StatusBar/MsgTxt");
@@ -107,7 +100,7 @@ namespace Games.Tests
         {
             using (TestSession s = new TestSession(roundSeconds: 8))
             {
-                Enter(s);
+                s.Enter("TC1", "Canvas/Game90");
                 UntilBettingOpens(s);
                 string draw = Draws[Enumerable.Range(0, 10).Count(i => s.Text(G + "History/Row" + i + "/Number") != string.Empty)];
                 string[] seats = { draw.Substring(2), draw.Substring(1), draw };
@@ -160,7 +153,7 @@ namespace Games.Tests
         {
             using (TestSession s = new TestSession(roundSeconds: 8))
             {
-                Enter(s);
+                s.Enter("TC1", "Canvas/Game90");
                 UntilBettingOpens(s);
                 int before = Balance(s);
                 s.Do("click " + G + "Chips/Chip5");
@@ -222,7 +215,7 @@ namespace Games.Tests
         {
             using (TestSession s = new TestSession(roundSeconds: 8))
             {
-                Enter(s);
+                s.Enter("TC1", "Canvas/Game90");
                 UntilBettingOpens(s);
                 s.Do("click " + G + "Chips/Chip100");
                 // a seat takes 5000 at most

@@ -18,27 +18,9 @@ namespace Games.Tests
         /// <summary>Room TFC1's draws with the seed 7, in order.</summary>
         static readonly string[] Draws = { "33", "21", "01", "32", "42", "03", "22", "53" };
 
-        static void Enter(TestSession s, string user, string password)
-        {
-            Assert.True(s.Login(user, password));
-            s.Do("click Canvas/Lobby/Panel/Games/TFC1");
-            Assert.True(s.Until(() => s.Shown("Canvas/GameTFC1"), 10), "the game did not open");
-        }
-
-        static int Number(TestSession s, string path)
-        {
-            int n;
-            return int.TryParse(s.Text(path), out n) ? n : -1;
-        }
-
         static int Timer(TestSession s)
         {
-            return Number(s, G + "StatusBar/TimerTxt");
-        }
-
-        static int Balance(TestSession s)
-        {
-            return Number(s, "Canvas/Header/Bar/Balance/BalChipTxt");
+            return s.Number(G + "StatusBar/TimerTxt");
         }
 
         static string InPlay(TestSession s)
@@ -101,7 +83,7 @@ namespace Games.Tests
                 Assert.True(s.Until(() => s.Shown("Canvas/GameTFC1") && s.Text(G + "ScoreCard/Row0/LuckyNo") == Draws[0], 10));
                 Assert.Equal("N", s.Text(G + "ScoreCard/Row0/Bonus"));
                 Assert.Equal(string.Empty, s.Text(G + "ScoreCard/Row1/LuckyNo"));
-                Assert.Equal(500, Balance(s));
+                Assert.Equal(500, s.HeaderBalance());
                 Assert.Equal("500", s.Text(G + "StatusBar/BalanceTxt"));
                 Assert.NotEqual(string.Empty, RoomId(s));
 
@@ -126,13 +108,13 @@ namespace Games.Tests
         {
             using (TestSession s = new TestSession(roundSeconds: 8))
             {
-                Enter(s, "player1", "pass1");
+                s.Enter("TFC1", "Canvas/GameTFC1");
                 UntilBettingOpens(s);
                 string draw = NextDraw(s);
                 string other = draw == "00" ? "01" : "00";
                 string room = RoomId(s);
                 float angle = Angle(s);
-                int before = Balance(s);
+                int before = s.HeaderBalance();
 
                 // the picked chip is the stake of a click
                 s.Do("click " + G + "Chips/Chip100");
@@ -143,7 +125,7 @@ namespace Games.Tests
                 Assert.Equal("110", Chips(s, draw));
                 Assert.Equal("10", Chips(s, other));
                 Assert.Equal("120", InPlay(s));
-                Assert.Equal(before - 120, Balance(s));
+                Assert.Equal(before - 120, s.HeaderBalance());
 
                 // sent at stop_betting, a group of one card each, and accepted
                 Assert.True(s.Until(() => s.Server.BalanceOf("player1") == before - 120, 10), "the bet was not accepted");
@@ -161,7 +143,7 @@ namespace Games.Tests
                 Assert.Equal("2420", s.Text(G + "Wheel/Highlight/WinTxt"));
                 Assert.Equal("2420", s.Text(G + "StatusBar/WinTxt"));
                 Assert.Equal("YOU WIN", Msg(s));
-                Assert.Equal(before - 120 + 2420, Balance(s));
+                Assert.Equal(before - 120 + 2420, s.HeaderBalance());
                 Assert.Equal(before - 120 + 2420, s.Server.BalanceOf("player1"));
                 Assert.Equal((before - 120 + 2420).ToString(), s.Text(G + "StatusBar/BalanceTxt"));
                 Assert.Equal(draw, s.Text(G + "ScoreCard/Row0/LuckyNo"));
@@ -195,7 +177,7 @@ namespace Games.Tests
         {
             using (TestSession s = new TestSession(roundSeconds: 8))
             {
-                Enter(s, "player2", "pass2");
+                s.Enter("TFC1", "Canvas/GameTFC1", "player2", "pass2");
                 UntilBettingOpens(s);
                 s.Do("click " + G + "Chips/Chip10");
 
@@ -207,7 +189,7 @@ namespace Games.Tests
                 s.Do("click " + G + "Buttons/ClearButton");
                 Assert.Empty(CardsWithChips(s));
                 Assert.Equal("0", InPlay(s));
-                Assert.Equal(500, Balance(s));
+                Assert.Equal(500, s.HeaderBalance());
 
                 // spades are x1, kings 2x; the king of spades gets both
                 s.Do("click " + G + "Table/Suits/AS");
@@ -228,20 +210,20 @@ namespace Games.Tests
                 s.Do("click " + G + "Buttons/DoubleButton");
                 Assert.Equal("20", Chips(s, "51"));
                 Assert.Equal("120", InPlay(s));
-                Assert.Equal(380, Balance(s));
+                Assert.Equal(380, s.HeaderBalance());
 
                 // a suit of 100s needs 600; then three cards of 100 leave 80 for a fourth
                 s.Do("click " + G + "Chips/Chip100");
                 s.Do("click " + G + "Table/Suits/AH");
                 Assert.Equal("NOT ENOUGH POINTS AND TOP UP YOUR ACCOUNT", Msg(s));
                 Assert.Equal(string.Empty, Chips(s, "00"));
-                Assert.Equal(380, Balance(s));
+                Assert.Equal(380, s.HeaderBalance());
                 for (int i = 0; i < 4; i++)
                 {
                     s.Do("click " + Card("00"));
                 }
                 Assert.Equal("300", Chips(s, "00"));
-                Assert.Equal(80, Balance(s));
+                Assert.Equal(80, s.HeaderBalance());
             }
         }
     }

@@ -110,6 +110,20 @@ namespace Games.Tests
             return Until(() => Shown("Canvas/Lobby"), 10);
         }
 
+        /// <summary>Logs in, opens the room from the lobby and waits until the game's root shows.</summary>
+        public void Enter(string room, string gamePath, string user = "player1", string password = "pass1", double seconds = 10)
+        {
+            Assert.True(Login(user, password));
+            Do("click Canvas/Lobby/Panel/Games/" + room);
+            Assert.True(Until(() => Shown(gamePath), seconds), "the game did not open");
+        }
+
+        /// <summary>The balance the header shows, or -1.</summary>
+        public int HeaderBalance()
+        {
+            return Number("Canvas/Header/Bar/Balance/BalChipTxt");
+        }
+
         public void Dispose()
         {
             App.Quit();
