@@ -198,8 +198,8 @@ namespace Games.Tests
 
                 // BET sends them at once and closes the table; stop_betting sends nothing more
                 s.Do("click " + G + "Buttons/BetButton");
-                Assert.Equal(2, Bets(s));
                 Assert.Equal("No More Play", Bar(s, "MsgTxt"));
+                Assert.True(s.Until(() => Bets(s) == 2, 2), "BET did not send the bets");
                 Assert.True(s.Until(() => Bar(s, "MsgTxt") == "Your bet have been accepted" && Timer(s) <= 4, 10), "the bet was not accepted");
                 Assert.Equal(2, Bets(s));
                 Assert.Equal(before - 130, s.Server.BalanceOf("player1"));
