@@ -57,10 +57,10 @@ namespace Host.SceneBuilders
             Ui.Text(game.betSlotPrefab, "Top");
             Ui.Text(game.betSlotPrefab, "Bottom");
             Ui.Child<Animator>(game.betSlotPrefab, "Hover");
-            game.betSlotInfoPrefab = InfoBox(prefabs, "BetSlotInfo");
-            game.betSlotInfoRPrefab = InfoBox(prefabs, "BetSlotInfoR");
-            game.totalPlayInfoPrefab = InfoBox(prefabs, "TotalPlayInfo");
-            game.totalPlayInfoRPrefab = InfoBox(prefabs, "TotalPlayInfoR");
+            game.betSlotInfoPrefab = GameABScene.InfoBoxPrefab(prefabs, "BetSlotInfo");
+            game.betSlotInfoRPrefab = GameABScene.InfoBoxPrefab(prefabs, "BetSlotInfoR");
+            game.totalPlayInfoPrefab = GameABScene.InfoBoxPrefab(prefabs, "TotalPlayInfo");
+            game.totalPlayInfoRPrefab = GameABScene.InfoBoxPrefab(prefabs, "TotalPlayInfoR");
 
             GameObject table = Ui.Child(root, "Table");
             game.singleBetContainer = Ui.Child(table, "SingleBetContainer");
@@ -106,29 +106,11 @@ namespace Host.SceneBuilders
             }
 
             game.betSlotInfoLayer = Ui.Child(root, "BetSlotInfoLayer");
-            game.insuffBalanceBox = Ui.Inactive(MessageBox(root, "InsuffBalanceBox"));
-            game.insuffBalanceBoxR = Ui.Inactive(MessageBox(root, "InsuffBalanceBoxR"));
-            game.infoPanel = BuildInfoPanel(root);
+            game.insuffBalanceBox = Ui.Inactive(GameABScene.MessageBox(root, "InsuffBalanceBox"));
+            game.insuffBalanceBoxR = Ui.Inactive(GameABScene.MessageBox(root, "InsuffBalanceBoxR"));
+            game.infoPanel = GameABScene.BuildInfoPanel(root, prefabs).gameObject;
 
             Filler.Fill(canvas, prefabs);
-        }
-
-        /// <summary>An Image with its message, a Text, as child 0.</summary>
-        static GameObject MessageBox(GameObject parent, string name)
-        {
-            GameObject go = Ui.Image(parent, name).gameObject;
-            Ui.Text(go, "Text");
-            return go;
-        }
-
-        static GameObject InfoBox(GameObject prefabs, string name)
-        {
-            GameObject go = Ui.Child(prefabs, name);
-            go.AddComponent<Image>();
-            Ui.Text(go, "NumberTxt");
-            Ui.Text(go, "PlayForTxt");
-            Ui.Text(go, "WinTxt");
-            return go;
         }
 
         /// <summary>
@@ -205,9 +187,9 @@ namespace Host.SceneBuilders
 
             GameObject highlightGo = Ui.Child(root, "Highlight");
             Highlight highlight = highlightGo.AddComponent<Highlight>();
-            highlight.outerHighlight = MessageBox(highlightGo, "Outer");
-            highlight.midHighlight = MessageBox(highlightGo, "Mid");
-            highlight.innerHighlight = MessageBox(highlightGo, "Inner");
+            highlight.outerHighlight = GameABScene.MessageBox(highlightGo, "Outer");
+            highlight.midHighlight = GameABScene.MessageBox(highlightGo, "Mid");
+            highlight.innerHighlight = GameABScene.MessageBox(highlightGo, "Inner");
             highlight.frame = Ui.Child(highlightGo, "Frame");
             highlight.frame.AddComponent<Animator>();
             game.highlight = highlightGo;
@@ -220,23 +202,6 @@ namespace Host.SceneBuilders
             game.winDialog.winSingleTxt = Ui.Text(dialog, "SingleWinTxt");
             game.winDialog.winDoubleTxt = Ui.Text(dialog, "DoubleWinTxt");
             game.winDialog.winTripleTxt = Ui.Text(dialog, "TripleWinTxt");
-        }
-
-        /// <summary>The info panel's four pages and their buttons.</summary>
-        static GameObject BuildInfoPanel(GameObject root)
-        {
-            GameObject go = Ui.Child(root, "InfoPanel");
-            InfoPanel panel = go.AddComponent<InfoPanel>();
-            panel.rulesCont = Ui.Text(go, "RulesCont", "RULES").gameObject;
-            panel.payCheckCont = Ui.Text(go, "PayCheckCont", "PAY TABLE").gameObject;
-            panel.gameHistoryCont = Ui.Text(go, "GameHistoryCont", "GAME HISTORY").gameObject;
-            panel.infoCont = Ui.Text(go, "InfoCont", "INFO").gameObject;
-            Ui.Button(go, "RulesButton", panel.OnRulesPressed, "RULES");
-            Ui.Button(go, "PayButton", panel.OnPayCheckPressed, "PAY");
-            Ui.Button(go, "HistoryButton", panel.OnHistoryPressed, "HISTORY");
-            Ui.Button(go, "InfoButton", panel.OnInfoPressed, "INFO");
-            Ui.Button(go, "CloseButton", panel.OnCloseInfoDialog, "X");
-            return go;
         }
     }
 }

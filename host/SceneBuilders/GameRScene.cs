@@ -76,12 +76,7 @@ namespace Host.SceneBuilders
             game.winDialog = dialog.AddComponent<WindialogR>();
             game.winDialog.winTxt = Ui.Text(dialog, "WinTxt");
 
-            GameObject info = Ui.Child(root, "InfoPanel");
-            InfoPanel panel = info.AddComponent<InfoPanel>();
-            panel.rulesCont = Ui.Child(info, "RulesCont");
-            Ui.Text(panel.rulesCont, "Title", "RULES");
-            Ui.Button(info, "CloseButton", panel.OnCloseInfoDialog, "X");
-            game.infoPanel = info;
+            game.infoPanel = GameABScene.BuildInfoPanel(root, prefabs).gameObject;
 
             Filler.Fill(root, gameCanvas, prefabs);
             root.SetActive(false);
