@@ -653,6 +653,11 @@ namespace GameServer
                 SendExt(s, "join_room", new JObject { ["error_code"] = Typed.L(refused) });
                 return;
             }
+            if (s.Room != null)
+            {
+                // As SmartFox does, the room joined last is left first.
+                s.Conn.Send(new JObject { ["ev"] = "userExitRoom", ["user"] = UserJson(s), ["room"] = RoomJson(s.Room) });
+            }
             s.Room = room;
             s.Spawned = false;
             s.Conn.Send(new JObject { ["ev"] = "roomJoin", ["room"] = RoomJson(room) });
