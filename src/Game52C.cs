@@ -17,6 +17,11 @@ public class Game52C : GameJoker
         GameObject.Find(seat).GetComponent<Button52C>().OnUndo(chip);
     }
 
+    protected override System.Collections.Generic.LinkedList<int> StepsOnSeat(string seat)
+    {
+        return GameObject.Find(seat).GetComponent<Button52C>().betHistory;
+    }
+
     // The highlight frame alone marks the drawn card
     protected override void PlayWinOnSeat(GameObject seat)
     {

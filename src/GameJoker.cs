@@ -451,6 +451,9 @@ public class GameJoker : MonoBehaviour, GameCentre
     {
         foreach (ISFSObject o in betArray)
         {
+            // The group's chip becomes the card's last step, so the undo takes it and the card keeps its own steps
+            StepsOnSeat(o.GetText("seat")).AddLast(o.GetInt("bet"));
+            StepsOnSeat(o.GetText("seat")).Remove(o.GetInt("bet"));
             TakeFromSeat(o.GetText("seat"), o.GetInt("bet"));
         }
         UpdateBalance(balance);
@@ -819,6 +822,11 @@ public class GameJoker : MonoBehaviour, GameCentre
     protected virtual void UndoOnSeat(string seat, int chip)
     {
         GameObject.Find(seat).GetComponent<ButtonJJ>().OnUndo(chip);
+    }
+
+    protected virtual LinkedList<int> StepsOnSeat(string seat)
+    {
+        return GameObject.Find(seat).GetComponent<ButtonJJ>().betHistory;
     }
 
     protected virtual void PlayWinOnSeat(GameObject seat)

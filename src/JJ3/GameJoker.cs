@@ -516,6 +516,9 @@ namespace JJ3
         {
             foreach (ISFSObject o in betArray)
             {
+                // The group's chip becomes the card's last step, so the undo takes it and the card keeps its own steps
+                Seat(o.GetText("seat")).betHistory.AddLast(o.GetInt("bet"));
+                Seat(o.GetText("seat")).betHistory.Remove(o.GetInt("bet"));
                 TakeFromSeat(o.GetText("seat"), o.GetInt("bet"));
             }
             UpdateBalance(balance);

@@ -134,6 +134,28 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void ARowsUndoTakesItsOwnChipFromACardThatKeepsItsStepsForItsOwnUndo()
+        {
+            using (TestSession s = new TestSession(roundSeconds: 8))
+            {
+                s.Enter("JJ2", "Canvas/GameJJ2");
+                UntilBettingOpens(s);
+                int before = Balance(s);
+                s.Do("click " + G + "Chips/Chip10");
+                s.Do("click " + Table + "Rows/R0");
+                s.Do("click " + G + "Chips/Chip50");
+                s.Do("click " + Table + "00");
+                s.Do("rclick " + Table + "Rows/R0");
+                Assert.Equal("50", Stake(s, "00"));
+                Assert.Equal("50", Bar(s, "InPlayTxt"));
+                s.Do("rclick " + Table + "00");
+                Assert.Equal("Play", Stake(s, "00"));
+                Assert.Equal("0", Bar(s, "InPlayTxt"));
+                Assert.Equal(before, Balance(s));
+            }
+        }
+
+        [Fact]
         public void JJ1BetsAreSentAcceptedDrawnWonShownAndRepeatedInTheNextRound()
         {
             using (TestSession s = new TestSession(roundSeconds: 8))
