@@ -45,9 +45,10 @@ namespace Games.Tests
             using (TestSession s = new TestSession(roundSeconds: 8))
             {
                 s.Enter("TFC1", "Canvas/GameTFC1");
+                GameObject first = s.Find("Canvas/GameTFC1");
                 s.Do("click Canvas/Header/Tabs/LobbyTab");
                 s.Do("click Canvas/Lobby/Panel/Games/TFC1");
-                Assert.True(s.Until(() => s.Shown(G + "StatusBar") && s.Number(G + "StatusBar/TimerTxt") >= 7 && !s.Shown(G + "Table/ButtonBlocker"), 30), "the game did not open for bets");
+                Assert.True(s.Until(() => !ReferenceEquals(s.Find("Canvas/GameTFC1"), first) && s.Shown(G + "StatusBar") && s.Number(G + "StatusBar/TimerTxt") >= 7 && !s.Shown(G + "Table/ButtonBlocker"), 30), "the game did not open for bets");
                 s.Do("click " + G + "Chips/Chip10");
                 s.Do("click " + G + "Table/Cards/00");
                 Assert.True(s.Until(() => s.Server.BalanceOf("player1") == 9990, 10), "the bet was not accepted");
