@@ -712,7 +712,9 @@ namespace HR1
 				// after the deduction.
 				SendClearRequest ();
 				balance -= data;
-			} 
+			} else {
+				return;
+			}
 			UpdateBalance(balance);
 			Debug.Log (data);
 			UpdateStatusMsg ("Rs."+data +" has been deducted from your balance.");
@@ -1537,11 +1539,11 @@ namespace HR1
 				switch (bType) {
 				case "EVENS":
 					seat = i.ToString();
-					list.Add (seat);
+					if (i % 2 == 0) { list.Add (seat); }
 					break;
 				case "ODDS":
 					seat = i.ToString();
-					list.Add (seat);
+					if (i % 2 != 0) { list.Add (seat); }
 					break;
 				}
 			}
@@ -1640,6 +1642,7 @@ namespace HR1
 					prevVal = seatBetDict [seat];
 					prevVal -= val;
 					seatBetDict[seat] = prevVal;
+					if (prevVal <= 0) { seatBetDict.Remove (seat); }
 
 					OnUndo (seat, prevVal);
 				}
@@ -1746,7 +1749,9 @@ namespace HR1
 			while (!www.isDone) {               
 				yield return null;        
 			}   
+			if (www.error != null) { www.Dispose (); yield break; }
 			data = jsonData(www);      
+			www.Dispose ();
 			JsonData rootData = JsonMapper.ToObject (data);      
 			JsonData tData = rootData ["data"];
 
@@ -1817,7 +1822,7 @@ namespace HR1
 					gs.Add (grpBet);   
 				}
 				
-				GameHistory gc = new GameHistory (pCs, wCs, gameID, PSV, LN, b1, b2, b3, gs);      
+				GameHistory gc = new GameHistory (pCs, wCs, gId, PSV, LN, b1, b2, b3, gs);      
 				GameController.Instance.gameHistory.Add (gc);
 			}
 		}

@@ -154,12 +154,13 @@ namespace HR1
             });
         }
         /// <summary>
-        /// Cancels running tweens before moving each part back to its start position, so a late
-        /// tween cannot pull it away again.
+        /// Cancels pending invokes and running tweens before moving each part back to its start
+        /// position, so a late invoke or tween cannot hide or pull it away again.
         /// </summary>
         private void Reset()
         {
             leftPanel.SetActive(false);
+            CancelInvoke();
             LeanTween.cancel(gameObject);
             transform.localPosition = winDialogStartPos;
 

@@ -186,14 +186,19 @@ namespace Games.Tests
                 Assert.Equal("Maximum bet limit reached", Msg(s));
                 Assert.Equal("Maximum bet limit reached", s.Text("Canvas/AlertDialog/Text"));
 
-                // a second horse spends the other 5000; then neither a horse nor the evens find points
-                for (int i = 0; i < 50; i++)
+                // horse 1 at its limit does not stop the evens, which it is not part of
+                s.Do("click " + G + "Betting/EVENS");
+                Assert.Equal("100", Chips(s, 4));
+                Assert.Equal(4500, s.HeaderBalance());
+
+                // a second horse spends the other 4500; then neither a horse nor the evens find points
+                for (int i = 0; i < 45; i++)
                 {
                     s.Do("click " + Seat(2));
                 }
                 Assert.Equal(0, s.HeaderBalance());
                 s.Do("click " + G + "Betting/EVENS");
-                Assert.Equal(string.Empty, Chips(s, 4));
+                Assert.Equal("100", Chips(s, 4));
                 Assert.Equal("NOT ENOUGH POINTS AND TOP UP YOUR ACCOUNT", Msg(s));
                 Assert.Equal("NOT ENOUGH POINTS AND TOP UP YOUR ACCOUNT OR CONTACT ADMINISTATOR", s.Text("Canvas/AlertDialog/Text"));
                 s.Do("click " + Seat(3));
