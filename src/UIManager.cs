@@ -719,7 +719,8 @@ public class UIManager : MonoBehaviour
     public void SaveUser()
     {
         LoginController loginController = GameObject.Find("Main Camera").GetComponent<LoginController>();
-        string csv = loginController.nameInput.text + "," + loginController.passInput.text + "," + (rememberMe ? "1" : "0");
+        // The password is kept only when remember me is set; the fields are escaped so a comma stays in its field.
+        string csv = Uri.EscapeDataString(loginController.nameInput.text) + "," + (rememberMe ? Uri.EscapeDataString(loginController.passInput.text) : string.Empty) + "," + (rememberMe ? "1" : "0");
         Debug.Log("Saving Data : " + loginController.nameInput.text + "," + (rememberMe ? "1" : "0"));
         PlayerPrefs.SetString(Application.identifier + string.Empty + Application.version, csv);
     }
@@ -736,8 +737,8 @@ public class UIManager : MonoBehaviour
             bool saveMe = data[2] == "1" ? true : false;
             if (saveMe)
             {
-                loginController.nameInput.text = data[0];
-                loginController.passInput.text = data[1];
+                loginController.nameInput.text = Uri.UnescapeDataString(data[0]);
+                loginController.passInput.text = Uri.UnescapeDataString(data[1]);
                 rememberMeT.isOn = true;
             }
             else

@@ -124,6 +124,8 @@ namespace Games.Tests
                     s.Do("click Canvas/Login/LoginButton");
                     Assert.True(s.Until(() => s.Shown("Canvas/Lobby"), 10));
                 }
+                // Not to be remembered, the password is not kept on disk.
+                Assert.DoesNotContain("pass2", File.ReadAllText(prefs));
                 using (TestSession s = new TestSession(prefsFile: prefs))
                 {
                     Assert.True(s.Until(() => LoginEnabled(s), 20));
