@@ -51,6 +51,12 @@ public class UpdateDialog : MonoBehaviour
 
         yield return www;
 
+        if (www.error != null)
+        {
+            text.text = "Download failed\n" + www.error;
+            yield break;
+        }
+
         var bytes = www.bytes;
         text.text = "Saving to disk...";
         WriteAllBytes(pathToDownload, bytes);
