@@ -95,10 +95,18 @@ public void OnReportPressed()
             yield return null;
         }
 
+		if (url.error != null)
+		{
+			url.Dispose();
+			UIManager.Instance.infoPanel.GetComponent<InfoPanel>().reportBtn.interactable = true;
+			yield break;
+		}
+
 		data = jsonDataParse(url);
 		Debug.Log(url.url);
+		url.Dispose();
 
-		JsonData playerGames = JsonMapper.ToObject(data);
+		JObject playerGames = JObject.Parse(data);
 
 		double playedChips = (double) playerGames["playedChips"];
 		double winChips = (double) playerGames["winChips"];
