@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using GameServer;
 using Host;
 using UnityEngine;
 using UnityEngine.UI;
@@ -173,6 +174,28 @@ namespace Games.Tests
             }
         }
 
+        [Fact]
+        public void AReportTheWebServerDoesNotAnswerGivesTheReportButtonBack()
+        {
+            using (TestSession s = new TestSession(startServer: false))
+            using (Server web = new Server(new ServerOptions { Host = TestSession.Address, SfsPort = 0 }))
+            {
+                // The version check and the report go to the web server; the game server stays up when it goes down.
+                web.Start();
+                s.Server = new Server(new ServerOptions { Host = TestSession.Address, RestPort = 0 });
+                s.Server.Start();
+                s.Enter("AB1", "Canvas/GameAB", seconds: 15);
+                web.Stop();
+                Button info = s.Find(Game + "Buttons/InfoButton").GetComponent<Button>();
+                Assert.True(s.Until(() => info.interactable, 30), "the info button did not come");
+                s.Do("click " + Game + "Buttons/InfoButton");
+                s.Do("click " + Game + "InfoPanel/ReportButton");
+                Button report = s.Find(Game + "InfoPanel/ReportButton").GetComponent<Button>();
+                Assert.False(report.interactable);
+                Assert.True(s.Until(() => report.interactable, 10), "the report button stays disabled");
+            }
+        }
+
         /// <summary>Opens the calendar, goes one month back and picks the day.</summary>
         static void PickDay(TestSession s, string calendar, string day)
         {
@@ -233,6 +256,29 @@ namespace Games.Tests
                 finally
                 {
                     File.Delete(saved);
+                }
+            }
+            // A server without the update file: the error is shown and nothing is saved or run.
+            string noUpdate = Path.Combine(Path.GetTempPath(), "games-tests-data-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(noUpdate);
+            foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data")).Where(f => Path.GetFileName(f) != "update.bin"))
+            {
+                File.Copy(file, Path.Combine(noUpdate, Path.GetFileName(file)));
+            }
+            using (TestSession s = new TestSession(startServer: false, version: "0.9"))
+            {
+                string saved = Environment.GetEnvironmentVariable("TEMP") + "\\NPL-Live.exe";
+                try
+                {
+                    s.Server = new Server(new ServerOptions { Host = TestSession.Address, DataDir = noUpdate });
+                    s.Server.Start();
+                    Assert.True(s.Until(() => s.Text("Canvas/UpdateDialog/Text").StartsWith("Download failed"), 15), "update: " + s.Text("Canvas/UpdateDialog/Text"));
+                    Assert.False(File.Exists(saved));
+                }
+                finally
+                {
+                    File.Delete(saved);
+                    Directory.Delete(noUpdate, true);
                 }
             }
         }
