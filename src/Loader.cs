@@ -61,9 +61,8 @@ public class Loader : MonoBehaviour {
 		if(www.error != null){
 			dialog.gameObject.SetActive(true);
 			dialog.SetText("Error Connecting to server");
+			yield break;
 		}
-		// Runs even after a failed request; data is then the error body or empty, and the version
-		// compare below decides whether loading continues.
 		VersionObject obj = JsonMapper.ToObject<VersionObject>(data);
 		// Any mismatch with Application.version, older or newer, stops here and shows the update
 		// panel; the scene is never loaded.

@@ -137,9 +137,6 @@ namespace Aptitude
             sfs.AddEventListener(SFSEvent.USER_VARIABLES_UPDATE, OnUserVarUpdate);
             sfs.AddEventListener(SFSEvent.EXTENSION_RESPONSE, OnExtensionResponse);
             sfs.AddEventListener(SFSEvent.USER_EXIT_ROOM, OnUserLeaveRoom);
-            // CONNECTION_LOST is registered twice, so OnConnectionLost may run twice per loss and
-            // advance the retry count by two.
-            sfs.AddEventListener(SFSEvent.CONNECTION_LOST, OnConnectionLost);
         }
         public void OnPingPong(BaseEvent evt)
         {
@@ -152,9 +149,7 @@ namespace Aptitude
 
         public void Connect()
         {
-            // Time modulo 60, so an attempt that spans a minute wrap gives a negative duration.
-            // For example, start 58 and end 5 gives -53, and the slow check then misses it.
-            conAttemptStartTime = Time.time % 60;
+            conAttemptStartTime = Time.time;
             sfs.Connect(cfg);
         }
 
@@ -332,7 +327,7 @@ namespace Aptitude
         /// </summary>
         private void OnConnection(BaseEvent evt)
         {
-            conAttemptEndTime = Time.time % 60;
+            conAttemptEndTime = Time.time;
 
             if ((bool)evt.Params["success"])
             {
