@@ -117,6 +117,7 @@ public class Button52C : MonoBehaviour,IPointerClickHandler {
 		valueUpdates (undoAmt, undo:true);
 		// Runs after valueUpdates so the spot ends up empty even though that call showed the
 		// undone amount.
+		UIManager.Instance.seatBetDict.Remove(seat);
 		clear ();	
 		UIManager.Instance.inPlay -= undoAmt;
 		UIManager.Instance.UpdateInPlayChips(UIManager.Instance.inPlay);

@@ -54,8 +54,8 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
                 // request below is sent even when it is not.
                 if (parentName.Count > 0 && groupBetCount > 0)
                 {
-                    // Decrement first so the count becomes the index of the newest step;
-                    // parentName itself is not trimmed here.
+                    // Decrement first so the count becomes the index of the newest step, whose
+                    // entry is removed below once read.
                     groupBetCount -= 1;
                     if (parentName[groupBetCount] != "S")
                     {
@@ -93,6 +93,7 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
                         }
                         UIManager.Instance.UpdateTotalBalanceGroupJJ();
                     }
+                    parentName.RemoveAt(groupBetCount);
                 }
                 // Sends the newest step only; the local state is rolled back later in OnUndo.
                 undoChip = betHistory.LastOrDefault();
@@ -107,10 +108,14 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
         AudioManager.Instance.PlayMusic(Music.BUTTON);
         UIManager.Instance.EnablePlayButton(GameUtils.ButtonType.REPEAT, false);
 
+        int steps = betHistory.Count;
         UIManager.Instance.SendBetRequest(name, OnError);
-        // Counted before the server answers, so a failed request still leaves an "S" step behind.
-        groupBetCount += 1;
-        parentName.Add("S");
+        // Counted only when the bet was taken as a step, so a refused bet leaves no "S" behind.
+        if (betHistory.Count > steps)
+        {
+            groupBetCount += 1;
+            parentName.Add("S");
+        }
     }
      public void OnError(System.Exception e)
         {
@@ -213,6 +218,7 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
         // Passes undo so the total is not recorded again as a new step; clear then wipes the
         // history.
         valueUpdates(tempChip, true);
+        UIManager.Instance.seatBetDict.Remove(seat);
         clear();				
         UIManager.Instance.inPlay -= tempChip;
         UIManager.Instance.UpdateInPlayChips(UIManager.Instance.inPlay);

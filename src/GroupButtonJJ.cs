@@ -106,9 +106,9 @@ public class GroupButtonJJ : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
 
     void ClickBtn()
     {
-        // Remembers the chip in use before the server replies; valueUpdates later turns the new
+        // Remembers the group's total before the server replies; valueUpdates later turns the new
         // total into a per-step delta.
-        lastBet = UIManager.Instance.curChip;
+        lastBet = ChipValue;
         UIManager.Instance.SendBetArrayRequest(2, row, tab, name, OnError);
     }
 
@@ -164,6 +164,7 @@ public class GroupButtonJJ : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
                     {
                         bclear = GameObject.Find(seat).GetComponent<ButtonJJ>();
                         bclear.groupBetCount--;
+                        bclear.parentName.Remove(name);
                         UpdateTotalAmount();
                     }
                     int btnValue = chipValueHistory[chipValueHistory.Count - 1];

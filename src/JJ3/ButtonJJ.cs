@@ -99,6 +99,7 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
                         }
                         gameS.UpdateTotalBalanceGroup();
                     }
+                    parentName.RemoveAt(groupBetCount);
                 }
                 // Sends the last recorded difference to the server; the local state is updated
                 // when the reply calls OnUndo.
@@ -154,10 +155,14 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
         gameS.EnablePlayButton(GameUtils.ButtonType.REPEAT, false);
         if (UIManager.Instance.inputType == UIManager.InputType.Mouse)       // if player click on number to bet
         {
+            int steps = betHistory.Count;
             gameS.SendBetRequest(gameObject.name, (e) => OnError(e));
-            // Keeps the undo stack in step with the click bet just sent.
-            groupBetCount += 1;
-            parentName.Add("S");
+            // Keeps the undo stack in step with the click bet just sent, when it was taken as a step.
+            if (betHistory.Count > steps)
+            {
+                groupBetCount += 1;
+                parentName.Add("S");
+            }
         }
         else         // if player use input fields for bet
         {
@@ -319,6 +324,7 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
         // After this lastBet is zero, since the history sums to the last total.
         lastBet -= totalBet;
         ValueUpdates(totalBet, true);
+        gameS.seatBetDict.Remove(seat);
         Clear();
         gameS.inPlay -= totalBet;
         gameS.UpdateInPlayChips(gameS.inPlay);
@@ -417,9 +423,9 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
     /// <param name="enable"></param>
     public void ClearPlay(bool enable)
     {
-        if (gameObject.transform.GetChild(PLAY_SLOT).GetChild(PLAY_VALUE_SLOT).GetComponent<Text>().text == "Play" && enable)
+        if (gameObject.transform.GetChild(PLAY_SLOT).GetChild(PLAY_NUMBER_SLOT).GetComponent<Text>().text == "Play" && enable)
         {
-            transform.GetChild(PLAY_SLOT).GetChild(PLAY_VALUE_SLOT).GetComponent<Text>().text = string.Empty;
+            transform.GetChild(PLAY_SLOT).GetChild(PLAY_NUMBER_SLOT).GetComponent<Text>().text = string.Empty;
         }
     }
     /// <summary>

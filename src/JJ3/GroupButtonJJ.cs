@@ -108,7 +108,6 @@ namespace JJ3
 		{
 			if (eventData.button == PointerEventData.InputButton.Right)
 			{
-				AudioManager.Instance.PlayMusic(Music.UNDO);
 				Undo();
 			}
 			else if (eventData.button == PointerEventData.InputButton.Left)
@@ -125,7 +124,7 @@ namespace JJ3
 			gameS.SendBetArrayRequest(2, row, tab, gameObject.name, OnError);
 			// This is recorded right after the request is sent, before the server has accepted the
 			// bet.
-			lastBet = gameS.curChip;
+			lastBet = ChipValue;
 		}
 		void OnError(Exception e)
 		{
@@ -178,6 +177,7 @@ namespace JJ3
 							{
 								button = GameObject.Find(s).GetComponent<ButtonJJ>();
 								button.groupBetCount--;
+								button.parentName.Remove(name);
 								UpdateTotalAmount();
 							}
 							// Every seat in the group is undone by the same last group chip, for
@@ -205,6 +205,7 @@ namespace JJ3
 							{
 								button = GameObject.Find(s).GetComponent<ButtonJJ>();
 								button.groupBetCount--;
+								button.parentName.Remove(name);
 								UpdateTotalAmount();
 							}
 							int lastchip = chipValueHistory[chipValueHistory.Count - 1];
@@ -297,13 +298,13 @@ namespace JJ3
 			// When time is over the "Play" label is blanked out, otherwise it is shown again.
 			if (timeOver)
 			{
-				valueChipG.transform.GetChild(0).GetComponent<Text>().text = string.Empty;
+				valueChipG.transform.GetChild(1).GetComponent<Text>().text = string.Empty;
 				transform.GetChild(3).GetChild(0).GetComponent<Text>().text = string.Empty;
 				transform.GetChild(3).GetChild(1).GetComponent<Text>().text = string.Empty;
 			}
 			else
 			{
-				valueChipG.transform.GetChild(0).GetComponent<Text>().text = "Play";
+				valueChipG.transform.GetChild(1).GetComponent<Text>().text = "Play";
 				transform.GetChild(3).GetChild(0).GetComponent<Text>().text = string.Empty;
 				transform.GetChild(3).GetChild(1).GetComponent<Text>().text = "Play";
 			}
@@ -323,8 +324,8 @@ namespace JJ3
 
 				}
 			}
-			// This second pass overrides the first. A seat keeps its background only while some
-			// other group it belongs to still has a stake.
+			// This second pass overrides the first. A seat keeps its background while it holds its
+			// own chips or some other group it belongs to still has a stake.
 			for (int i = 0; i < ConnectButtons.Length; i++)
 			{
 				ButtonJJ bet = GameObject.Find(ConnectButtons[i]).GetComponent<ButtonJJ>();
@@ -340,7 +341,7 @@ namespace JJ3
 						}
 					}
 				}
-				if (x > 0)
+				if (x > 0 || bet.chipValue > 0)
 				{
 					bet.EnableBetBG(true);
 				}

@@ -1,3 +1,5 @@
+using Xunit;
+
 namespace Games.Tests
 {
     /// <summary>
@@ -17,5 +19,28 @@ namespace Games.Tests
         protected override string Rank(int rank) => "Ranks/Rank" + rank;
         protected override string StakeText => "ValueChip/Text";
         protected override string NoStake => string.Empty;
+
+        [Fact]
+        public void ACardsWholeUndoTakesItsStakeOffTheTableAndOutOfTheBetsSent()
+        {
+            using (TestSession s = new TestSession(roundSeconds: 8))
+            {
+                const string G = "Canvas/Game52C/";
+                s.Enter("FC1", G);
+                Assert.True(s.Until(() => s.Number(G + "StatusBar/TimerTxt") >= 7 && !s.Shown(G + "Table/ButtonBlocker"), 40), "no round opened for bets");
+                s.Do("click " + G + "Chips/Chip10");
+                s.Do("click " + G + "Table/00");
+                s.Do("click " + G + "Table/00");
+                s.Find(G + "Table/00").GetComponent<Button52C>().Undo();
+                Assert.Equal(string.Empty, s.Text(G + "Table/00/ValueChip/Text"));
+                Assert.False(s.Find(G + "Buttons/ClearButton").GetComponent<UnityEngine.UI.Button>().interactable);
+                Assert.False(s.Find(G + "Buttons/DoubleButton").GetComponent<UnityEngine.UI.Button>().interactable);
+
+                // betting stops with nothing on the table to send
+                Assert.True(s.Until(() => s.Shown(G + "Table/ButtonBlocker"), 10), "betting did not stop");
+                s.Do("wait 1");
+                Assert.DoesNotContain(s.Server.Received, r => r.Cmd == "bet");
+            }
+        }
     }
 }

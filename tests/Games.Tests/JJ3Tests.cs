@@ -146,6 +146,42 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void ACardsUndoTakesItsNewestStepAfterAnEarlierUndoOrAChipPastItsLimit()
+        {
+            using (TestSession s = new TestSession(roundSeconds: 8))
+            {
+                Enter(s);
+                UntilBettingOpens(s);
+                s.Do("click " + G + "Chips/Chip10");
+                // row 0 is 00, 10, 20: the card takes back row 0's chip, then holds its own on top of row 0's next one
+                s.Do("click " + Table + "00");
+                s.Do("click " + Table + "Rows/R0");
+                s.Do("rclick " + Table + "00");
+                s.Do("click " + Table + "Rows/R0");
+                s.Do("click " + Table + "00");
+                s.Do("rclick " + Table + "00");
+                Assert.Equal("20", Stake(s, "00"));
+                Assert.Equal("10", Stake(s, "Rows/R0"));
+
+                // a chip refused past the card's limit is no step, so the undo takes row 0's chip
+                s.Do("click " + G + "Buttons/ClearButton");
+                s.Do("click " + G + "Chips/Chip100");
+                for (int i = 0; i < 49; i++)
+                {
+                    s.Do("click " + Table + "00");
+                }
+                s.Do("click " + G + "Chips/Chip10");
+                s.Do("click " + Table + "Rows/R0");
+                s.Do("click " + G + "Chips/Chip100");
+                s.Do("click " + Table + "00");
+                Assert.Equal("Maximum bet limit reached", Bar(s, "MsgTxt"));
+                s.Do("rclick " + Table + "00");
+                Assert.Equal("4900", Stake(s, "00"));
+                Assert.Equal(string.Empty, Stake(s, "Rows/R0"));
+            }
+        }
+
+        [Fact]
         public void BetsAreSentAtStopBettingAcceptedDrawnWonShownThenRepeatedAndSentWithTheBetButton()
         {
             using (TestSession s = new TestSession(roundSeconds: 8))

@@ -156,6 +156,34 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void ACardsUndoAfterItsOwnOrItsRowsEarlierUndoTakesItsNewestStepAndTheRowKeepsItsChip()
+        {
+            using (TestSession s = new TestSession(roundSeconds: 8))
+            {
+                s.Enter("JJ2", "Canvas/GameJJ2");
+                UntilBettingOpens(s);
+                s.Do("click " + G + "Chips/Chip10");
+                // row 0 is 00, 10, 20: the card takes back row 0's chip, then holds its own on top of row 0's next one
+                s.Do("click " + Table + "00");
+                s.Do("click " + Table + "Rows/R0");
+                s.Do("rclick " + Table + "00");
+                s.Do("click " + Table + "Rows/R0");
+                s.Do("click " + Table + "00");
+                s.Do("rclick " + Table + "00");
+                Assert.Equal("20", Stake(s, "00"));
+                Assert.Equal("10", Stake(s, "Rows/R0"));
+
+                // the same after the row takes back its chip itself
+                s.Do("rclick " + Table + "Rows/R0");
+                s.Do("click " + Table + "Rows/R0");
+                s.Do("click " + Table + "00");
+                s.Do("rclick " + Table + "00");
+                Assert.Equal("20", Stake(s, "00"));
+                Assert.Equal("10", Stake(s, "Rows/R0"));
+            }
+        }
+
+        [Fact]
         public void JJ1BetsAreSentAcceptedDrawnWonShownAndRepeatedInTheNextRound()
         {
             using (TestSession s = new TestSession(roundSeconds: 8))
