@@ -35,7 +35,7 @@ namespace TFC1
             {
                 // Spins the chip's first child one full turn every 8 seconds. ResetChip cancels
                 // this spin.
-                LeanTween.rotateAroundLocal(transform.GetChild(0).gameObject, Vector3.back, 360, 8f).setLoopType(LeanTweenType.animationCurve);
+                LeanTween.rotateAroundLocal(transform.GetChild(0).gameObject, Vector3.back, 360, 8f).setLoopType(LeanTweenType.clamp);
             }
             // With the highlight on, the shared highlight marker shows the choice. With it off,
             // the chip is enlarged to 110% instead.

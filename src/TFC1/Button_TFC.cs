@@ -23,7 +23,7 @@ namespace TFC1
         public int groupBetCount = 0;
         /// <summary>
         /// One entry per bet, in the same order: "S" for a direct click, otherwise the name of the
-        /// group button object. Undo reads it back by position through groupBetCount.
+        /// group button object. Undo reads it back by position through groupBetCount and removes it.
         /// </summary>
         public List<string> parentName = new List<string>();
         public bool lastbetGroup;
@@ -129,11 +129,16 @@ namespace TFC1
         }
         public void ButtonClick()
         {
+            int steps = betHistory.Count;
             gameS.SendBetRequest(seat, OnError);
             gameS.PlayMusic(Music.BUTTON);
 
-            groupBetCount++;
-            parentName.Add("S");
+            // Counted only when the bet went through and added a step to the history.
+            if (betHistory.Count > steps)
+            {
+                groupBetCount++;
+                parentName.Add("S");
+            }
         }
 
         public void OnPointerClick(PointerEventData eventData)
@@ -180,6 +185,7 @@ namespace TFC1
                         gameS.UpdateTotalBalanceGroup();
                     }
 
+                    parentName.RemoveAt(groupBetCount);
                 }
 
                 gameS.PlayMusic(Music.UNDO);

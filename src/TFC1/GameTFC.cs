@@ -593,6 +593,7 @@ namespace TFC1
             int chipsReq = 0;
             ISFSArray tempArr = new SFSArray();
             int prevRandBets = 0;
+            int startBalance = balance;
             try
             {
                 ValidateRandBet(section, chip);
@@ -647,7 +648,7 @@ namespace TFC1
                 onError(e);
             }
 
-            if (chipsReq <= balance + prevRandBets)
+            if (chipsReq <= startBalance + prevRandBets)
             {
                 return RandomBet.FULL;
             }
@@ -2046,7 +2047,7 @@ namespace TFC1
                 totalCostRebet += bet.Value;
             }
             
-            if (totalCostRebet > balance)
+            if (totalCostRebet > balance + totalBal)
             {
                 throw new NotEnoughCoinsException();
             }
@@ -2217,6 +2218,9 @@ namespace TFC1
                     seatBetAmount = seatBetDict[chipOnSeat];
                     seatBetAmount -= betValue;
                     seatBetDict[chipOnSeat] = seatBetAmount;
+                    // The group's chip becomes the card's last step, so the undo takes it and the card keeps its own steps
+                    GameObject.Find(chipOnSeat).GetComponent<Button_TFC>().betHistory.AddLast(betValue);
+                    GameObject.Find(chipOnSeat).GetComponent<Button_TFC>().betHistory.Remove(betValue);
                     OnUndo(chipOnSeat, seatBetAmount);
                 }
             }
@@ -2297,6 +2301,7 @@ namespace TFC1
         void Clear()
         {
             seatBetDict.Clear();
+            groupBetDict.Clear();
             ClearGroupButtonValue();
             ResetBetButtons();
         }
@@ -2364,6 +2369,7 @@ namespace TFC1
             }
 
             data = jsonData(www1);
+            www1.Dispose();
 
             JsonData dataJSON = JsonMapper.ToObject(data);
 
@@ -2455,7 +2461,7 @@ namespace TFC1
 
                 
 
-                GameHistory newNode = new GameHistory(pCs, wCs, gameID, PSV, LN, bets1, bets2, bets3, lgroupBetV);
+                GameHistory newNode = new GameHistory(pCs, wCs, temp1Tcode, PSV, LN, bets1, bets2, bets3, lgroupBetV);
 
                 GameController.Instance.gameHistory.Add(newNode);
             }

@@ -88,9 +88,9 @@ namespace TFC1
         private void ClickBtn()
         {
             gameS.PlayMusic(Music.BUTTON);
-            // The selected chip is stored in lastBet before the request, so the delta recorded in
+            // The running total is stored in lastBet before the request, so the delta recorded in
             // ValueUpdates is measured against it.
-            lastBet = gameS.betChipsController.curSelectedChip;
+            lastBet = ChipValue;
 
             // A left click only sends the request; local state changes later through ValueUpdates,
             // and failures come back through OnError.

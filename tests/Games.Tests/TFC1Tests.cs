@@ -148,6 +148,12 @@ namespace Games.Tests
                 Assert.Equal((before - 120 + 2420).ToString(), s.Text(G + "StatusBar/BalanceTxt"));
                 Assert.Equal(draw, s.Text(G + "ScoreCard/Row0/LuckyNo"));
 
+                // today's ticket is listed by its draw's number with the game's mark in the middle
+                s.Do("click " + G + "Buttons/InfoButton");
+                Assert.True(s.Until(() => s.Find(G + "InfoPanel/GameHistoryCont/Items").transform.childCount == 1, 10), "the history page lists nothing");
+                Assert.Matches("^[0-9]+TFC1[0-9]+$", s.Find(G + "InfoPanel/GameHistoryCont/Items").transform.GetChild(0).name);
+                s.Do("click " + G + "InfoPanel/CloseButton");
+
                 // the next round
                 UntilBettingOpens(s);
                 Assert.Equal("Place your chips", Msg(s));
@@ -179,17 +185,20 @@ namespace Games.Tests
             {
                 s.Enter("TFC1", "Canvas/GameTFC1", "player2", "pass2");
                 UntilBettingOpens(s);
-                s.Do("click " + G + "Chips/Chip10");
-
+                // four cards of 100 take more than half the balance, but all of it fits
+                s.Do("click " + G + "Chips/Chip100");
                 s.Do("click " + G + "RandomButtons/Random4");
                 string[] random = CardsWithChips(s);
                 Assert.Equal(4, random.Length);
-                Assert.All(random, c => Assert.Equal("10", Chips(s, c)));
-                Assert.Equal("40", InPlay(s));
+                Assert.All(random, c => Assert.Equal("100", Chips(s, c)));
+                Assert.Equal("400", InPlay(s));
+                Assert.Equal("Place your chips", Msg(s));
+                Assert.False(s.Shown("Canvas/AlertDialog"));
                 s.Do("click " + G + "Buttons/ClearButton");
                 Assert.Empty(CardsWithChips(s));
                 Assert.Equal("0", InPlay(s));
                 Assert.Equal(500, s.HeaderBalance());
+                s.Do("click " + G + "Chips/Chip10");
 
                 // spades are x1, kings 2x; the king of spades gets both
                 s.Do("click " + G + "Table/Suits/AS");
@@ -224,6 +233,53 @@ namespace Games.Tests
                 }
                 Assert.Equal("300", Chips(s, "00"));
                 Assert.Equal(80, s.HeaderBalance());
+            }
+        }
+
+        [Fact]
+        public void UndoOnACardAndOnAGroupTakesBackTheRightSteps()
+        {
+            using (TestSession s = new TestSession(roundSeconds: 8))
+            {
+                s.Enter("TFC1", "Canvas/GameTFC1", "player2", "pass2");
+                UntilBettingOpens(s);
+
+                // a card's undo of a group's chip, then of its own chip, leaves the group its other chip
+                s.Do("click " + G + "Chips/Chip10");
+                s.Do("click " + G + "Table/Suits/AS");
+                s.Do("click " + G + "Table/Suits/AS");
+                s.Do("rclick " + Card("21"));
+                s.Do("click " + G + "Chips/Chip50");
+                s.Do("click " + Card("21"));
+                s.Do("rclick " + Card("21"));
+                s.Do("click " + Card("01"));
+                Assert.Equal("70", Chips(s, "01"));
+                Assert.Equal("10", Chips(s, "21"));
+                s.Do("rclick " + G + "Table/Suits/AS");
+                Assert.Equal("60", Chips(s, "01"));
+                Assert.Equal("10", Chips(s, "11"));
+                Assert.Equal(string.Empty, Chips(s, "21"));
+                // the card's own chip is still its last step
+                s.Do("rclick " + Card("01"));
+                Assert.Equal("10", Chips(s, "01"));
+                Assert.Equal("50", InPlay(s));
+
+                // a click that finds too few points is no step to undo
+                s.Do("click " + G + "Buttons/ClearButton");
+                s.Do("click " + G + "Chips/Chip20");
+                s.Do("click " + G + "Table/Suits/AS");
+                s.Do("click " + G + "Chips/Chip50");
+                s.Do("click " + G + "Table/Suits/AS");
+                s.Do("click " + G + "Chips/Chip100");
+                s.Do("click " + Card("21"));
+                Assert.Equal("NOT ENOUGH POINTS AND TOP UP YOUR ACCOUNT", Msg(s));
+                s.Do("rclick " + Card("21"));
+                Assert.Equal("20", Chips(s, "21"));
+                s.Do("rclick " + G + "Table/Suits/AS");
+                Assert.Equal("50", Chips(s, "01"));
+                Assert.Equal(string.Empty, Chips(s, "21"));
+                Assert.Equal("250", InPlay(s));
+                Assert.Equal(250, s.HeaderBalance());
             }
         }
     }
