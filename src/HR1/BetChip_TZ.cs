@@ -42,7 +42,7 @@ namespace HR1
                 transform.localScale = new Vector3(1.1f,1.1f,1.1f);
             // The chip's first child turns one full circle every 8 seconds until ResetChip cancels
             // it.
-            LeanTween.rotateAroundLocal(transform.GetChild(0).gameObject, -Vector3.forward, 360f, 8f).setLoopType(LeanTweenType.animationCurve);
+            LeanTween.rotateAroundLocal(transform.GetChild(0).gameObject, -Vector3.forward, 360f, 8f).setLoopType(LeanTweenType.clamp);
             isSelected = true;
         }
 

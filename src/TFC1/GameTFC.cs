@@ -945,6 +945,10 @@ namespace TFC1
                 SendClearRequest();
                 balance = balance - data;
             }
+            else
+            {
+                return;
+            }
 
             UpdateBalance(balance);
 
