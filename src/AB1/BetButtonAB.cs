@@ -103,6 +103,7 @@ namespace AB1
 			// without a null check.
 			this.inputField = base.transform.GetChild(3).GetComponent<InputField>();
 			this.inputField.onValueChanged.RemoveAllListeners();
+			this.inputField.onValueChanged.AddListener(this.SendBetRequest);
 		}
 
 		private void OnDisable()

@@ -89,9 +89,8 @@ namespace AB1
             LeanTween.rotateAroundLocal(base.transform.GetChild(0).gameObject, Vector3.back, 360f, 8f).setLoopType(LeanTweenType.clamp);
             this.gameS.curChip = chip;
             this.selected = true;
-            // This runs in both branches, so the highlight ends up active even after
-            // showChipHighlight turned it off above.
-            this.gameS.chipHighLight.SetActive(true);
+            // The highlight shows only while showChipHighlight is set.
+            this.gameS.chipHighLight.SetActive(this.gameS.showChipHighlight);
             this.gameS.chipHighLight.transform.position = base.transform.position;
         }
     }

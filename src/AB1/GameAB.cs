@@ -941,7 +941,7 @@ namespace AB1
         public void UpdateGamePlayHistory(int index, string data, int bonus,string time = "" )
         {
             // Only ten history rows exist. data needs at least two characters, and an empty string
-            // leaves the row untouched.
+            // blanks the row.
             if (index < 10 && data != string.Empty)
             {
                 gamePlayHis[index].GetChild(0).GetComponent<Text>().text = data.Substring(0, 1);
@@ -959,6 +959,13 @@ namespace AB1
                 gamePlayHis[index].GetChild(4).GetComponent<Text>().text = time;
 
               
+            }
+            else if (index < 10)
+            {
+                for (int i = 0; i < 5; i++)
+                {
+                    gamePlayHis[index].GetChild(i).GetComponent<Text>().text = string.Empty;
+                }
             }
         }
 
@@ -1319,6 +1326,7 @@ namespace AB1
                 }
             }
             gameState = GameState.COUNTDOWN;
+            EnableBettingState();
             UpdateNextSpinTxt(resetData.nextSpin);
             winSingleBetSlotInfoUI.SetActive(false);
             winDoubleBetSlotInfoUI.SetActive(false);
@@ -1389,6 +1397,8 @@ namespace AB1
             doubleBetLimit = doubleBetL;
             tripleBetLimit = tripleBetL;
             gameTime = gTime;
+            powerSpinMode = powerSpinM;
+            powerSpinValue = powerSpinV;
 
             int index = 0;
             spinHistoryDict.Clear();
@@ -1999,7 +2009,7 @@ namespace AB1
 
                     foreach (KeyValuePair<string, int> pair in seatBetDict)
                     {
-                        chipsRequired += pair.Value;
+                        chipsRequired += pair.Value * 2;
                         if (chipsRequired <= balance)
                         {
                             eligibleSeats.Add(pair.Key);
@@ -2668,7 +2678,7 @@ namespace AB1
 
             foreach (KeyValuePair<string, int> pair in seatBetDict)
             {
-                chipsRequired += pair.Value;
+                chipsRequired += pair.Value * 2;
                 if (chipsRequired <= balance)
                 {
                     eligibleSeats.Add(pair.Key);
@@ -2944,6 +2954,8 @@ namespace AB1
 
         public RandomBet GenRandomBet(int section,int chip, Action<System.Exception> onError){
             int chipSum = 0;
+            // The balance before the bet, since SendRandomBetRequest charges it.
+            int balanceBeforeBet = balance;
 
             ISFSArray betArray = new SFSArray();
             int prevSumChip = 0;
@@ -2999,12 +3011,13 @@ namespace AB1
             catch (System.Exception e)
             {
                 onError(e);
+                return RandomBet.NONE;
             }
 
             // FULL means every drawn slot fitted. Example: balance 40, prevSumChip 20, curChip 10
             // and seven slots: chipSum ends at 70, which is more than 60, and six bets were added,
             // so the result is PARTIAL.
-            if (chipSum <= balance + prevSumChip)
+            if (chipSum <= balanceBeforeBet + prevSumChip)
             {
                 return RandomBet.FULL;
             }
@@ -3202,6 +3215,7 @@ namespace AB1
 				yield return null;
 			}
 			var data = jsonData (url);
+			url.Dispose ();
 
 			var N = JsonMapper.ToObject (data);
 			var test = N ["data"];

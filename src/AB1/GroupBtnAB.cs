@@ -183,9 +183,9 @@ namespace AB1
 				v = new Vector3 (-0.5f, 0.25f, 0);
 				totalPlayInfoUI = GameAB.totalPlayInfoUI;
 			}
-                    // While the low-balance warning is showing, the total box stays hidden so the
-                    // two do not overlap.
-                    if (gameS.insuffBalanceBox.activeSelf)
+                    // While this section's low-balance warning is showing, the total box stays
+                    // hidden so the two do not overlap.
+                    if ((section == 3 ? gameS.insuffBalanceBoxR : gameS.insuffBalanceBox).activeSelf)
                     {
 				totalPlayInfoUI.SetActive (false);
 					return;

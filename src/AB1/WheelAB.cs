@@ -108,6 +108,7 @@ namespace AB1
 				powerSpinImg.color = new Color32(255,255,255,255);
 			
 			LeanTween.cancel (gameS.Result.gameObject);
+			gameS.Result.transform.localScale = new Vector3 (1, 1, 1);
 			if (powerSpinMode && Aptitude.GameController.Instance.playerBonus) {
 					// Sprites are indexed by value minus one, so value 1 and value 0 both use the
 					// first sprite; the array needs at least as many sprites as the highest value.
@@ -152,8 +153,8 @@ namespace AB1
 			winConfed.transform.GetChild (0).GetComponent<ParticleSystem> ().Stop ();
 			winConfed.transform.GetChild (0).GetComponent<ParticleSystem> ().Play ();
 
-			// Both effects hide after 4 seconds; a second call within that time schedules another
-			// hide.
+			// Both effects hide 4 seconds after the last call; an earlier pending hide is cancelled.
+			CancelInvoke ("HideWinAnim");
 			Invoke ("HideWinAnim", 4.0f);
 		}
 		void HideWinAnim(){

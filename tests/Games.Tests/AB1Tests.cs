@@ -227,6 +227,45 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void RandomAndTripleBetsSpendTheBalanceNoFurtherAndAChipShowsNoHighlightWhenSetSo()
+        {
+            using (TestSession s = new TestSession(roundSeconds: 8))
+            {
+                s.Enter("AB1", "Canvas/GameAB");
+                s.Find("Canvas/GameAB").GetComponent<AB1.GameAB>().showChipHighlight = false;
+                s.Do("click " + G + "Chips/Chip100");
+                Assert.False(s.Shown(G + "Chips/ChipHighLight"));
+
+                // 75 seats of 100 fit the balance of 10000 whole
+                UntilBettingOpens(s);
+                s.Do("click " + G + "RandomButtons/Random75");
+                Assert.Equal(75, DoubleSeatsWithChips(s).Length);
+                Assert.Equal("7500", InPlay(s));
+                Assert.Equal("Place your chips", Msg(s));
+
+                // tripling a seat costs two stakes more, so the 2500 left triple 12 seats
+                s.Do("click " + G + "Buttons/TripleButton");
+                Assert.Equal(12, DoubleSeatsWithChips(s).Count(seat => Chips(s, seat) == "300"));
+                Assert.Equal("9900", InPlay(s));
+                Assert.Equal(100, s.HeaderBalance());
+            }
+        }
+
+        [Fact]
+        public void AResetThatComesBeforeTheCountdownEndsOpensTheNextRoundOnceTheWheelTurns()
+        {
+            using (TestSession s = new TestSession(roundSeconds: 20))
+            {
+                s.Enter("AB1", "Canvas/GameAB");
+                Assert.True(s.Until(() => Timer(s) == 3, 30), "the countdown did not reach 3");
+                // the frames stall while the round ends and the next one opens (15 s later), so
+                // the result and the reset come here with the countdown not yet out
+                System.Threading.Thread.Sleep(19500);
+                Assert.True(s.Until(() => Timer(s) >= 7 && !s.Shown(G + "Table/ButtonBlocker") && Msg(s) == "Place your chips", 8), "the next round did not open for bets");
+            }
+        }
+
+        [Fact]
         public void BetsPastTheLimitOrTheBalanceShowTheirMessages()
         {
             using (TestSession s = new TestSession(roundSeconds: 8))
