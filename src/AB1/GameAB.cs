@@ -1364,7 +1364,7 @@ namespace AB1
         {
             // When balance covers the amount it is deducted directly. If only balance plus the
             // stake covers it, the table is cleared first, which refunds the stake during
-            // COUNTDOWN, and then the amount is deducted. Otherwise balance is left unchanged.
+            // COUNTDOWN, and then the amount is deducted. Otherwise nothing is deducted or reported.
             if (balance >= data)
             {
                 balance -= data;
@@ -1375,6 +1375,10 @@ namespace AB1
                 UIManager.Instance.ShowAlertDialog("Insufficient Balance..\nContact admin.");
                 SendClearRequest(false);
                 balance -= data;
+            }
+            else
+            {
+                return;
             }
             UpdateBalance(balance);
             Debug.Log(data);
@@ -3291,7 +3295,7 @@ namespace AB1
 					GroupBets dats = new GroupBets (group1, seatno, chips, prize1);
 					groupBets.Add (dats);
 				}
-				GameHistory result = new GameHistory (pCs, wCs, gameID, PSV, LN, singleBets, doubleBets, tripleBets, groupBets);
+				GameHistory result = new GameHistory (pCs, wCs, gamuI, PSV, LN, singleBets, doubleBets, tripleBets, groupBets);
 				GameController.Instance.gameHistory.Add (result);
 				
 			}

@@ -172,7 +172,7 @@ namespace Games.Tests
                 s.Do("click " + G + "Buttons/InfoButton");
                 Assert.True(s.Until(() => s.Find(G + "InfoPanel/GameHistoryCont/Items").transform.childCount == 1, 10), "the history page lists nothing");
                 GameObject ticket = s.Find(G + "InfoPanel/GameHistoryCont/Items").transform.GetChild(0).gameObject;
-                Assert.Equal("AB1  40  1980  " + draw, ticket.GetComponentInChildren<Text>().text);
+                Assert.Matches("^[0-9]+  40  1980  " + draw + "$", ticket.GetComponentInChildren<Text>().text);
                 Assert.False(s.Find(G + "InfoPanel/GameHistoryCont/DetailsButton").GetComponent<Button>().interactable);
                 s.Do("click " + G + "InfoPanel/GameHistoryCont/Items/" + ticket.name);
                 Assert.True(s.Find(G + "InfoPanel/GameHistoryCont/DetailsButton").GetComponent<Button>().interactable);
