@@ -35,7 +35,7 @@ public class Ball : MonoBehaviour
         {
             longPath = false;
         }
-        if (dir.sqrMagnitude > reachDis)
+        if (dir.magnitude > reachDis)
         {
             dir = dir.normalized;
             transform.Translate(dir * speed * Time.deltaTime, Space.World);

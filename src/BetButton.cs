@@ -260,8 +260,10 @@ public class BetButton : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
             chipV.SetActive(false);
             chipV.transform.GetChild(0).GetComponent<Text>().text = string.Empty;
             if (chipV.GetComponent<BetChip>().chipHighLightTxt)
+            {
                 chipV.GetComponent<BetChip>().chipHighLightTxt.text = string.Empty;
-            chipV.GetComponent<BetChip>().chipHighLightTxt.transform.parent.gameObject.SetActive(false);
+                chipV.GetComponent<BetChip>().chipHighLightTxt.transform.parent.gameObject.SetActive(false);
+            }
         }
         else
         {

@@ -114,7 +114,7 @@ public class ButtonConnecter : MonoBehaviour, IPointerClickHandler, IPointerEnte
             }
 
         }
-        else
+        else if (UIManager.Instance != null)
         {
             updateChipV();
         }
@@ -321,6 +321,10 @@ public class ButtonConnecter : MonoBehaviour, IPointerClickHandler, IPointerEnte
                 int current = chip - lastBet;
                 betHistory.AddLast(current);
                 lastBet = chip;
+            }
+            if (!chipV)
+            {
+                updateChipV();
             }
             // The chip sprite is the one at the same index as the selected chip whose value
             // matches the current chip.

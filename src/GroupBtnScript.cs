@@ -192,7 +192,7 @@ public class GroupBtnScript : MonoBehaviour, IPointerEnterHandler, IPointerExitH
                         if (UIManager.Instance.seatBetDict.ContainsKey(seatNo))
                         {
                             UISetup uiSetup = null;
-                            if (GameObject.Find(seatNo).GetComponent<UISetup>())
+                            if (GameObject.Find(seatNo) && GameObject.Find(seatNo).GetComponent<UISetup>())
                                 uiSetup = GameObject.Find(seatNo).GetComponent<UISetup>();
 
                             // Three-digit seats are looked up inside their own tab panel, because
@@ -269,17 +269,19 @@ public class GroupBtnScript : MonoBehaviour, IPointerEnterHandler, IPointerExitH
         // left instead.
         Vector3 localposition = new Vector3(0.5f, 0.5f, 0f);
         GameObject refObj = UIManager.Instance.totalPlayInfoRUI;
+        GameObject box = UIManager.Instance.insuffBalanceBox;
 
         if (section == 3)
         {
             localposition = new Vector3(-0.5f, 0.5f, 0f);
             refObj = UIManager.Instance.totalPlayInfoUI;
+            box = UIManager.Instance.insuffBalanceBoxR;
         }
 
 
         // While the balance error box is up, the hover total stays hidden so the error is not
         // covered.
-        if (UIManager.Instance.insuffBalanceBox && UIManager.Instance.insuffBalanceBox.activeSelf)
+        if (box && box.activeSelf)
         {
             refObj.SetActive(false);
             return;

@@ -56,11 +56,11 @@ public class Highlight : MonoBehaviour
                 animator.CrossFade("wheelframeanim", 0f);
                 break;
             case GameUtils.GameType.DOUBLE_CHANCE:
-                // Double Chance plays on the centre wheel's animator, which then replaces the
-                // frame animator kept from Start.
-                animator = UIManager.Instance.wheel.GetComponent<WheelDC>().centerWheel.GetComponent<Animator>();
-                animator.speed = 1f;
-                animator.CrossFade("WinAnim", 0f);
+                // Double Chance plays on the centre wheel's animator; the frame animator kept from
+                // Start stays for Reset.
+                Animator wheelAnimator = UIManager.Instance.wheel.GetComponent<WheelDC>().centerWheel.GetComponent<Animator>();
+                wheelAnimator.speed = 1f;
+                wheelAnimator.CrossFade("WinAnim", 0f);
                 GetComponent<Animator>().CrossFade("HighLightAnim", 0f);
                 break;
         }
@@ -74,16 +74,16 @@ public class Highlight : MonoBehaviour
         switch (UIManager.Instance.gameType)
         {
             case GameUtils.GameType.DOUBLE_CHANCE:
-                animator = UIManager.Instance.wheel.GetComponent<WheelDC>().centerWheel.GetComponent<Animator>();
-                animator.speed = 1f;
+                Animator wheelAnimator = UIManager.Instance.wheel.GetComponent<WheelDC>().centerWheel.GetComponent<Animator>();
+                wheelAnimator.speed = 1f;
                 // The idle clip chosen depends on whether the wheel's firstRun flag is still set.
                 if (!UIManager.Instance.wheel.GetComponent<WheelDC>().firstRun)
                 {
-                    animator.CrossFade("centreWheelAnim", 0f);
+                    wheelAnimator.CrossFade("centreWheelAnim", 0f);
                 }
                 else
                 {
-                    animator.CrossFade("DoubleChance", 0f);
+                    wheelAnimator.CrossFade("DoubleChance", 0f);
                 }
                 break;
             case GameUtils.GameType.TC1:

@@ -26,6 +26,7 @@ public class Result : MonoBehaviour
 
 
         // scaling overtime
+        scaleStep = Time.deltaTime / scalingDuration;
         transform.localScale = Vector3.Lerp(transform.localScale, endScale, scaleStep);
     }
 }

@@ -445,15 +445,18 @@ public class UISetup : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler
     {
 
         temp = chipValue;
+        // GameS2W2 has its own spin component, STW2.GameSpin, whose chips carry their own sprites.
+        bool isGameS2W2 = UIManager.Instance.gameType == GameUtils.GameType.GameS2W2;
+        GameObject[] selectedChip = isGameS2W2 ? UIManager.Instance.game.GetComponent<STW2.GameSpin>().selectedChip : UIManager.Instance.game.GetComponent<GameSpin>().selectedChip;
 
-        int[] ct = new int[UIManager.Instance.game.GetComponent<GameSpin>().selectedChip.Length];
+        int[] ct = new int[selectedChip.Length];
 
-        for (int i = UIManager.Instance.game.GetComponent<GameSpin>().selectedChip.Length - 1; i > -1; i--)
+        for (int i = selectedChip.Length - 1; i > -1; i--)
         {
-            if (temp >= UIManager.Instance.game.GetComponent<GameSpin>().selectedChip[i].GetComponent<HoverButton>().chips)
+            if (temp >= selectedChip[i].GetComponent<HoverButton>().chips)
             {
                 ct[i]++;
-                temp -= UIManager.Instance.game.GetComponent<GameSpin>().selectedChip[i].GetComponent<HoverButton>().chips;
+                temp -= selectedChip[i].GetComponent<HoverButton>().chips;
             }
         }
 
@@ -472,7 +475,7 @@ public class UISetup : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler
             {
 
                 GameObject ChipObj = Instantiate(chipImage, new Vector3(-50, -40, 0), Quaternion.identity, ChipContainer.transform);
-                ChipObj.GetComponent<Image>().sprite = UIManager.Instance.game.GetComponent<GameSpin>().chipSprite[i];
+                ChipObj.GetComponent<Image>().sprite = isGameS2W2 ? selectedChip[i].GetComponent<Image>().sprite : UIManager.Instance.game.GetComponent<GameSpin>().chipSprite[i];
                 // The localPosition set after parenting is what places the chip; the world
                 // position passed to Instantiate is overwritten.
                 ChipObj.transform.localPosition = new Vector3(-40, -40, 0);
@@ -740,7 +743,7 @@ public class UISetup : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler
                         offset = new Vector3(-0.5f, 0.7f, 0.0f);
                     }
 
-                    GameObject insuffBalBox = UIManager.Instance.insuffBalanceBox;
+                    GameObject insuffBalBox = seat.Length == 3 ? UIManager.Instance.insuffBalanceBoxR : UIManager.Instance.insuffBalanceBox;
 
                     // While the balance warning is visible, the stake box stays hidden so the two
                     // don't overlap.

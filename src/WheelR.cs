@@ -56,8 +56,10 @@ public class WheelR : MonoBehaviour
 
     public void StartWheelSpin(int speed)
     {
-        // Each call adds another tween without cancelling earlier ones; StopWheelSpin cancels them
-        // all.
+        // A running rotation is cancelled first, so the wheel never turns on two loops at once;
+        // StopWheelSpin cancels it too.
+        LeanTween.cancel(gameObject);
+        LeanTween.cancel(wheelImage);
         LeanTween.rotateAroundLocal(gameObject, Vector3.back, 360, speed).setLoopType(LeanTweenType.animationCurve);
         LeanTween.rotateAroundLocal(wheelImage, Vector3.back, 360, speed).setLoopType(LeanTweenType.animationCurve);
     }
@@ -375,7 +377,7 @@ public class WheelR : MonoBehaviour
         else
         {
 
-            for (int i = 26 + inputNumber; i < 37; i++)
+            for (int i = 26 + inputNumber; i < 38; i++)
             {
                 if (counter == 4)
                 {

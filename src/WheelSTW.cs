@@ -129,9 +129,10 @@ public class WheelSTW : MonoBehaviour {
 
 		Animator centerWheelAnimation = centerWheel.transform.GetChild (0).GetComponent<Animator> ();
 		centerWheelAnimation.StopPlayback ();
+        LeanTween.cancel(UIManager.Instance.GetResultTxt().gameObject);
         // Both tweens ping-pong for int.MaxValue loops, effectively until cancelled.
         LeanTween.scale(UIManager.Instance.GetResultTxt().gameObject, new Vector3(0f,0f,0f),1f).setLoopPingPong(int.MaxValue);
-        LeanTween.alpha(powerSpinImg.GetComponent<RectTransform>(), 1f, 1f).setLoopPingPong(int.MaxValue);
+        LeanTween.alpha(powerSpinImg.GetComponent<RectTransform>(), 0f, 1f).setLoopPingPong(int.MaxValue);
     }
 
 	public void ScalePowerModeOnSpin(int powerSpinValue, bool powerSpinMode){

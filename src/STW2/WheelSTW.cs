@@ -160,8 +160,9 @@ namespace STW2
             powerSpinImg.color = new Color(255, 255, 255, 255);
             Animator anim = centerWheel.transform.GetChild(0).GetComponent<Animator>();
             anim.StopPlayback();
+            LeanTween.cancel(UIManager.Instance.GetResultTxt().gameObject);
             LeanTween.scale(UIManager.Instance.GetResultTxt().gameObject, new Vector3(0, 0, 0), 1f).setLoopPingPong(int.MaxValue);
-            LeanTween.alpha(powerSpinImg.GetComponent<RectTransform>(), 1f, 1f).setLoopPingPong(int.MaxValue);
+            LeanTween.alpha(powerSpinImg.GetComponent<RectTransform>(), 0f, 1f).setLoopPingPong(int.MaxValue);
         }
 
         public void ScalePowerModeOnSpin(int powerSpinValue, bool powerSpinMode)

@@ -162,6 +162,10 @@ namespace Games.Tests
                 Assert.Equal("20", Chips(s, draw));
                 Assert.Equal("30", InPlay(s));
                 Assert.Equal(before - 30 + 1890 - 30, s.HeaderBalance());
+
+                // the highlight's reset, as each spin starts, hides the highlight and not the wheel
+                s.Find(G + "WheelPanel/Highlight").GetComponent<Highlight>().Reset();
+                Assert.True(s.Shown(G + "WheelPanel/Wheel/CenterWheel"));
             }
         }
 

@@ -2,6 +2,7 @@ using System.Linq;
 using GameServer;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -200,6 +201,10 @@ namespace Games.Tests
                 Assert.Equal("10", Chips(s, "3"));
                 Assert.Equal("250", InPlay(s));
                 Assert.Equal(before - 250, Balance(s));
+
+                // the group's undo also finds its seats on a tab not shown: 111 on the second tab
+                s.Find(G + "RightPanel/TripleBetContainer/Panel1/Rows/1").GetComponent<GroupBtnScript>().OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Right });
+                Assert.Equal("5", Chips(s, "111"));
 
                 s.Do("click " + G + "Buttons/ClearButton");
                 Assert.Equal(string.Empty, Chips(s, "3"));
