@@ -238,10 +238,10 @@ namespace TFC1
         }
 
         #region Change State
-        void ChangeState(GameState gameS)
+        void ChangeState(GameState state)
         {
-            gameState = gameS;
-            switch (gameS)
+            gameState = state;
+            switch (state)
             {
                 case GameState.INITIATED:
 
