@@ -529,17 +529,17 @@ namespace TFC1
         {
             foreach (Button_TFC btn in betButton)
             {
-                GameObject player = Instantiate(chipVPrefab, btn.transform);
-                player.transform.SetSiblingIndex(player.transform.parent.childCount - 2);
+                GameObject valueChip = Instantiate(chipVPrefab, btn.transform);
+                valueChip.transform.SetSiblingIndex(valueChip.transform.parent.childCount - 2);
 
-                player.transform.localPosition = new Vector3(-1, -28);
+                valueChip.transform.localPosition = new Vector3(-1, -28);
 
-                btn.valueChipG = player;
+                btn.valueChipG = valueChip;
                 btn.DisableInputField();
-                player.GetComponent<RectTransform>().sizeDelta = new Vector2(50, 50);
-                player.GetComponent<Image>().enabled = false;
+                valueChip.GetComponent<RectTransform>().sizeDelta = new Vector2(50, 50);
+                valueChip.GetComponent<Image>().enabled = false;
 
-                player.transform.GetChild(0).GetComponent<Text>().text = "Play";
+                valueChip.transform.GetChild(0).GetComponent<Text>().text = "Play";
 
                 btn.GetComponent<Button_TFC>().Reset();
 
