@@ -2319,12 +2319,12 @@ namespace TFC1
         public void ResetBetButtons()
         {
             int seatBets = 0;
-            foreach (var raparaBtn in betButtons)
+            foreach (var btn in betButtons)
             {
-                raparaBtn.Clear();
-                if(seatBetDict.ContainsKey(raparaBtn.seat))
+                btn.Clear();
+                if(seatBetDict.ContainsKey(btn.seat))
                 {
-                    seatBets += seatBetDict[raparaBtn.seat];
+                    seatBets += seatBetDict[btn.seat];
                 }
             }
             if (seatBets <= 0)
