@@ -591,7 +591,7 @@ namespace TFC1
         public RandomBet GenRandomBet(int section, int chip, Action<System.Exception> onError)
         {
             int chipsReq = 0;
-            ISFSArray tempArr = new SFSArray();
+            ISFSArray randomBets = new SFSArray();
             int prevRandBets = 0;
             int startBalance = balance;
             try
@@ -637,11 +637,11 @@ namespace TFC1
                         SFSObject obj = new SFSObject();
                         obj.PutText("seat", slot);
                         obj.PutInt("bet", curChip);
-                        tempArr.AddSFSObject(obj);
+                        randomBets.AddSFSObject(obj);
                     }
                 }
 
-                SendRandomBetRequest(section, tempArr, 1, prevRandBets, prevBetSeatList, chipsReq, prevRandBets);
+                SendRandomBetRequest(section, randomBets, 1, prevRandBets, prevBetSeatList, chipsReq, prevRandBets);
             }
             catch (Exception e)
             {
@@ -652,7 +652,7 @@ namespace TFC1
             {
                 return RandomBet.FULL;
             }
-            if (tempArr.Count > 0)
+            if (randomBets.Count > 0)
             {
                 return RandomBet.PARTIAL;
             }
