@@ -1232,10 +1232,10 @@ namespace TFC1
             if (seatsChipsArr != null && seatsChipsArr.Count > 0)
             {
                 
-                foreach (SFSObject temp in seatsChipsArr)
+                foreach (SFSObject seatBet in seatsChipsArr)
                 {
-                    string chipOnSeat = temp.GetText("seat");
-                    int betValue = temp.GetInt("bet");
+                    string chipOnSeat = seatBet.GetText("seat");
+                    int betValue = seatBet.GetInt("bet");
                     UpdateChipsOnSeat(chipOnSeat, betValue);
                     seatBetDict.Remove(chipOnSeat);
                     seatBetDict.Add(chipOnSeat, betValue);
@@ -1256,10 +1256,10 @@ namespace TFC1
             if (bets != null && bets.Count > 0)
             {
                 
-                foreach (SFSObject temp in bets)
+                foreach (SFSObject seatBet in bets)
                 {
-                    int betValue = temp.GetInt("bet");
-                    string chipOnSeat = temp.GetText("seat");
+                    int betValue = seatBet.GetInt("bet");
+                    string chipOnSeat = seatBet.GetText("seat");
 
                     UpdateChipsOnSeat(chipOnSeat, betValue);
                     seatBetDict.Remove(chipOnSeat);
@@ -1275,10 +1275,10 @@ namespace TFC1
             if (undobets != null && undobets.Count > 0)
             {
                 
-                foreach (SFSObject temp in undobets)
+                foreach (SFSObject seatBet in undobets)
                 {
-                    int betValue = temp.GetInt("bet");
-                    string chipOnSeat = temp.GetText("seat");
+                    int betValue = seatBet.GetInt("bet");
+                    string chipOnSeat = seatBet.GetText("seat");
 
                     UpdateChipsOnSeat(chipOnSeat, betValue);
                     seatBetDict.Remove(chipOnSeat);
@@ -1303,10 +1303,10 @@ namespace TFC1
         {
             if (randomBets != null && randomBets.Count > 0)
             {   //Section 1
-                foreach (SFSObject temp in randomBets)
+                foreach (SFSObject seatBet in randomBets)
                 {
-                    int betValue = temp.GetInt("bet");
-                    string chipOnSeat = temp.GetText("seat");
+                    int betValue = seatBet.GetInt("bet");
+                    string chipOnSeat = seatBet.GetText("seat");
 
                     UpdateChipsOnSeat(chipOnSeat, betValue);
                     seatBetDict.Remove(chipOnSeat);
@@ -1623,11 +1623,11 @@ namespace TFC1
                 if (betArray != null && betArray.Count > 0)
                 {
                     //Section 1
-                    foreach (SFSObject temp in betArray)
+                    foreach (SFSObject seatBet in betArray)
                     {
                         bool isSingleExceeded = false;
-                        int betValue = temp.GetInt("bet");
-                        string chipOnSeat = temp.GetText("seat");
+                        int betValue = seatBet.GetInt("bet");
+                        string chipOnSeat = seatBet.GetText("seat");
                         switch (chipOnSeat.Length)
                         {
                             case 1:
@@ -1700,11 +1700,11 @@ namespace TFC1
                 if (betArray != null && betArray.Count > 0)
                 {
                     //Section 1
-                    foreach (SFSObject temp in betArray)
+                    foreach (SFSObject seatBet in betArray)
                     {
                         bool isSingleExceeded = false;
-                        int betValue = temp.GetInt("bet");
-                        string chipOnSeat = temp.GetText("seat");
+                        int betValue = seatBet.GetInt("bet");
+                        string chipOnSeat = seatBet.GetText("seat");
                         switch (chipOnSeat.Length)
                         {
                             case 1:
