@@ -979,7 +979,6 @@ namespace TFC1
             spinHistoryDict.Clear();
             foreach (var parameter in spinHistory)
             {
-                string luckyno = parameter.luckyNo;
                 spinHistoryDict.Add(i, parameter);
                 if (i == 0 )
                     wheelController.SetWinPos(parameter.luckyNo);
