@@ -977,11 +977,11 @@ namespace TFC1
             gameTime = gTime;
             int i = 0;
             spinHistoryDict.Clear();
-            foreach (var parameter in spinHistory)
+            foreach (var spin in spinHistory)
             {
-                spinHistoryDict.Add(i, parameter);
+                spinHistoryDict.Add(i, spin);
                 if (i == 0 )
-                    wheelController.SetWinPos(parameter.luckyNo);
+                    wheelController.SetWinPos(spin.luckyNo);
                 i++;
             }
 
