@@ -2070,7 +2070,7 @@ namespace TFC1
                         throw new NotEnoughCoinsException();
                     }
 
-                    seat = i + "" + "" + tab;
+                    seat = i + "" + tab;
 
                     try
                     {
@@ -2094,7 +2094,7 @@ namespace TFC1
                         throw new NotEnoughCoinsException();
                     }
 
-                    seat = tab + "" + "" + i;
+                    seat = tab + "" + i;
 
                     try
                     {
