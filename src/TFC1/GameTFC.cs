@@ -2403,14 +2403,14 @@ namespace TFC1
 
                 List<GroupBets> lgroupBetV = new List<GroupBets>();
 
-                string temp1Tcode = gameIdd.ToString();
+                string ticketGameId = gameIdd.ToString();
 
-                int mid = temp1Tcode.Length / 2;
+                int mid = ticketGameId.Length / 2;
 
-                string spinIdFirstHalf = temp1Tcode.Substring(0, mid);
-                string spinIdSecondHalf = temp1Tcode.Substring(mid, temp1Tcode.Length - mid);
+                string spinIdFirstHalf = ticketGameId.Substring(0, mid);
+                string spinIdSecondHalf = ticketGameId.Substring(mid, ticketGameId.Length - mid);
 
-                temp1Tcode = spinIdFirstHalf + gameID + spinIdSecondHalf;
+                ticketGameId = spinIdFirstHalf + gameID + spinIdSecondHalf;
 
 
                 for (int betGroupIndex = 0; betGroupIndex < parseData[eachGameIndex]["bets"].Count; ++betGroupIndex)
@@ -2464,7 +2464,7 @@ namespace TFC1
 
                 
 
-                GameHistory newNode = new GameHistory(pCs, wCs, temp1Tcode, PSV, LN, bets1, bets2, bets3, lgroupBetV);
+                GameHistory newNode = new GameHistory(pCs, wCs, ticketGameId, PSV, LN, bets1, bets2, bets3, lgroupBetV);
 
                 GameController.Instance.gameHistory.Add(newNode);
             }
