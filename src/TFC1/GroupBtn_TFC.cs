@@ -349,18 +349,18 @@ namespace TFC1
             bool b1 = false;
             if (row)
             {
-                int ispresent;
-                gameS.seatBetDict.TryGetValue(ConnectButtons[0], out ispresent);
-                int ispresent1;
-                gameS.seatBetDict.TryGetValue(ConnectButtons[1], out ispresent1);
-                int ispresent2;
-                gameS.seatBetDict.TryGetValue(ConnectButtons[2], out ispresent2);
+                int seatBet0;
+                gameS.seatBetDict.TryGetValue(ConnectButtons[0], out seatBet0);
+                int seatBet1;
+                gameS.seatBetDict.TryGetValue(ConnectButtons[1], out seatBet1);
+                int seatBet2;
+                gameS.seatBetDict.TryGetValue(ConnectButtons[2], out seatBet2);
 
                 // TryGetValue leaves zero for a missing key, but the ContainsKey check is still
                 // needed before the values count.
                 if (gameS.seatBetDict.ContainsKey(ConnectButtons[0]) && gameS.seatBetDict.ContainsKey(ConnectButtons[1]) && gameS.seatBetDict.ContainsKey(ConnectButtons[2]))
                 {
-                    if (ispresent > 0 && ispresent1 > 0 && ispresent2 > 0)
+                    if (seatBet0 > 0 && seatBet1 > 0 && seatBet2 > 0)
                     {
                         b1 = true;
                     }
@@ -377,19 +377,19 @@ namespace TFC1
             else
             {
 
-                int ispresent;
-                gameS.seatBetDict.TryGetValue(ConnectButtons[0], out ispresent);
-                int ispresent1;
-                gameS.seatBetDict.TryGetValue(ConnectButtons[1], out ispresent1);
-                int ispresent2;
-                gameS.seatBetDict.TryGetValue(ConnectButtons[2], out ispresent2);
-                int ispresent3;
-                gameS.seatBetDict.TryGetValue(ConnectButtons[3], out ispresent3);
+                int seatBet0;
+                gameS.seatBetDict.TryGetValue(ConnectButtons[0], out seatBet0);
+                int seatBet1;
+                gameS.seatBetDict.TryGetValue(ConnectButtons[1], out seatBet1);
+                int seatBet2;
+                gameS.seatBetDict.TryGetValue(ConnectButtons[2], out seatBet2);
+                int seatBet3;
+                gameS.seatBetDict.TryGetValue(ConnectButtons[3], out seatBet3);
 
                 if (gameS.seatBetDict.ContainsKey(ConnectButtons[0]) && gameS.seatBetDict.ContainsKey(ConnectButtons[1]) && gameS.seatBetDict.ContainsKey(ConnectButtons[2])
                     && gameS.seatBetDict.ContainsKey(ConnectButtons[3]))
                 {
-                    if (ispresent > 0 && ispresent1 > 0 && ispresent2 > 0 && ispresent3 > 0)
+                    if (seatBet0 > 0 && seatBet1 > 0 && seatBet2 > 0 && seatBet3 > 0)
                     {
                         b1 = true;
                     }
