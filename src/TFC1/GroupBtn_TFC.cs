@@ -346,7 +346,7 @@ namespace TFC1
         /// </summary>
         private bool hasAllConnectbuttons()
         {
-            bool b1 = false;
+            bool allHaveBets = false;
             if (row)
             {
                 int seatBet0;
@@ -362,16 +362,16 @@ namespace TFC1
                 {
                     if (seatBet0 > 0 && seatBet1 > 0 && seatBet2 > 0)
                     {
-                        b1 = true;
+                        allHaveBets = true;
                     }
                     else
                     {
-                        b1 = false;
+                        allHaveBets = false;
                     }
                 }
                 else
                 {
-                    b1 = false;
+                    allHaveBets = false;
                 }
             }
             else
@@ -391,20 +391,20 @@ namespace TFC1
                 {
                     if (seatBet0 > 0 && seatBet1 > 0 && seatBet2 > 0 && seatBet3 > 0)
                     {
-                        b1 = true;
+                        allHaveBets = true;
                     }
                     else
                     {
-                        b1 = false;
+                        allHaveBets = false;
                     }
                 }
                 else
                 {
-                    b1 = false;
+                    allHaveBets = false;
                 }
 
             }
-            return b1;
+            return allHaveBets;
         }
 
         public void ClearPlay(bool enable)
