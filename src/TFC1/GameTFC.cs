@@ -547,21 +547,21 @@ namespace TFC1
             }
         }
 
-        void InitRandomBetButton(Button[] randButtons, int [] secRandBetChips, int section)
+        void InitRandomBetButton(Button[] randButtons, int [] seatCounts, int section)
         {         
             for (int i = 0; i < randButtons.Length; i++)
             {
-                int randomChip = secRandBetChips[i];
+                int seatCount = seatCounts[i];
                 Button randButton = randButtons[i];
-                randButtons[i].onClick.AddListener(() => RandBet(section, randomChip, randButton));
+                randButtons[i].onClick.AddListener(() => RandBet(section, seatCount, randButton));
             }
 
         }
 
-        public void RandBet(int section, int randomChip, Button button)
+        public void RandBet(int section, int seatCount, Button button)
         {
             PlayMusic(Music.BUTTON);
-            RandomBet status = GenRandomBet(section, randomChip, OnError);
+            RandomBet status = GenRandomBet(section, seatCount, OnError);
 
             bool validateSuccess = false;
             bool partialBetSuccess = false;
@@ -588,7 +588,7 @@ namespace TFC1
             
         }
 
-        public RandomBet GenRandomBet(int section, int chip, Action<System.Exception> onError)
+        public RandomBet GenRandomBet(int section, int seatCount, Action<System.Exception> onError)
         {
             int chipsReq = 0;
             ISFSArray randomBets = new SFSArray();
@@ -596,7 +596,7 @@ namespace TFC1
             int startBalance = balance;
             try
             {
-                ValidateRandBet(section, chip);
+                ValidateRandBet(section, seatCount);
 
                 List<string> selectedSlots = null;
 
@@ -620,7 +620,7 @@ namespace TFC1
                         prevBetSeatList.Add(slot);
                     }
                 }
-                for (int i = 0; i < chip; i++)
+                for (int i = 0; i < seatCount; i++)
                 {
                     int randomIndex = UnityEngine.Random.Range(0, selectedSlots.Count);
                     string slot = selectedSlots[randomIndex];
@@ -1969,7 +1969,7 @@ namespace TFC1
             }
         }
 
-        public void ValidateRandBet(int section, int randBetChip)
+        public void ValidateRandBet(int section, int seatCount)
         {
             
             List<string> selectedSlots = null;
@@ -1993,7 +1993,7 @@ namespace TFC1
                     prevbet += seatBetDict[slot];                    
                 }
             }
-            for (int i = 0; i < randBetChip; i++)
+            for (int i = 0; i < seatCount; i++)
             {
                 int randomIndex = UnityEngine.Random.Range(0, selectedSlots.Count);
                 string slot = selectedSlots[randomIndex];
