@@ -358,14 +358,14 @@ namespace TFC1
                     EnableWinLabel(true);
                     scoreCard.ShowSpinHistory(spinHistoryDict);
 
-                    GameObject parentButton = betBtnContainer.transform.Find(winNumer).gameObject;
-                    parentButton.GetComponent<Button_TFC>().ShowHighlight();
+                    GameObject luckyButton = betBtnContainer.transform.Find(winNumer).gameObject;
+                    luckyButton.GetComponent<Button_TFC>().ShowHighlight();
 
                     wheelController.highlight.ShowResult(2, totalWinAmount);
 
                     if (totalWinAmount > 0)
                     {
-                        parentButton.GetComponent<Button_TFC>().ShowWinData(totalWinAmount);
+                        luckyButton.GetComponent<Button_TFC>().ShowWinData(totalWinAmount);
                         UpdateStatusMsg(Constants_TFC.YOU_WIN);
                             
                         SwitchSpritePlayWin(true);
