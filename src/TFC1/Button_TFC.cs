@@ -27,7 +27,6 @@ namespace TFC1
         /// </summary>
         public List<string> parentName = new List<string>();
         public bool lastbetGroup;
-        private int temp;
 
         private enum ButtonState
         {
