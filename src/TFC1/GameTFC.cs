@@ -1909,9 +1909,9 @@ namespace TFC1
                     GroupBtn_TFC grp = GameObject.Find(name).GetComponent<GroupBtn_TFC>();
                     grp.GroupbetCount++;
                     grp.chipValueHistory.Add(curChip);
-                    foreach (var btn in grp.ConnectButtons)
+                    foreach (var seat in grp.ConnectButtons)
                     {
-                        Button_TFC btnCom = GameObject.Find(btn).GetComponent<Button_TFC>();
+                        Button_TFC btnCom = GameObject.Find(seat).GetComponent<Button_TFC>();
                         btnCom.groupBetCount++;
                         btnCom.parentName.Add(name);
                         btnCom.lastbetGroup = row;
@@ -1926,12 +1926,12 @@ namespace TFC1
 
                         betValue = curChip;
 
-                        if (seatBetDict.ContainsKey(btn))
+                        if (seatBetDict.ContainsKey(seat))
                         {
-                            betValue += seatBetDict[btn];
+                            betValue += seatBetDict[seat];
                         }
-                        UpdateChipsOnSeat(btn, betValue);
-                        seatBetDict[btn] = betValue;
+                        UpdateChipsOnSeat(seat, betValue);
+                        seatBetDict[seat] = betValue;
                         chipsReq += curChip;
                     }
 
