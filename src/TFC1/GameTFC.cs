@@ -238,10 +238,10 @@ namespace TFC1
         }
 
         #region Change State
-        void ChangeState(GameState gameS)
+        void ChangeState(GameState state)
         {
-            gameState = gameS;
-            switch (gameS)
+            gameState = state;
+            switch (state)
             {
                 case GameState.INITIATED:
 
@@ -358,14 +358,14 @@ namespace TFC1
                     EnableWinLabel(true);
                     scoreCard.ShowSpinHistory(spinHistoryDict);
 
-                    GameObject parentButton = betBtnContainer.transform.Find(winNumer).gameObject;
-                    parentButton.GetComponent<Button_TFC>().ShowHighlight();
+                    GameObject luckyButton = betBtnContainer.transform.Find(winNumer).gameObject;
+                    luckyButton.GetComponent<Button_TFC>().ShowHighlight();
 
                     wheelController.highlight.ShowResult(2, totalWinAmount);
 
                     if (totalWinAmount > 0)
                     {
-                        parentButton.GetComponent<Button_TFC>().ShowWinData(totalWinAmount);
+                        luckyButton.GetComponent<Button_TFC>().ShowWinData(totalWinAmount);
                         UpdateStatusMsg(Constants_TFC.YOU_WIN);
                             
                         SwitchSpritePlayWin(true);
@@ -529,17 +529,17 @@ namespace TFC1
         {
             foreach (Button_TFC btn in betButton)
             {
-                GameObject player = Instantiate(chipVPrefab, btn.transform);
-                player.transform.SetSiblingIndex(player.transform.parent.childCount - 2);
+                GameObject valueChip = Instantiate(chipVPrefab, btn.transform);
+                valueChip.transform.SetSiblingIndex(valueChip.transform.parent.childCount - 2);
 
-                player.transform.localPosition = new Vector3(-1, -28);
+                valueChip.transform.localPosition = new Vector3(-1, -28);
 
-                btn.valueChipG = player;
+                btn.valueChipG = valueChip;
                 btn.DisableInputField();
-                player.GetComponent<RectTransform>().sizeDelta = new Vector2(50, 50);
-                player.GetComponent<Image>().enabled = false;
+                valueChip.GetComponent<RectTransform>().sizeDelta = new Vector2(50, 50);
+                valueChip.GetComponent<Image>().enabled = false;
 
-                player.transform.GetChild(0).GetComponent<Text>().text = "Play";
+                valueChip.transform.GetChild(0).GetComponent<Text>().text = "Play";
 
                 btn.GetComponent<Button_TFC>().Reset();
 
@@ -547,21 +547,21 @@ namespace TFC1
             }
         }
 
-        void InitRandomBetButton(Button[] randButtons, int [] secRandBetChips, int section)
+        void InitRandomBetButton(Button[] randButtons, int [] seatCounts, int section)
         {         
             for (int i = 0; i < randButtons.Length; i++)
             {
-                int randomChip = secRandBetChips[i];
+                int seatCount = seatCounts[i];
                 Button randButton = randButtons[i];
-                randButtons[i].onClick.AddListener(() => RandBet(section, randomChip, randButton));
+                randButtons[i].onClick.AddListener(() => RandBet(section, seatCount, randButton));
             }
 
         }
 
-        public void RandBet(int section, int randomChip, Button button)
+        public void RandBet(int section, int seatCount, Button button)
         {
             PlayMusic(Music.BUTTON);
-            RandomBet status = GenRandomBet(section, randomChip, OnError);
+            RandomBet status = GenRandomBet(section, seatCount, OnError);
 
             bool validateSuccess = false;
             bool partialBetSuccess = false;
@@ -588,15 +588,15 @@ namespace TFC1
             
         }
 
-        public RandomBet GenRandomBet(int section, int chip, Action<System.Exception> onError)
+        public RandomBet GenRandomBet(int section, int seatCount, Action<System.Exception> onError)
         {
             int chipsReq = 0;
-            ISFSArray tempArr = new SFSArray();
+            ISFSArray randomBets = new SFSArray();
             int prevRandBets = 0;
             int startBalance = balance;
             try
             {
-                ValidateRandBet(section, chip);
+                ValidateRandBet(section, seatCount);
 
                 List<string> selectedSlots = null;
 
@@ -620,7 +620,7 @@ namespace TFC1
                         prevBetSeatList.Add(slot);
                     }
                 }
-                for (int i = 0; i < chip; i++)
+                for (int i = 0; i < seatCount; i++)
                 {
                     int randomIndex = UnityEngine.Random.Range(0, selectedSlots.Count);
                     string slot = selectedSlots[randomIndex];
@@ -637,11 +637,11 @@ namespace TFC1
                         SFSObject obj = new SFSObject();
                         obj.PutText("seat", slot);
                         obj.PutInt("bet", curChip);
-                        tempArr.AddSFSObject(obj);
+                        randomBets.AddSFSObject(obj);
                     }
                 }
 
-                SendRandomBetRequest(section, tempArr, 1, prevRandBets, prevBetSeatList, chipsReq, prevRandBets);
+                SendRandomBetRequest(section, randomBets, 1, prevRandBets, prevBetSeatList, chipsReq, prevRandBets);
             }
             catch (Exception e)
             {
@@ -652,7 +652,7 @@ namespace TFC1
             {
                 return RandomBet.FULL;
             }
-            if (tempArr.Count > 0)
+            if (randomBets.Count > 0)
             {
                 return RandomBet.PARTIAL;
             }
@@ -977,12 +977,11 @@ namespace TFC1
             gameTime = gTime;
             int i = 0;
             spinHistoryDict.Clear();
-            foreach (var parameter in spinHistory)
+            foreach (var spin in spinHistory)
             {
-                string luckyno = parameter.luckyNo;
-                spinHistoryDict.Add(i, parameter);
+                spinHistoryDict.Add(i, spin);
                 if (i == 0 )
-                    wheelController.SetWinPos(parameter.luckyNo);
+                    wheelController.SetWinPos(spin.luckyNo);
                 i++;
             }
 
@@ -1232,10 +1231,10 @@ namespace TFC1
             if (seatsChipsArr != null && seatsChipsArr.Count > 0)
             {
                 
-                foreach (SFSObject temp in seatsChipsArr)
+                foreach (SFSObject seatBet in seatsChipsArr)
                 {
-                    string chipOnSeat = temp.GetText("seat");
-                    int betValue = temp.GetInt("bet");
+                    string chipOnSeat = seatBet.GetText("seat");
+                    int betValue = seatBet.GetInt("bet");
                     UpdateChipsOnSeat(chipOnSeat, betValue);
                     seatBetDict.Remove(chipOnSeat);
                     seatBetDict.Add(chipOnSeat, betValue);
@@ -1256,10 +1255,10 @@ namespace TFC1
             if (bets != null && bets.Count > 0)
             {
                 
-                foreach (SFSObject temp in bets)
+                foreach (SFSObject seatBet in bets)
                 {
-                    int betValue = temp.GetInt("bet");
-                    string chipOnSeat = temp.GetText("seat");
+                    int betValue = seatBet.GetInt("bet");
+                    string chipOnSeat = seatBet.GetText("seat");
 
                     UpdateChipsOnSeat(chipOnSeat, betValue);
                     seatBetDict.Remove(chipOnSeat);
@@ -1275,10 +1274,10 @@ namespace TFC1
             if (undobets != null && undobets.Count > 0)
             {
                 
-                foreach (SFSObject temp in undobets)
+                foreach (SFSObject seatBet in undobets)
                 {
-                    int betValue = temp.GetInt("bet");
-                    string chipOnSeat = temp.GetText("seat");
+                    int betValue = seatBet.GetInt("bet");
+                    string chipOnSeat = seatBet.GetText("seat");
 
                     UpdateChipsOnSeat(chipOnSeat, betValue);
                     seatBetDict.Remove(chipOnSeat);
@@ -1303,10 +1302,10 @@ namespace TFC1
         {
             if (randomBets != null && randomBets.Count > 0)
             {   //Section 1
-                foreach (SFSObject temp in randomBets)
+                foreach (SFSObject seatBet in randomBets)
                 {
-                    int betValue = temp.GetInt("bet");
-                    string chipOnSeat = temp.GetText("seat");
+                    int betValue = seatBet.GetInt("bet");
+                    string chipOnSeat = seatBet.GetText("seat");
 
                     UpdateChipsOnSeat(chipOnSeat, betValue);
                     seatBetDict.Remove(chipOnSeat);
@@ -1623,11 +1622,11 @@ namespace TFC1
                 if (betArray != null && betArray.Count > 0)
                 {
                     //Section 1
-                    foreach (SFSObject temp in betArray)
+                    foreach (SFSObject seatBet in betArray)
                     {
                         bool isSingleExceeded = false;
-                        int betValue = temp.GetInt("bet");
-                        string chipOnSeat = temp.GetText("seat");
+                        int betValue = seatBet.GetInt("bet");
+                        string chipOnSeat = seatBet.GetText("seat");
                         switch (chipOnSeat.Length)
                         {
                             case 1:
@@ -1700,11 +1699,11 @@ namespace TFC1
                 if (betArray != null && betArray.Count > 0)
                 {
                     //Section 1
-                    foreach (SFSObject temp in betArray)
+                    foreach (SFSObject seatBet in betArray)
                     {
                         bool isSingleExceeded = false;
-                        int betValue = temp.GetInt("bet");
-                        string chipOnSeat = temp.GetText("seat");
+                        int betValue = seatBet.GetInt("bet");
+                        string chipOnSeat = seatBet.GetText("seat");
                         switch (chipOnSeat.Length)
                         {
                             case 1:
@@ -1910,9 +1909,9 @@ namespace TFC1
                     GroupBtn_TFC grp = GameObject.Find(name).GetComponent<GroupBtn_TFC>();
                     grp.GroupbetCount++;
                     grp.chipValueHistory.Add(curChip);
-                    foreach (var btn in grp.ConnectButtons)
+                    foreach (var seat in grp.ConnectButtons)
                     {
-                        Button_TFC btnCom = GameObject.Find(btn).GetComponent<Button_TFC>();
+                        Button_TFC btnCom = GameObject.Find(seat).GetComponent<Button_TFC>();
                         btnCom.groupBetCount++;
                         btnCom.parentName.Add(name);
                         btnCom.lastbetGroup = row;
@@ -1927,12 +1926,12 @@ namespace TFC1
 
                         betValue = curChip;
 
-                        if (seatBetDict.ContainsKey(btn))
+                        if (seatBetDict.ContainsKey(seat))
                         {
-                            betValue += seatBetDict[btn];
+                            betValue += seatBetDict[seat];
                         }
-                        UpdateChipsOnSeat(btn, betValue);
-                        seatBetDict[btn] = betValue;
+                        UpdateChipsOnSeat(seat, betValue);
+                        seatBetDict[seat] = betValue;
                         chipsReq += curChip;
                     }
 
@@ -1970,7 +1969,7 @@ namespace TFC1
             }
         }
 
-        public void ValidateRandBet(int section, int randBetChip)
+        public void ValidateRandBet(int section, int seatCount)
         {
             
             List<string> selectedSlots = null;
@@ -1994,7 +1993,7 @@ namespace TFC1
                     prevbet += seatBetDict[slot];                    
                 }
             }
-            for (int i = 0; i < randBetChip; i++)
+            for (int i = 0; i < seatCount; i++)
             {
                 int randomIndex = UnityEngine.Random.Range(0, selectedSlots.Count);
                 string slot = selectedSlots[randomIndex];
@@ -2071,7 +2070,7 @@ namespace TFC1
                         throw new NotEnoughCoinsException();
                     }
 
-                    seat = i + "" + "" + tab;
+                    seat = i + "" + tab;
 
                     try
                     {
@@ -2095,7 +2094,7 @@ namespace TFC1
                         throw new NotEnoughCoinsException();
                     }
 
-                    seat = tab + "" + "" + i;
+                    seat = tab + "" + i;
 
                     try
                     {
@@ -2319,12 +2318,12 @@ namespace TFC1
         public void ResetBetButtons()
         {
             int seatBets = 0;
-            foreach (var raparaBtn in betButtons)
+            foreach (var btn in betButtons)
             {
-                raparaBtn.Clear();
-                if(seatBetDict.ContainsKey(raparaBtn.seat))
+                btn.Clear();
+                if(seatBetDict.ContainsKey(btn.seat))
                 {
-                    seatBets += seatBetDict[raparaBtn.seat];
+                    seatBets += seatBetDict[btn.seat];
                 }
             }
             if (seatBets <= 0)
@@ -2404,14 +2403,14 @@ namespace TFC1
 
                 List<GroupBets> lgroupBetV = new List<GroupBets>();
 
-                string temp1Tcode = gameIdd.ToString();
+                string ticketGameId = gameIdd.ToString();
 
-                int mid = temp1Tcode.Length / 2;
+                int mid = ticketGameId.Length / 2;
 
-                string spinIdFirstHalf = temp1Tcode.Substring(0, mid);
-                string spinIdSecondHalf = temp1Tcode.Substring(mid, temp1Tcode.Length - mid);
+                string spinIdFirstHalf = ticketGameId.Substring(0, mid);
+                string spinIdSecondHalf = ticketGameId.Substring(mid, ticketGameId.Length - mid);
 
-                temp1Tcode = spinIdFirstHalf + gameID + spinIdSecondHalf;
+                ticketGameId = spinIdFirstHalf + gameID + spinIdSecondHalf;
 
 
                 for (int betGroupIndex = 0; betGroupIndex < parseData[eachGameIndex]["bets"].Count; ++betGroupIndex)
@@ -2465,7 +2464,7 @@ namespace TFC1
 
                 
 
-                GameHistory newNode = new GameHistory(pCs, wCs, temp1Tcode, PSV, LN, bets1, bets2, bets3, lgroupBetV);
+                GameHistory newNode = new GameHistory(pCs, wCs, ticketGameId, PSV, LN, bets1, bets2, bets3, lgroupBetV);
 
                 GameController.Instance.gameHistory.Add(newNode);
             }
