@@ -239,13 +239,13 @@ namespace HR1
 
 		#region State Controller
 
-		void ChangeState(GameUtils.GameState gameS)
+		void ChangeState(GameUtils.GameState newState)
 		{
             // gameState is set before the switch, so PlayMusic calls made inside a branch already
             // see the new state. Under INITIATED that keeps the reset silent.
-            gameState = gameS;
+            gameState = newState;
 
-			switch (gameS) {
+			switch (newState) {
 
             case GameUtils.GameState.INITIATED:
 				firstGame = true;
