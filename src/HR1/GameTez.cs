@@ -353,8 +353,6 @@ namespace HR1
 
 					scoreCard.ShowSpinHistory (spinHistoryDict);
 
-					string lN = winNumer;
-
                     if (totalWinAmount > 0) {
 						UpdateStatusMsg (Constants_TZ.YOU_WIN);
 						PlayMusic (Music.WIN);
@@ -362,7 +360,7 @@ namespace HR1
 
 					// The lucky number is 1-based: "1" selects horselist[0]. A non-numeric value
 					// makes int.Parse throw a FormatException.
-					winDialog.SetWinData (totalWinAmount, bonusValue, winTotal, horselist[int.Parse (lN) - 1]);
+					winDialog.SetWinData (totalWinAmount, bonusValue, winTotal, horselist[int.Parse (winNumer) - 1]);
 					UpdateBalance (balance);
 
 					UIManager.Instance.header.EnableCloseGameBtn (true);
