@@ -470,7 +470,7 @@ namespace HR1
 				UIManager.Instance.ShowAlertDialog (Constants_TZ.MAX_LIMIT_REACHED);
 			} else {
 				UpdateStatusMsg (Constants_TZ.NOT_ENOUGH_POINTS);  
-				UIManager.Instance.ShowAlertDialog ("NOT ENOUGH POINTS AND TOP UP YOUR ACCOUNT OR CONTACT ADMINISTATOR"); 
+				UIManager.Instance.ShowAlertDialog (Constants_TZ.NOT_ENOUGH_POINTS_CONTACT); 
 			}
 		}
 		public void EnablePlayButton(GameUtils.ButtonType buttonType,bool enable){
