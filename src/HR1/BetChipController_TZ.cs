@@ -41,7 +41,7 @@ namespace HR1
         /// The flag switches every chip between its enabled and disabled sprite; it does not change
         /// the button's interactable state.
         /// </summary>
-        internal void DisableChips(bool enable)
+        internal void EnableChips(bool enable)
         {
             foreach (BetChip_TZ chip in betChips)
             {

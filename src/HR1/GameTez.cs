@@ -269,7 +269,7 @@ namespace HR1
 					previousBet = new Dictionary<string, int> ();
 					previousGroupBet = new Dictionary<string, int> ();
 					audioManager.StopWheelSpin ();
-					DisablebetButton (false);
+					EnableBetChips (false);
 					trackSection.Reset ();
 					SwitchToTrack (false);
 					betButtons.Clear ();
@@ -312,7 +312,7 @@ namespace HR1
 
 					SwitchToTrack (true);
 
-					DisablebetButton (false);
+					EnableBetChips (false);
 
 					switch (deviceType) {
 
@@ -407,7 +407,7 @@ namespace HR1
 			prevSpinPanel.gameObject.SetActive (false);
             
 
-			DisablebetButton (true);
+			EnableBetChips (true);
 			UpdateStatusMsg (Constants_TZ.PLACE_YOUR_CHIPS);
 			audioManager.PlayMusic(Music.PLACE_BETS);
 			if (previousBet.Count > 0) {
@@ -502,8 +502,8 @@ namespace HR1
 			}
 		}
 
-		private void DisablebetButton(bool enable){
-			betChipsController.DisableChips (enable);
+		private void EnableBetChips(bool enable){
+			betChipsController.EnableChips (enable);
 		}
 
 		private void SwitchRepeat(bool enable){
