@@ -536,12 +536,12 @@ namespace HR1
 
 		void OnDoubleBtnClick()
 		{
-			SendDoubleRequest (new Action<Exception> (OnError));
+			SendDoubleRequest (OnError);
 		}
 
 		void OnRepeatBtnClick()
 		{
-			SendRebetRequest (new Action<Exception> (OnError));
+			SendRebetRequest (OnError);
 		}
 
 		void OnBetBtnClick()
