@@ -1587,7 +1587,7 @@ namespace HR1
 				break;
 				}
 				Clear ();
-				EnablePlayButton (GameUtils.ButtonType.REPEAT, (previousBet.Count > 0)?true:false);
+				EnablePlayButton (GameUtils.ButtonType.REPEAT, previousBet.Count > 0);
 			}
 		}
 
