@@ -1468,23 +1468,23 @@ namespace HR1
 
 		private void ValidateSingleBet(int bet, string seat){
 
-					int temp = bet;
+					int seatTotal = bet;
 
-					if (temp > balance) {
+					if (seatTotal > balance) {
 						throw new NotEnoughCoinsException ();
 					}
 					// The balance check uses only the new chip, but the limit check uses the
 					// seat's new total. With 80 on seat "3", a 30 chip and a limit of 100, the
 					// total is 110 and MaxLimitReachedException is thrown.
 					if (seatBetDict.ContainsKey (seat)) {
-						temp += seatBetDict [seat];
+						seatTotal += seatBetDict [seat];
 					}
 
 					int st = seat.Length;
 					// The per-seat limit applies only to seat names one character long. Longer
 					// seat names have no limit here.
 					if(st == 1){
-						if (temp > singleBetLimit) {
+						if (seatTotal > singleBetLimit) {
 							throw new MaxLimitReachedException ();
 						}
 					}
