@@ -1263,8 +1263,7 @@ namespace HR1
 						bool limitBreached = false;
 						int val = data.GetInt ("bet");
 						string seat = data.GetText ("seat");
-						int st = seat.Length;
-						if(st == 1){
+						if(seat.Length == 1){
 						
 							if (val > singleBetLimit) {
 								limitBreached = true;
@@ -1328,8 +1327,7 @@ namespace HR1
 							chips = seatBetDict [seat];
 						}
 						int dbl = chips * 2;
-						int st = seat.Length;
-						if(st == 1){
+						if(seat.Length == 1){
 
 							if(dbl > singleBetLimit){
 								limitBreached = true;
@@ -1480,10 +1478,9 @@ namespace HR1
 						seatTotal += seatBetDict [seat];
 					}
 
-					int st = seat.Length;
 					// The per-seat limit applies only to seat names one character long. Longer
 					// seat names have no limit here.
-					if(st == 1){
+					if(seat.Length == 1){
 						if (seatTotal > singleBetLimit) {
 							throw new MaxLimitReachedException ();
 						}
