@@ -879,7 +879,6 @@ namespace HR1
 
 				multiBetHistory.Add (new GameUtils.MultiBet (gameID, ticketID,previousBet,string.Empty));
 			}
-			string mDate = DateTime.Now.ToString ("MM-dd-yyyy hh:mm tt");
 			UpdateBalance(balance);
 		}
 
