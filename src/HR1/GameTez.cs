@@ -1301,7 +1301,7 @@ namespace HR1
 					ValidateDoubleBet ();
 
 
-					int chipsRequired = 0, eligibleChips = 0;
+					int chipsRequired = 0;
 					List<string> eligibleSeats = new List<string> ();
 					foreach (var kv in seatBetDict) {
 						chipsRequired += kv.Value;
@@ -1487,7 +1487,7 @@ namespace HR1
 		}
 
 		public void ValidateDoubleBet(){
-					int chipsRequired = 0,eligibleChips = 0;
+					int chipsRequired = 0;
 					List<string> eligibleSeats = new List<string> ();
 					foreach (var kv in seatBetDict) {
 						chipsRequired += kv.Value;
