@@ -1770,10 +1770,10 @@ namespace HR1
 				int sPoint = (int)tData [i] ["startChips"];   
 				int ePoint = (int)tData [i] ["endChips"];   
 
-				List<Bets> b1 = new List<Bets> ();    
-				List<Bets> b2 = new List<Bets> ();   
-				List<Bets> b3 = new List<Bets> ();   
-				List<GroupBets> gs = new List<GroupBets> ();   
+				List<Bets> singleBets = new List<Bets> ();    
+				List<Bets> doubleBets = new List<Bets> ();   
+				List<Bets> tripleBets = new List<Bets> ();   
+				List<GroupBets> groupBets = new List<GroupBets> ();   
 
 				string gId = gameIdd.ToString ();    
 				int mid = gId.Length / 2;  
@@ -1790,21 +1790,21 @@ namespace HR1
 					// Bets are split by seat name length. Names longer than 3 characters are not
 					// kept.
 					if(seat.Length == 1){        
-						b1.Add (b);
+						singleBets.Add (b);
 					}else if(seat.Length == 2){   
-						b2.Add(b);
+						doubleBets.Add(b);
 					}else if(seat.Length == 3){     
-						b3.Add(b);
+						tripleBets.Add(b);
 					}
 				}
 
-				b1.Sort (delegate(Bets x, Bets y) {        
+				singleBets.Sort (delegate(Bets x, Bets y) {        
 					return x.seatNo.CompareTo(y.seatNo);
 				});      
-				b2.Sort (delegate(Bets x, Bets y) {         
+				doubleBets.Sort (delegate(Bets x, Bets y) {         
 					return x.seatNo.CompareTo(y.seatNo);     
 				});     
-				b3.Sort (delegate(Bets x, Bets y) {     
+				tripleBets.Sort (delegate(Bets x, Bets y) {     
 					return x.seatNo.CompareTo(y.seatNo);   
 				});          
 				for (int k=0; k< tData [i] ["groupBets"].Count; k++) {  
@@ -1813,10 +1813,10 @@ namespace HR1
 					int chips = (int)tData [i] ["groupBets"] [k] ["chips"];    
 					double prize = (double)tData [i] ["groupBets"] [k] ["prize"];
 					GroupBets grpBet = new GroupBets (group, seatNo, chips, prize);   
-					gs.Add (grpBet);   
+					groupBets.Add (grpBet);   
 				}
 				
-				GameHistory gc = new GameHistory (pCs, wCs, gId, PSV, LN, b1, b2, b3, gs);      
+				GameHistory gc = new GameHistory (pCs, wCs, gId, PSV, LN, singleBets, doubleBets, tripleBets, groupBets);      
 				GameController.Instance.gameHistory.Add (gc);
 			}
 		}
