@@ -1727,10 +1727,10 @@ namespace HR1
 			StartCoroutine(LoadData(url, printType));
 		}
 
-		private string jsonData(WWW url) {
-			if (url.isDone) {
+		private string jsonData(WWW www) {
+			if (www.isDone) {
 			
-				return url.text;
+				return www.text;
 			}
 			else {
 				return "not loaded";
