@@ -239,13 +239,13 @@ namespace HR1
 
 		#region State Controller
 
-		void ChangeState(GameUtils.GameState gameS)
+		void ChangeState(GameUtils.GameState newState)
 		{
             // gameState is set before the switch, so PlayMusic calls made inside a branch already
             // see the new state. Under INITIATED that keeps the reset silent.
-            gameState = gameS;
+            gameState = newState;
 
-			switch (gameS) {
+			switch (newState) {
 
             case GameUtils.GameState.INITIATED:
 				firstGame = true;
@@ -269,7 +269,7 @@ namespace HR1
 					previousBet = new Dictionary<string, int> ();
 					previousGroupBet = new Dictionary<string, int> ();
 					audioManager.StopWheelSpin ();
-					DisablebetButton (false);
+					EnableBetChips (false);
 					trackSection.Reset ();
 					SwitchToTrack (false);
 					betButtons.Clear ();
@@ -312,7 +312,7 @@ namespace HR1
 
 					SwitchToTrack (true);
 
-					DisablebetButton (false);
+					EnableBetChips (false);
 
 					switch (deviceType) {
 
@@ -353,8 +353,6 @@ namespace HR1
 
 					scoreCard.ShowSpinHistory (spinHistoryDict);
 
-					string lN = winNumer;
-
                     if (totalWinAmount > 0) {
 						UpdateStatusMsg (Constants_TZ.YOU_WIN);
 						PlayMusic (Music.WIN);
@@ -362,7 +360,7 @@ namespace HR1
 
 					// The lucky number is 1-based: "1" selects horselist[0]. A non-numeric value
 					// makes int.Parse throw a FormatException.
-					winDialog.SetWinData (totalWinAmount, bonusValue, winTotal, horselist[int.Parse (lN) - 1]);
+					winDialog.SetWinData (totalWinAmount, bonusValue, winTotal, horselist[int.Parse (winNumer) - 1]);
 					UpdateBalance (balance);
 
 					UIManager.Instance.header.EnableCloseGameBtn (true);
@@ -409,7 +407,7 @@ namespace HR1
 			prevSpinPanel.gameObject.SetActive (false);
             
 
-			DisablebetButton (true);
+			EnableBetChips (true);
 			UpdateStatusMsg (Constants_TZ.PLACE_YOUR_CHIPS);
 			audioManager.PlayMusic(Music.PLACE_BETS);
 			if (previousBet.Count > 0) {
@@ -472,7 +470,7 @@ namespace HR1
 				UIManager.Instance.ShowAlertDialog (Constants_TZ.MAX_LIMIT_REACHED);
 			} else {
 				UpdateStatusMsg (Constants_TZ.NOT_ENOUGH_POINTS);  
-				UIManager.Instance.ShowAlertDialog ("NOT ENOUGH POINTS AND TOP UP YOUR ACCOUNT OR CONTACT ADMINISTATOR"); 
+				UIManager.Instance.ShowAlertDialog (Constants_TZ.NOT_ENOUGH_POINTS_CONTACT); 
 			}
 		}
 		public void EnablePlayButton(GameUtils.ButtonType buttonType,bool enable){
@@ -504,8 +502,8 @@ namespace HR1
 			}
 		}
 
-		private void DisablebetButton(bool enable){
-			betChipsController.DisableChips (enable);
+		private void EnableBetChips(bool enable){
+			betChipsController.EnableChips (enable);
 		}
 
 		private void SwitchRepeat(bool enable){
@@ -538,12 +536,12 @@ namespace HR1
 
 		void OnDoubleBtnClick()
 		{
-			SendDoubleRequest (new Action<Exception> (OnError));
+			SendDoubleRequest (OnError);
 		}
 
 		void OnRepeatBtnClick()
 		{
-			SendRebetRequest (new Action<Exception> (OnError));
+			SendRebetRequest (OnError);
 		}
 
 		void OnBetBtnClick()
@@ -881,7 +879,6 @@ namespace HR1
 
 				multiBetHistory.Add (new GameUtils.MultiBet (gameID, ticketID,previousBet,string.Empty));
 			}
-			string mDate = DateTime.Now.ToString ("MM-dd-yyyy hh:mm tt");
 			UpdateBalance(balance);
 		}
 
@@ -1265,8 +1262,7 @@ namespace HR1
 						bool limitBreached = false;
 						int val = data.GetInt ("bet");
 						string seat = data.GetText ("seat");
-						int st = seat.Length;
-						if(st == 1){
+						if(seat.Length == 1){
 						
 							if (val > singleBetLimit) {
 								limitBreached = true;
@@ -1305,7 +1301,7 @@ namespace HR1
 					ValidateDoubleBet ();
 
 
-					int chipsRequired = 0, eligibleChips = 0;
+					int chipsRequired = 0;
 					List<string> eligibleSeats = new List<string> ();
 					foreach (var kv in seatBetDict) {
 						chipsRequired += kv.Value;
@@ -1330,8 +1326,7 @@ namespace HR1
 							chips = seatBetDict [seat];
 						}
 						int dbl = chips * 2;
-						int st = seat.Length;
-						if(st == 1){
+						if(seat.Length == 1){
 
 							if(dbl > singleBetLimit){
 								limitBreached = true;
@@ -1470,30 +1465,29 @@ namespace HR1
 
 		private void ValidateSingleBet(int bet, string seat){
 
-					int temp = bet;
+					int seatTotal = bet;
 
-					if (temp > balance) {
+					if (seatTotal > balance) {
 						throw new NotEnoughCoinsException ();
 					}
 					// The balance check uses only the new chip, but the limit check uses the
 					// seat's new total. With 80 on seat "3", a 30 chip and a limit of 100, the
 					// total is 110 and MaxLimitReachedException is thrown.
 					if (seatBetDict.ContainsKey (seat)) {
-						temp += seatBetDict [seat];
+						seatTotal += seatBetDict [seat];
 					}
 
-					int st = seat.Length;
 					// The per-seat limit applies only to seat names one character long. Longer
 					// seat names have no limit here.
-					if(st == 1){
-						if (temp > singleBetLimit) {
+					if(seat.Length == 1){
+						if (seatTotal > singleBetLimit) {
 							throw new MaxLimitReachedException ();
 						}
 					}
 		}
 
 		public void ValidateDoubleBet(){
-					int chipsRequired = 0,eligibleChips = 0;
+					int chipsRequired = 0;
 					List<string> eligibleSeats = new List<string> ();
 					foreach (var kv in seatBetDict) {
 						chipsRequired += kv.Value;
@@ -1589,7 +1583,7 @@ namespace HR1
 				break;
 				}
 				Clear ();
-				EnablePlayButton (GameUtils.ButtonType.REPEAT, (previousBet.Count > 0)?true:false);
+				EnablePlayButton (GameUtils.ButtonType.REPEAT, previousBet.Count > 0);
 			}
 		}
 
@@ -1733,10 +1727,10 @@ namespace HR1
 			StartCoroutine(LoadData(url, printType));
 		}
 
-		private string jsonData(WWW url) {
-			if (url.isDone) {
+		private string jsonData(WWW www) {
+			if (www.isDone) {
 			
-				return url.text;
+				return www.text;
 			}
 			else {
 				return "not loaded";
@@ -1776,10 +1770,10 @@ namespace HR1
 				int sPoint = (int)tData [i] ["startChips"];   
 				int ePoint = (int)tData [i] ["endChips"];   
 
-				List<Bets> b1 = new List<Bets> ();    
-				List<Bets> b2 = new List<Bets> ();   
-				List<Bets> b3 = new List<Bets> ();   
-				List<GroupBets> gs = new List<GroupBets> ();   
+				List<Bets> singleBets = new List<Bets> ();    
+				List<Bets> doubleBets = new List<Bets> ();   
+				List<Bets> tripleBets = new List<Bets> ();   
+				List<GroupBets> groupBets = new List<GroupBets> ();   
 
 				string gId = gameIdd.ToString ();    
 				int mid = gId.Length / 2;  
@@ -1796,21 +1790,21 @@ namespace HR1
 					// Bets are split by seat name length. Names longer than 3 characters are not
 					// kept.
 					if(seat.Length == 1){        
-						b1.Add (b);
+						singleBets.Add (b);
 					}else if(seat.Length == 2){   
-						b2.Add(b);
+						doubleBets.Add(b);
 					}else if(seat.Length == 3){     
-						b3.Add(b);
+						tripleBets.Add(b);
 					}
 				}
 
-				b1.Sort (delegate(Bets x, Bets y) {        
+				singleBets.Sort (delegate(Bets x, Bets y) {        
 					return x.seatNo.CompareTo(y.seatNo);
 				});      
-				b2.Sort (delegate(Bets x, Bets y) {         
+				doubleBets.Sort (delegate(Bets x, Bets y) {         
 					return x.seatNo.CompareTo(y.seatNo);     
 				});     
-				b3.Sort (delegate(Bets x, Bets y) {     
+				tripleBets.Sort (delegate(Bets x, Bets y) {     
 					return x.seatNo.CompareTo(y.seatNo);   
 				});          
 				for (int k=0; k< tData [i] ["groupBets"].Count; k++) {  
@@ -1819,10 +1813,10 @@ namespace HR1
 					int chips = (int)tData [i] ["groupBets"] [k] ["chips"];    
 					double prize = (double)tData [i] ["groupBets"] [k] ["prize"];
 					GroupBets grpBet = new GroupBets (group, seatNo, chips, prize);   
-					gs.Add (grpBet);   
+					groupBets.Add (grpBet);   
 				}
 				
-				GameHistory gc = new GameHistory (pCs, wCs, gId, PSV, LN, b1, b2, b3, gs);      
+				GameHistory gc = new GameHistory (pCs, wCs, gId, PSV, LN, singleBets, doubleBets, tripleBets, groupBets);      
 				GameController.Instance.gameHistory.Add (gc);
 			}
 		}
