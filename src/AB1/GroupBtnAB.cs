@@ -162,10 +162,10 @@ namespace AB1
 						// Undo amount is the seat's most recent bet from its history, or 0 when
 						// the history is empty.
 						int betCount = sm.betHistory.LastOrDefault ();
-						SFSObject sfsObj = new SFSObject ();	// step (2) use a SFSObject to pack the parameters
+						SFSObject sfsObj = new SFSObject ();
 						sfsObj.PutText("seat", seatNo);
 						sfsObj.PutInt("bet", betCount);
-						sfsArray.AddSFSObject(sfsObj);			// step (3) Add the SFSObject to the List
+						sfsArray.AddSFSObject(sfsObj);
 					}
 				}
 				gameS.SendUndoGroupBetRequest (sfsArray);
