@@ -154,17 +154,17 @@ namespace AB1
 					// Only seats that already hold a bet go into the undo request; with none, an
 					// empty array is still sent.
 					if (gameS.seatBetDict.ContainsKey (seatNo)) {
-						BetButtonAB sm = null;
+						BetButtonAB betButton = null;
 						if(GameObject.Find(seatNo).GetComponent<BetButtonAB>())
 						{
-							sm = GameObject.Find (seatNo).GetComponent<BetButtonAB> ();
+							betButton = GameObject.Find (seatNo).GetComponent<BetButtonAB> ();
 						}
 						// Undo amount is the seat's most recent bet from its history, or 0 when
 						// the history is empty.
-						int betCount = sm.betHistory.LastOrDefault ();
+						int lastBet = betButton.betHistory.LastOrDefault ();
 						SFSObject sfsObj = new SFSObject ();
 						sfsObj.PutText("seat", seatNo);
-						sfsObj.PutInt("bet", betCount);
+						sfsObj.PutInt("bet", lastBet);
 						sfsArray.AddSFSObject(sfsObj);
 					}
 				}
