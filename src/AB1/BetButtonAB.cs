@@ -395,23 +395,23 @@ namespace AB1
 			// the entry for 1 below.
 			if (this.gameController.betPriceMap.ContainsKey(this.seat.Length))
 			{
-				int num = this.gameController.betPriceMap[this.seat.Length];
+				int multiplier = this.gameController.betPriceMap[this.seat.Length];
 				if (gameObject == null)
 				{
 					return;
 				}
-				int num2 = 0;
-				bool flag = false;
+				int stake = 0;
+				bool hasBet = false;
 				if (this.gameS.seatBetDict.ContainsKey(this.seat))
 				{
-					num2 = this.gameS.seatBetDict[this.seat];
-					flag = true;
+					stake = this.gameS.seatBetDict[this.seat];
+					hasBet = true;
 				}
 				switch (this.buttonSection)
 				{
 				case ButtonSection.ANDAR:
 				case ButtonSection.BAHAR:
-					num = this.gameController.betPriceMap[1];
+					multiplier = this.gameController.betPriceMap[1];
 					break;
 				}
 				switch (this.buttonSection)
@@ -424,12 +424,12 @@ namespace AB1
 					gameObject.transform.Find("NumberTxt").GetComponent<Text>().text = this.seat;
 					break;
 				}
-				gameObject.transform.Find("PlayForTxt").GetComponent<Text>().text = num2.ToString();
+				gameObject.transform.Find("PlayForTxt").GetComponent<Text>().text = stake.ToString();
 				// Possible win is stake times multiplier, for example 50 at multiplier 2 shows
 				// 100.
-				gameObject.transform.Find("WinTxt").GetComponent<Text>().text = (num2 * num).ToString();
+				gameObject.transform.Find("WinTxt").GetComponent<Text>().text = (stake * multiplier).ToString();
 				// Shown only when a bet exists. The box is still repositioned either way.
-				if (flag)
+				if (hasBet)
 				{
 					gameObject.SetActive(true);
 				}
@@ -452,30 +452,30 @@ namespace AB1
 			}
 			if (gameObject != null)
 			{
-				int num = 0;
-				bool flag = false;
+				int stake = 0;
+				bool hasBet = false;
 				if (this.gameS.seatBetDict.ContainsKey(this.seat))
 				{
-					flag = true;
-					num = this.gameS.seatBetDict[this.seat];
+					hasBet = true;
+					stake = this.gameS.seatBetDict[this.seat];
 				}
 				if (this.gameController.betPriceMap.ContainsKey(this.seat.Length))
 				{
-					int num2 = this.gameController.betPriceMap[this.seat.Length];
+					int multiplier = this.gameController.betPriceMap[this.seat.Length];
 					switch (this.buttonSection)
 					{
 					case ButtonSection.ANDAR:
 					case ButtonSection.BAHAR:
-						num2 = this.gameController.betPriceMap[1];
+						multiplier = this.gameController.betPriceMap[1];
 						gameObject.transform.Find("NumberTxt").GetComponent<Text>().text = this.seat.Substring(1, 1);
 						break;
 					case ButtonSection.DOUBLE:
 						gameObject.transform.Find("NumberTxt").GetComponent<Text>().text = this.seat;
 						break;
 					}
-					gameObject.transform.Find("PlayForTxt").GetComponent<Text>().text = num.ToString();
-					gameObject.transform.Find("WinTxt").GetComponent<Text>().text = (num * num2).ToString();
-					if (num > 0 && flag && this.onMouseOver)
+					gameObject.transform.Find("PlayForTxt").GetComponent<Text>().text = stake.ToString();
+					gameObject.transform.Find("WinTxt").GetComponent<Text>().text = (stake * multiplier).ToString();
+					if (stake > 0 && hasBet && this.onMouseOver)
 					{
 						gameObject.SetActive(true);
 					}
