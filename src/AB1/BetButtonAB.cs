@@ -377,18 +377,18 @@ namespace AB1
 				this.animator.enabled = true;
 				this.animator.Play("HighLight");
 			}
-			Vector3 b = new Vector3(0.8f, 0.2f, 0f);
-			GameObject gameObject = this.gameS.betSlotInfoUI;
+			Vector3 offset = new Vector3(0.8f, 0.2f, 0f);
+			GameObject infoBox = this.gameS.betSlotInfoUI;
 			// Three-character seats use the alternate info box.
 			if (this.seat.Length == 3)
 			{
-				gameObject = this.gameS.betSlotInfoRUI;
-				b = new Vector3(0.8f, 0.2f, 0f);
+				infoBox = this.gameS.betSlotInfoRUI;
+				offset = new Vector3(0.8f, 0.2f, 0f);
 			}
 			// While the insufficient-balance box is showing, the stake box is hidden instead.
 			if (this.gameS.insuffBalanceBox.activeSelf)
 			{
-				gameObject.SetActive(false);
+				infoBox.SetActive(false);
 				return;
 			}
 			// The payout multiplier is keyed by seat name length, but ANDAR and BAHAR always use
@@ -396,7 +396,7 @@ namespace AB1
 			if (this.gameController.betPriceMap.ContainsKey(this.seat.Length))
 			{
 				int multiplier = this.gameController.betPriceMap[this.seat.Length];
-				if (gameObject == null)
+				if (infoBox == null)
 				{
 					return;
 				}
@@ -418,22 +418,22 @@ namespace AB1
 				{
 				case ButtonSection.ANDAR:
 				case ButtonSection.BAHAR:
-					gameObject.transform.Find("NumberTxt").GetComponent<Text>().text = this.seat.Substring(1, 1);
+					infoBox.transform.Find("NumberTxt").GetComponent<Text>().text = this.seat.Substring(1, 1);
 					break;
 				case ButtonSection.DOUBLE:
-					gameObject.transform.Find("NumberTxt").GetComponent<Text>().text = this.seat;
+					infoBox.transform.Find("NumberTxt").GetComponent<Text>().text = this.seat;
 					break;
 				}
-				gameObject.transform.Find("PlayForTxt").GetComponent<Text>().text = stake.ToString();
+				infoBox.transform.Find("PlayForTxt").GetComponent<Text>().text = stake.ToString();
 				// Possible win is stake times multiplier, for example 50 at multiplier 2 shows
 				// 100.
-				gameObject.transform.Find("WinTxt").GetComponent<Text>().text = (stake * multiplier).ToString();
+				infoBox.transform.Find("WinTxt").GetComponent<Text>().text = (stake * multiplier).ToString();
 				// Shown only when a bet exists. The box is still repositioned either way.
 				if (hasBet)
 				{
-					gameObject.SetActive(true);
+					infoBox.SetActive(true);
 				}
-				gameObject.transform.position = base.transform.position + b;
+				infoBox.transform.position = base.transform.position + offset;
 			}
 		}
 
@@ -443,14 +443,14 @@ namespace AB1
 		/// </summary>
 		private void RefreshSuggestionBox()
 		{
-			Vector3 b = new Vector3(0.8f, 0.2f, 0f);
-			GameObject gameObject = this.gameS.betSlotInfoUI;
+			Vector3 offset = new Vector3(0.8f, 0.2f, 0f);
+			GameObject infoBox = this.gameS.betSlotInfoUI;
 			if (this.seat.Length == 3)
 			{
-				b = new Vector3(0.8f, 0.2f, 0f);
-				gameObject = this.gameS.betSlotInfoRUI;
+				offset = new Vector3(0.8f, 0.2f, 0f);
+				infoBox = this.gameS.betSlotInfoRUI;
 			}
-			if (gameObject != null)
+			if (infoBox != null)
 			{
 				int stake = 0;
 				bool hasBet = false;
@@ -467,19 +467,19 @@ namespace AB1
 					case ButtonSection.ANDAR:
 					case ButtonSection.BAHAR:
 						multiplier = this.gameController.betPriceMap[1];
-						gameObject.transform.Find("NumberTxt").GetComponent<Text>().text = this.seat.Substring(1, 1);
+						infoBox.transform.Find("NumberTxt").GetComponent<Text>().text = this.seat.Substring(1, 1);
 						break;
 					case ButtonSection.DOUBLE:
-						gameObject.transform.Find("NumberTxt").GetComponent<Text>().text = this.seat;
+						infoBox.transform.Find("NumberTxt").GetComponent<Text>().text = this.seat;
 						break;
 					}
-					gameObject.transform.Find("PlayForTxt").GetComponent<Text>().text = stake.ToString();
-					gameObject.transform.Find("WinTxt").GetComponent<Text>().text = (stake * multiplier).ToString();
+					infoBox.transform.Find("PlayForTxt").GetComponent<Text>().text = stake.ToString();
+					infoBox.transform.Find("WinTxt").GetComponent<Text>().text = (stake * multiplier).ToString();
 					if (stake > 0 && hasBet && this.onMouseOver)
 					{
-						gameObject.SetActive(true);
+						infoBox.SetActive(true);
 					}
-					gameObject.transform.position = base.transform.position + b;
+					infoBox.transform.position = base.transform.position + offset;
 				}
 			}
 		}
@@ -487,34 +487,34 @@ namespace AB1
 		public void OnPointerExit(PointerEventData eventData)
 		{
 			this.onMouseOver = false;
-			GameObject gameObject = null;
+			GameObject infoBox = null;
 			// Only three-character seats use the R variants. Every other length falls back to the
 			// default box.
 			if (this.seat.Length == 2)
 			{
-				gameObject = this.gameS.betSlotInfoUI;
+				infoBox = this.gameS.betSlotInfoUI;
 			}
 			else if (this.seat.Length == 3)
 			{
-				gameObject = this.gameS.betSlotInfoRUI;
+				infoBox = this.gameS.betSlotInfoRUI;
 			}
 			else
 			{
-				gameObject = this.gameS.betSlotInfoUI;
+				infoBox = this.gameS.betSlotInfoUI;
 			}
-			if (gameObject == null)
+			if (infoBox == null)
 			{
 				return;
 			}
-			gameObject.SetActive(false);
-			GameObject gameObject2 = this.gameS.insuffBalanceBox;
+			infoBox.SetActive(false);
+			GameObject balanceBox = this.gameS.insuffBalanceBox;
 			if (this.seat.Length == 3)
 			{
-				gameObject2 = this.gameS.insuffBalanceBoxR;
+				balanceBox = this.gameS.insuffBalanceBoxR;
 			}
 			// Both boxes are hidden on exit, whichever one was open.
-			gameObject2.transform.position = base.transform.position;
-			gameObject2.SetActive(false);
+			balanceBox.transform.position = base.transform.position;
+			balanceBox.SetActive(false);
 			if (this.betHistory.Count == 0)
 			{
 				this.animator.enabled = true;
