@@ -197,8 +197,7 @@ namespace AB1
 				base.gameObject.transform.GetChild(1).GetComponent<Text>().alignment = TextAnchor.MiddleLeft;
 				break;
 			}
-			string text = chip.ToString();
-			base.gameObject.transform.GetChild(2).GetComponent<Text>().text = text;
+			base.gameObject.transform.GetChild(2).GetComponent<Text>().text = chip.ToString();
 			switch (this.buttonSection)
 			{
 			case ButtonSection.ANDAR:
