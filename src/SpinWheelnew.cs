@@ -18,9 +18,8 @@ using System.Collections.Generic;
 
 	void Start()
 	{
-		float a = (float)prize.Count;
 		// Each prize slot spans an equal slice, e.g. 8 prizes give 45 degrees.
-		anglePerItem = 360f / a;
+		anglePerItem = 360f / prize.Count;
 	}
 
 	void WheelSpin() {
