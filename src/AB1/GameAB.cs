@@ -668,15 +668,13 @@ namespace AB1
             // The second digit picks the andar slot and the first digit picks the bahar slot. For
             // "47" the slots are A7, B4 and double slot "47". The number needs at least two
             // characters or Substring throws.
-            string num1 = number.Substring(1, 1);
-            string num2 = number.Substring(0, 1);
+            string andarDigit = number.Substring(1, 1);
+            string baharDigit = number.Substring(0, 1);
 
-            string dblNum = number;
+            GameObject winDoubleSlot = doubleBetContainer.transform.Find(number).gameObject;
 
-            GameObject winDoubleSlot = doubleBetContainer.transform.Find(dblNum).gameObject;
-
-            GameObject winSingleSlot = andarBetContainer.transform.Find("A" + num1).gameObject;
-            GameObject winSingleSlot2 = baharBetContainer.transform.Find("B" + num2).gameObject;
+            GameObject winSingleSlot = andarBetContainer.transform.Find("A" + andarDigit).gameObject;
+            GameObject winSingleSlot2 = baharBetContainer.transform.Find("B" + baharDigit).gameObject;
             GameController gController = GameController.Instance;
 
             this.andarBetWinChips = andarWin;
