@@ -673,8 +673,8 @@ namespace AB1
 
             GameObject winDoubleSlot = doubleBetContainer.transform.Find(number).gameObject;
 
-            GameObject winSingleSlot = andarBetContainer.transform.Find("A" + andarDigit).gameObject;
-            GameObject winSingleSlot2 = baharBetContainer.transform.Find("B" + baharDigit).gameObject;
+            GameObject winAndarSlot = andarBetContainer.transform.Find("A" + andarDigit).gameObject;
+            GameObject winBaharSlot = baharBetContainer.transform.Find("B" + baharDigit).gameObject;
             GameController gController = GameController.Instance;
 
             this.andarBetWinChips = andarWin;
@@ -688,11 +688,11 @@ namespace AB1
             if (andarBetWinChips > 0)
             {
 
-                        winSingleSlot.GetComponent<Animator>().enabled = true;
-                        winSingleSlot.GetComponent<Animator>().StopPlayback();
-                        winSingleSlot.GetComponent<Animator>().Play("Win");
+                        winAndarSlot.GetComponent<Animator>().enabled = true;
+                        winAndarSlot.GetComponent<Animator>().StopPlayback();
+                        winAndarSlot.GetComponent<Animator>().Play("Win");
 
-                        string seat = winSingleSlot.GetComponent<BetButtonAB>().seat;
+                        string seat = winAndarSlot.GetComponent<BetButtonAB>().seat;
                         int lastChips = 0;
 
                         if(seatBetDict.ContainsKey(seat))
@@ -708,7 +708,7 @@ namespace AB1
                             // Andar and bahar wins share one info panel, so when both win the
                             // panel ends up on the bahar slot showing the bahar figures.
                             winSingleBetSlotInfoUI.SetActive(true);
-                            winSingleBetSlotInfoUI.transform.position = winSingleSlot.transform.position + scaleVector;
+                            winSingleBetSlotInfoUI.transform.position = winAndarSlot.transform.position + scaleVector;
                             winSingleBetSlotInfoUI.transform.Find("NumberTxt").GetComponent<Text>().text = seat;
                             winSingleBetSlotInfoUI.transform.Find("PlayForTxt").GetComponent<Text>().text = lastChips.ToString();
                             winSingleBetSlotInfoUI.transform.Find("WinTxt").GetComponent<Text>().text = andarBetWinChips.ToString();
@@ -720,26 +720,26 @@ namespace AB1
             {
                 // A slot with no win plays "Lucky" instead, so the result digit is marked either
                 // way.
-                winSingleSlot.GetComponent<Animator>().enabled = true;
-            winSingleSlot.GetComponent<Animator>().Play("Lucky");
+                winAndarSlot.GetComponent<Animator>().enabled = true;
+            winAndarSlot.GetComponent<Animator>().Play("Lucky");
             }
             if (baharBetWinChips > 0)
             {
-                string seat = winSingleSlot2.GetComponent<BetButtonAB>().seat;
+                string seat = winBaharSlot.GetComponent<BetButtonAB>().seat;
                 int lastChips = 0;
 
                 if (seatBetDict.ContainsKey(seat))
                 {
                     lastChips = seatBetDict[seat];
                 }
-                winSingleSlot2.GetComponent<Animator>().enabled = true;
-                winSingleSlot2.GetComponent<Animator>().StopPlayback();
-                winSingleSlot2.GetComponent<Animator>().Play("Win");
+                winBaharSlot.GetComponent<Animator>().enabled = true;
+                winBaharSlot.GetComponent<Animator>().StopPlayback();
+                winBaharSlot.GetComponent<Animator>().Play("Win");
                 if (gController.betPriceMap.ContainsKey(seat.Length))
                 {
                    
                     winSingleBetSlotInfoUI.SetActive(true);
-                    winSingleBetSlotInfoUI.transform.position = winSingleSlot2.transform.position + scaleVector;
+                    winSingleBetSlotInfoUI.transform.position = winBaharSlot.transform.position + scaleVector;
                     winSingleBetSlotInfoUI.transform.Find("NumberTxt").GetComponent<Text>().text = seat;
                     winSingleBetSlotInfoUI.transform.Find("PlayForTxt").GetComponent<Text>().text = lastChips.ToString();
                     winSingleBetSlotInfoUI.transform.Find("WinTxt").GetComponent<Text>().text = baharBetWinChips.ToString();
@@ -748,8 +748,8 @@ namespace AB1
             }
             else
             {
-                winSingleSlot2.GetComponent<Animator>().enabled = true;
-                winSingleSlot2.GetComponent<Animator>().Play("Lucky");
+                winBaharSlot.GetComponent<Animator>().enabled = true;
+                winBaharSlot.GetComponent<Animator>().Play("Lucky");
             }
 
             if (doubleBetWinChips > 0)
