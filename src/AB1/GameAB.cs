@@ -684,7 +684,7 @@ namespace AB1
 
             audioManager.StopWheelSpin();
             // Info panels are placed 0.5 right of and 0.7 above the slot, in world units.
-            Vector3 scaleVector = new Vector3(0.5f, 0.7f, 0f);
+            Vector3 infoOffset = new Vector3(0.5f, 0.7f, 0f);
             if (andarBetWinChips > 0)
             {
 
@@ -708,7 +708,7 @@ namespace AB1
                             // Andar and bahar wins share one info panel, so when both win the
                             // panel ends up on the bahar slot showing the bahar figures.
                             winSingleBetSlotInfoUI.SetActive(true);
-                            winSingleBetSlotInfoUI.transform.position = winAndarSlot.transform.position + scaleVector;
+                            winSingleBetSlotInfoUI.transform.position = winAndarSlot.transform.position + infoOffset;
                             winSingleBetSlotInfoUI.transform.Find("NumberTxt").GetComponent<Text>().text = seat;
                             winSingleBetSlotInfoUI.transform.Find("PlayForTxt").GetComponent<Text>().text = lastChips.ToString();
                             winSingleBetSlotInfoUI.transform.Find("WinTxt").GetComponent<Text>().text = andarBetWinChips.ToString();
@@ -739,7 +739,7 @@ namespace AB1
                 {
                    
                     winSingleBetSlotInfoUI.SetActive(true);
-                    winSingleBetSlotInfoUI.transform.position = winBaharSlot.transform.position + scaleVector;
+                    winSingleBetSlotInfoUI.transform.position = winBaharSlot.transform.position + infoOffset;
                     winSingleBetSlotInfoUI.transform.Find("NumberTxt").GetComponent<Text>().text = seat;
                     winSingleBetSlotInfoUI.transform.Find("PlayForTxt").GetComponent<Text>().text = lastChips.ToString();
                     winSingleBetSlotInfoUI.transform.Find("WinTxt").GetComponent<Text>().text = baharBetWinChips.ToString();
@@ -771,7 +771,7 @@ namespace AB1
                 {
                     
                     winDoubleBetSlotInfoUI.SetActive(true);
-                    winDoubleBetSlotInfoUI.transform.position = winDoubleSlot.transform.position + scaleVector;
+                    winDoubleBetSlotInfoUI.transform.position = winDoubleSlot.transform.position + infoOffset;
                     winDoubleBetSlotInfoUI.transform.Find("NumberTxt").GetComponent<Text>().text = seat;
                     winDoubleBetSlotInfoUI.transform.Find("PlayForTxt").GetComponent<Text>().text = lastChips.ToString();
                     winDoubleBetSlotInfoUI.transform.Find("WinTxt").GetComponent<Text>().text = doubleBetWinChips.ToString();
