@@ -1075,7 +1075,7 @@ namespace AB1
             }
             // The elapsed share drives the bar. Example: totalGameTime 60 and sec 45 give elapsed
             // 15, so the bar sits at 0.75. totalGameTime must be above zero.
-            float elapsed = (float)totalGameTime - (float)sec;
+            float elapsed = totalGameTime - sec;
             UpdateTimerBar(elapsed / totalGameTime);
         }
 
