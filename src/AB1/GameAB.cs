@@ -1843,12 +1843,12 @@ namespace AB1
         {
         
             ISFSObject ob = new SFSObject();
-            int mbet = 0;
+            int seatStake = 0;
             ob.PutSFSArray("undobets", betArray);
             ob.PutUtfString("cmd", "clrmb");
 
             int undoSum = 0;
-            mbet = 0;
+            seatStake = 0;
 
             if (betArray != null && betArray.Count > 0)
             {
@@ -1860,11 +1860,11 @@ namespace AB1
 
                         // Every seat in betArray must already be in seatBetDict, or the indexer
                         // throws. OnUndo receives the remaining stake, not the amount undone.
-                        mbet = seatBetDict[seatNo];
-                        mbet -= bet;
-                        seatBetDict[seatNo] = mbet;
+                        seatStake = seatBetDict[seatNo];
+                        seatStake -= bet;
+                        seatBetDict[seatNo] = seatStake;
 
-                        OnUndo(seatNo, mbet);
+                        OnUndo(seatNo, seatStake);
                     
                 }
             }
