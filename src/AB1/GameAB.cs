@@ -2112,7 +2112,7 @@ namespace AB1
                 {
                     ValidateRebet();
                     int clrChip = 0;
-                    int bal = 0;
+                    int rebetSum = 0;
                     List<string> eligibleSeats = new List<string>();
                     foreach (KeyValuePair<string, int> pair in seatBetDict)
                     {
@@ -2138,11 +2138,11 @@ namespace AB1
                         string seat = pair.Key;
                         UpdateChipsOnSeat(seat, chip);
                         seatBetDict[seat] = chip;
-                        bal += chip;
+                        rebetSum += chip;
                     }
 
-                    balance -= bal;
-                    inPlay += bal;
+                    balance -= rebetSum;
+                    inPlay += rebetSum;
                     UpdateBalance(balance);
                     UpdateInPlayChips(inPlay);
                     EnablePlayButton(ButtonType.REPEAT, false);
