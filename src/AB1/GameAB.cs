@@ -2232,7 +2232,7 @@ namespace AB1
             {
                 try
                 {
-                    int inplay = 0;
+                    int lineStake = 0;
                     ISFSArray betArray = new SFSArray();
                     int chip = curChip;
                     string keySeat = null;
@@ -2282,14 +2282,14 @@ namespace AB1
 
                         UpdateChipsOnSeat(keySeat, chip);
                         seatBetDict[keySeat] = chip;
-                        // inplay adds only the new chip per seat, because earlier stakes on those
+                        // lineStake adds only the new chip per seat, because earlier stakes on those
                         // seats were already charged.
-                        inplay += curChip;
+                        lineStake += curChip;
 
                     }
 
-                    balance -= inplay;
-                    inPlay += inplay;
+                    balance -= lineStake;
+                    inPlay += lineStake;
 
                     UpdateBalance(balance);
                     UpdateInPlayChips(inPlay);
