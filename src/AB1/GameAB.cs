@@ -2624,9 +2624,9 @@ namespace AB1
             for (int i = 0; i < randBetChip; i++)
             {
                 int randInt = UnityEngine.Random.Range(0, availableSlots.Count);
-                string randList = availableSlots[randInt];
-                selectedSlots.Add(randList);
-                availableSlots.Remove(randList);
+                string randSlot = availableSlots[randInt];
+                selectedSlots.Add(randSlot);
+                availableSlots.Remove(randSlot);
             }
 
             int sumChip = 0;
@@ -2988,9 +2988,9 @@ namespace AB1
                 for (int i = 0; i < chip; i++)
                 {
                     int randInt = UnityEngine.Random.Range(0, availableSlots.Count);
-                    string randList = availableSlots[randInt];
-                    selectedSlots.Add(randList);
-                    availableSlots.Remove(randList);
+                    string randSlot = availableSlots[randInt];
+                    selectedSlots.Add(randSlot);
+                    availableSlots.Remove(randSlot);
                 }
 
                 foreach (string assignSlot in selectedSlots)
