@@ -2693,10 +2693,10 @@ namespace AB1
         }
         public void ValidateRebet()
         {
-            int chip = 0;
+            int tableStake = 0;
             foreach (KeyValuePair<string, int> pair in seatBetDict)
             {
-                chip += pair.Value;
+                tableStake += pair.Value;
             }
             // Example: balance 30 with 20 on the table allows a rebet of up to 50.
             int prvBetBal = 0;
@@ -2705,7 +2705,7 @@ namespace AB1
                 prvBetBal += pair.Value;
             }
             // the chips on the table are given back before the rebet
-            if (prvBetBal > balance + chip)
+            if (prvBetBal > balance + tableStake)
             {
                 throw new NotEnoughCoinsException();
             }
