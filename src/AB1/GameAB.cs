@@ -3077,7 +3077,7 @@ namespace AB1
         /// s the inner digit and win marking; at 8.6 s the timer bar is refilled; at 11.6 s the
         /// info panels are hidden and the slots reset. Res shows the result text at 8 s.
         /// </summary>
-        private IEnumerator Highlight(string outer, string inner, float totalWon,float single, float doubleW, float triple)
+        private IEnumerator Highlight(string outer, string inner, float totalWon,float andarW, float baharW, float doubleW)
         {
            yield return new WaitForSeconds(5.0f);
 			highlight.SetActive (true);
@@ -3095,10 +3095,7 @@ namespace AB1
 			highlight.GetComponent<HighlightAB> ().innerHighlight.transform.GetChild (0).GetComponent<Text> ().text = inner;
 			highlight.GetComponent<HighlightAB> ().PlayHighlightAnim ();
 			highlight.GetComponent<HighlightAB>().frame.SetActive (true);
-            // Highlight's last three parameters carry the andar, bahar and double wins in that
-            // order, whatever their names say. They are passed on to HighlightWonNumber in that
-            // same order.
-            HighlightWonNumber(outer+inner,totalWon,single,doubleW,triple);
+            HighlightWonNumber(outer+inner,totalWon,andarW,baharW,doubleW);
             wheel.GetComponent<WheelAB> ().StopCenterWheelRotation ("centreWheelAnim");
             // The coin shower plays only for a total win of 900 or more.
             if (totalBetWinChips >= 900.0f)
