@@ -3216,29 +3216,29 @@ namespace AB1
 			var data = jsonData (url);
 			url.Dispose ();
 
-			var N = JsonMapper.ToObject (data);
-			var test = N ["data"];
+			var json = JsonMapper.ToObject (data);
+			var tickets = json ["data"];
 			GameController.Instance.gameHistory.Clear();
-			for (int i = 0; i < test.Count; i++) {
+			for (int i = 0; i < tickets.Count; i++) {
 				// Each explicit cast needs the JSON field to hold that type, or LitJSON throws and
 				// the remaining rows are not read.
-				int tId = (int)test [i] ["ticketId"];
-				int pCs = (int)test [i] ["playedChips"];
-				int wCs = (int)test [i] ["winChips"];
-				bool claimedd = (bool)test [i] ["claimed"];
-				int gameIdd = (int)test [i] ["gameId"];
-				double comm = (double)test [i] ["stokezPoints"];
-				string LN = (string)test [i] ["luckyNo"];
-				int PSV = (int)test [i] ["bonusSpinVal"];
+				int tId = (int)tickets [i] ["ticketId"];
+				int pCs = (int)tickets [i] ["playedChips"];
+				int wCs = (int)tickets [i] ["winChips"];
+				bool claimedd = (bool)tickets [i] ["claimed"];
+				int gameIdd = (int)tickets [i] ["gameId"];
+				double comm = (double)tickets [i] ["stokezPoints"];
+				string LN = (string)tickets [i] ["luckyNo"];
+				int PSV = (int)tickets [i] ["bonusSpinVal"];
 				string drawTime = nextSpinHis;
-				string ticketTime = (string)test [i] ["ticketTime"];
-				bool canceled = (bool)test [i] ["cancelled"];
-				bool hasBonus = (bool)test [i] ["bonusSpin"];
+				string ticketTime = (string)tickets [i] ["ticketTime"];
+				bool canceled = (bool)tickets [i] ["cancelled"];
+				bool hasBonus = (bool)tickets [i] ["bonusSpin"];
 
-				string gameName = (test [i] ["gameName"]).ToString();
-				string deviceType = (test [i]["deviceType"]).ToString();
-				int sPoint = (int)test [i] ["startChips"];
-				int ePoint = (int)test [i] ["endChips"];
+				string gameName = (tickets [i] ["gameName"]).ToString();
+				string deviceType = (tickets [i]["deviceType"]).ToString();
+				int sPoint = (int)tickets [i] ["startChips"];
+				int ePoint = (int)tickets [i] ["endChips"];
 
 				List<Bets> singleBets = new List<Bets>();
 				List<Bets> doubleBets = new List<Bets>();
@@ -3253,11 +3253,11 @@ namespace AB1
 				string gameIDPost = gamuI.Substring (gameIDLen, gamuI.Length - gameIDLen);
 				gamuI = gameIDPre + gameIDMark + gameIDPost;
 
-				for (int j = 0; j < test [i] ["bets"].Count; j++) {
-					string seatno = (string)test [i] ["bets"] [j] ["seatNo"];
-					int chips = (int)test [i] ["bets"] [j] ["chips"];
-					Debug.Log(test [i] ["bets"] [j]);
-					double prize1 = (double)test [i] ["bets"] [j] ["prize"];
+				for (int j = 0; j < tickets [i] ["bets"].Count; j++) {
+					string seatno = (string)tickets [i] ["bets"] [j] ["seatNo"];
+					int chips = (int)tickets [i] ["bets"] [j] ["chips"];
+					Debug.Log(tickets [i] ["bets"] [j]);
+					double prize1 = (double)tickets [i] ["bets"] [j] ["prize"];
 					Bets betleng = new Bets (seatno, chips, prize1);
 					// Bets are split by seat length; seats of any other length are dropped.
 					if (seatno.Length == 1) {
@@ -3282,11 +3282,11 @@ namespace AB1
 						return x.seatNo.CompareTo(y.seatNo);
 					});
 
-				for (int j = 0; j < test [i] ["groupBets"].Count; j++) {
-					string group1 = (string)test [i] ["groupBets"] [j] ["group"];
-					string seatno = (string)test [i] ["groupBets"] [j] ["seatNo"];
-					int chips = (int)test [i] ["groupBets"] [j] ["chips"];
-					double prize1 = (double)test [i] ["groupBets"] [j] ["prize"];
+				for (int j = 0; j < tickets [i] ["groupBets"].Count; j++) {
+					string group1 = (string)tickets [i] ["groupBets"] [j] ["group"];
+					string seatno = (string)tickets [i] ["groupBets"] [j] ["seatNo"];
+					int chips = (int)tickets [i] ["groupBets"] [j] ["chips"];
+					double prize1 = (double)tickets [i] ["groupBets"] [j] ["prize"];
 					GroupBets dats = new GroupBets (group1, seatno, chips, prize1);
 					groupBets.Add (dats);
 				}
