@@ -3223,13 +3223,13 @@ namespace AB1
 				// Each explicit cast needs the JSON field to hold that type, or LitJSON throws and
 				// the remaining rows are not read.
 				int tId = (int)tickets [i] ["ticketId"];
-				int pCs = (int)tickets [i] ["playedChips"];
-				int wCs = (int)tickets [i] ["winChips"];
+				int playedChips = (int)tickets [i] ["playedChips"];
+				int winChips = (int)tickets [i] ["winChips"];
 				bool claimedd = (bool)tickets [i] ["claimed"];
 				int gameIdd = (int)tickets [i] ["gameId"];
 				double comm = (double)tickets [i] ["stokezPoints"];
-				string LN = (string)tickets [i] ["luckyNo"];
-				int PSV = (int)tickets [i] ["bonusSpinVal"];
+				string luckyNo = (string)tickets [i] ["luckyNo"];
+				int bonusSpinVal = (int)tickets [i] ["bonusSpinVal"];
 				string drawTime = nextSpinHis;
 				string ticketTime = (string)tickets [i] ["ticketTime"];
 				bool canceled = (bool)tickets [i] ["cancelled"];
@@ -3245,27 +3245,27 @@ namespace AB1
 				List<Bets> tripleBets = new List<Bets>();
 				List<GroupBets> groupBets = new List<GroupBets>();
 
-				string gamuI = gameIdd.ToString();
+				string ticketGameId = gameIdd.ToString();
 				// This is the same middle split as UpdateRoomID, without the case for short
 				// strings.
-				int gameIDLen = gamuI.Length / 2;
-				string gameIDPre = gamuI.Substring (0, gameIDLen);
-				string gameIDPost = gamuI.Substring (gameIDLen, gamuI.Length - gameIDLen);
-				gamuI = gameIDPre + gameIDMark + gameIDPost;
+				int gameIDLen = ticketGameId.Length / 2;
+				string gameIDPre = ticketGameId.Substring (0, gameIDLen);
+				string gameIDPost = ticketGameId.Substring (gameIDLen, ticketGameId.Length - gameIDLen);
+				ticketGameId = gameIDPre + gameIDMark + gameIDPost;
 
 				for (int j = 0; j < tickets [i] ["bets"].Count; j++) {
 					string seatno = (string)tickets [i] ["bets"] [j] ["seatNo"];
 					int chips = (int)tickets [i] ["bets"] [j] ["chips"];
 					Debug.Log(tickets [i] ["bets"] [j]);
 					double prize1 = (double)tickets [i] ["bets"] [j] ["prize"];
-					Bets betleng = new Bets (seatno, chips, prize1);
+					Bets bet = new Bets (seatno, chips, prize1);
 					// Bets are split by seat length; seats of any other length are dropped.
 					if (seatno.Length == 1) {
-						singleBets.Add (betleng);
+						singleBets.Add (bet);
 					} else if (seatno.Length == 2) {
-						doubleBets.Add (betleng);
+						doubleBets.Add (bet);
 					} else if (seatno.Length == 3) {
-						tripleBets.Add (betleng);
+						tripleBets.Add (bet);
 					}
 				}
 					// All seats within one list have the same length, so string order matches
@@ -3287,10 +3287,10 @@ namespace AB1
 					string seatno = (string)tickets [i] ["groupBets"] [j] ["seatNo"];
 					int chips = (int)tickets [i] ["groupBets"] [j] ["chips"];
 					double prize1 = (double)tickets [i] ["groupBets"] [j] ["prize"];
-					GroupBets dats = new GroupBets (group1, seatno, chips, prize1);
-					groupBets.Add (dats);
+					GroupBets groupBet = new GroupBets (group1, seatno, chips, prize1);
+					groupBets.Add (groupBet);
 				}
-				GameHistory result = new GameHistory (pCs, wCs, gamuI, PSV, LN, singleBets, doubleBets, tripleBets, groupBets);
+				GameHistory result = new GameHistory (playedChips, winChips, ticketGameId, bonusSpinVal, luckyNo, singleBets, doubleBets, tripleBets, groupBets);
 				GameController.Instance.gameHistory.Add (result);
 				
 			}
