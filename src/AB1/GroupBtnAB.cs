@@ -139,15 +139,15 @@ namespace AB1
 						if (section == 2) {
 							seatNo = (i + Convert.ToInt32 (this.name [1] + "") * 10).ToString ("D2");
 						} else if (section == 3) {
-							int a = tab == 0 ? 0 : tab * 100;
-							seatNo = (a + (i + Convert.ToInt32 (this.name [1] + "") * 10)).ToString ("D3");
+							int tabOffset = tab == 0 ? 0 : tab * 100;
+							seatNo = (tabOffset + (i + Convert.ToInt32 (this.name [1] + "") * 10)).ToString ("D3");
 						}
 					} else {
 						if (section == 2) {
 							seatNo = ((i * 10) + Convert.ToInt32 (this.name [1] + "")).ToString ("D2");
 						} else if (section == 3) {
-							int a = tab == 0 ? 0 : tab * 100;
-							seatNo = (a + (i * 10) + Convert.ToInt32 (this.name [1] + "")).ToString ("D3");
+							int tabOffset = tab == 0 ? 0 : tab * 100;
+							seatNo = (tabOffset + (i * 10) + Convert.ToInt32 (this.name [1] + "")).ToString ("D3");
 						}
 
 					}
@@ -220,15 +220,15 @@ namespace AB1
 					if (section == 2) {
 						seatNo = (i + Convert.ToInt32 (this.name [1] + "") * 10).ToString ("D2");
 					} else if (section == 3) {
-						int a = tab == 0 ? 0 : tab * 100;
-						seatNo = (a + (i + Convert.ToInt32 (this.name [1] + "") * 10)).ToString ("D3");
+						int tabOffset = tab == 0 ? 0 : tab * 100;
+						seatNo = (tabOffset + (i + Convert.ToInt32 (this.name [1] + "") * 10)).ToString ("D3");
 					}
 				} else {
 					if (section == 2) {
 						seatNo = ((i * 10) + Convert.ToInt32 (this.name [1] + "")).ToString ("D2");
 					} else if (section == 3) {
-						int a = tab == 0 ? 0 : tab * 100;
-						seatNo = (a + (i * 10) + Convert.ToInt32 (this.name [1] + "")).ToString ("D3");
+						int tabOffset = tab == 0 ? 0 : tab * 100;
+						seatNo = (tabOffset + (i * 10) + Convert.ToInt32 (this.name [1] + "")).ToString ("D3");
 					}
 				}
 				GameObject go = gameS.GetSeatBySeatNo(seatNo);
@@ -260,8 +260,8 @@ namespace AB1
 						}
 						else if (section == 3)
 						{
-							int a = tab == 0 ? 0 : tab * 100;
-							seatNo = (a + (i + Convert.ToInt32(this.name[1] + "") * 10)).ToString("D3");
+							int tabOffset = tab == 0 ? 0 : tab * 100;
+							seatNo = (tabOffset + (i + Convert.ToInt32(this.name[1] + "") * 10)).ToString("D3");
 						}
 					}
 					else
@@ -272,8 +272,8 @@ namespace AB1
 						}
 						else if (section == 3)
 						{
-							int a = tab == 0 ? 0 : tab * 100;
-							seatNo = (a + (i * 10) + Convert.ToInt32(this.name[1] + "")).ToString("D3");
+							int tabOffset = tab == 0 ? 0 : tab * 100;
+							seatNo = (tabOffset + (i * 10) + Convert.ToInt32(this.name[1] + "")).ToString("D3");
 						}
 					}
 					GameObject go = gameS.GetSeatBySeatNo(seatNo);
