@@ -367,10 +367,10 @@ namespace ABC1
             EnablePlayButton(ButtonType.BET, false);
         }
 
-        public void UpdateBalance(int v)
+        public void UpdateBalance(int bal)
         {
-            balanceTxt.text = v.ToString();
-            UIManager.Instance.UpdatePlayerBalance(v);
+            balanceTxt.text = bal.ToString();
+            UIManager.Instance.UpdatePlayerBalance(bal);
         }
 
         public void UpdatePlayForChips(int v)
@@ -604,9 +604,9 @@ namespace ABC1
             }
         }
 
-        public void UpdateGameTimer(int v)
+        public void UpdateGameTimer(int seconds)
         {
-            gameTime = Mathf.Max(0, gameTime - v);
+            gameTime = Mathf.Max(0, gameTime - seconds);
         }
         #endregion
     }
