@@ -668,15 +668,13 @@ namespace AB1
             // The second digit picks the andar slot and the first digit picks the bahar slot. For
             // "47" the slots are A7, B4 and double slot "47". The number needs at least two
             // characters or Substring throws.
-            string num1 = number.Substring(1, 1);
-            string num2 = number.Substring(0, 1);
+            string andarDigit = number.Substring(1, 1);
+            string baharDigit = number.Substring(0, 1);
 
-            string dblNum = number;
+            GameObject winDoubleSlot = doubleBetContainer.transform.Find(number).gameObject;
 
-            GameObject winDoubleSlot = doubleBetContainer.transform.Find(dblNum).gameObject;
-
-            GameObject winSingleSlot = andarBetContainer.transform.Find("A" + num1).gameObject;
-            GameObject winSingleSlot2 = baharBetContainer.transform.Find("B" + num2).gameObject;
+            GameObject winAndarSlot = andarBetContainer.transform.Find("A" + andarDigit).gameObject;
+            GameObject winBaharSlot = baharBetContainer.transform.Find("B" + baharDigit).gameObject;
             GameController gController = GameController.Instance;
 
             this.andarBetWinChips = andarWin;
@@ -686,15 +684,15 @@ namespace AB1
 
             audioManager.StopWheelSpin();
             // Info panels are placed 0.5 right of and 0.7 above the slot, in world units.
-            Vector3 scaleVector = new Vector3(0.5f, 0.7f, 0f);
+            Vector3 infoOffset = new Vector3(0.5f, 0.7f, 0f);
             if (andarBetWinChips > 0)
             {
 
-                        winSingleSlot.GetComponent<Animator>().enabled = true;
-                        winSingleSlot.GetComponent<Animator>().StopPlayback();
-                        winSingleSlot.GetComponent<Animator>().Play("Win");
+                        winAndarSlot.GetComponent<Animator>().enabled = true;
+                        winAndarSlot.GetComponent<Animator>().StopPlayback();
+                        winAndarSlot.GetComponent<Animator>().Play("Win");
 
-                        string seat = winSingleSlot.GetComponent<BetButtonAB>().seat;
+                        string seat = winAndarSlot.GetComponent<BetButtonAB>().seat;
                         int lastChips = 0;
 
                         if(seatBetDict.ContainsKey(seat))
@@ -710,7 +708,7 @@ namespace AB1
                             // Andar and bahar wins share one info panel, so when both win the
                             // panel ends up on the bahar slot showing the bahar figures.
                             winSingleBetSlotInfoUI.SetActive(true);
-                            winSingleBetSlotInfoUI.transform.position = winSingleSlot.transform.position + scaleVector;
+                            winSingleBetSlotInfoUI.transform.position = winAndarSlot.transform.position + infoOffset;
                             winSingleBetSlotInfoUI.transform.Find("NumberTxt").GetComponent<Text>().text = seat;
                             winSingleBetSlotInfoUI.transform.Find("PlayForTxt").GetComponent<Text>().text = lastChips.ToString();
                             winSingleBetSlotInfoUI.transform.Find("WinTxt").GetComponent<Text>().text = andarBetWinChips.ToString();
@@ -722,26 +720,26 @@ namespace AB1
             {
                 // A slot with no win plays "Lucky" instead, so the result digit is marked either
                 // way.
-                winSingleSlot.GetComponent<Animator>().enabled = true;
-            winSingleSlot.GetComponent<Animator>().Play("Lucky");
+                winAndarSlot.GetComponent<Animator>().enabled = true;
+            winAndarSlot.GetComponent<Animator>().Play("Lucky");
             }
             if (baharBetWinChips > 0)
             {
-                string seat = winSingleSlot2.GetComponent<BetButtonAB>().seat;
+                string seat = winBaharSlot.GetComponent<BetButtonAB>().seat;
                 int lastChips = 0;
 
                 if (seatBetDict.ContainsKey(seat))
                 {
                     lastChips = seatBetDict[seat];
                 }
-                winSingleSlot2.GetComponent<Animator>().enabled = true;
-                winSingleSlot2.GetComponent<Animator>().StopPlayback();
-                winSingleSlot2.GetComponent<Animator>().Play("Win");
+                winBaharSlot.GetComponent<Animator>().enabled = true;
+                winBaharSlot.GetComponent<Animator>().StopPlayback();
+                winBaharSlot.GetComponent<Animator>().Play("Win");
                 if (gController.betPriceMap.ContainsKey(seat.Length))
                 {
                    
                     winSingleBetSlotInfoUI.SetActive(true);
-                    winSingleBetSlotInfoUI.transform.position = winSingleSlot2.transform.position + scaleVector;
+                    winSingleBetSlotInfoUI.transform.position = winBaharSlot.transform.position + infoOffset;
                     winSingleBetSlotInfoUI.transform.Find("NumberTxt").GetComponent<Text>().text = seat;
                     winSingleBetSlotInfoUI.transform.Find("PlayForTxt").GetComponent<Text>().text = lastChips.ToString();
                     winSingleBetSlotInfoUI.transform.Find("WinTxt").GetComponent<Text>().text = baharBetWinChips.ToString();
@@ -750,8 +748,8 @@ namespace AB1
             }
             else
             {
-                winSingleSlot2.GetComponent<Animator>().enabled = true;
-                winSingleSlot2.GetComponent<Animator>().Play("Lucky");
+                winBaharSlot.GetComponent<Animator>().enabled = true;
+                winBaharSlot.GetComponent<Animator>().Play("Lucky");
             }
 
             if (doubleBetWinChips > 0)
@@ -773,7 +771,7 @@ namespace AB1
                 {
                     
                     winDoubleBetSlotInfoUI.SetActive(true);
-                    winDoubleBetSlotInfoUI.transform.position = winDoubleSlot.transform.position + scaleVector;
+                    winDoubleBetSlotInfoUI.transform.position = winDoubleSlot.transform.position + infoOffset;
                     winDoubleBetSlotInfoUI.transform.Find("NumberTxt").GetComponent<Text>().text = seat;
                     winDoubleBetSlotInfoUI.transform.Find("PlayForTxt").GetComponent<Text>().text = lastChips.ToString();
                     winDoubleBetSlotInfoUI.transform.Find("WinTxt").GetComponent<Text>().text = doubleBetWinChips.ToString();
@@ -1077,7 +1075,7 @@ namespace AB1
             }
             // The elapsed share drives the bar. Example: totalGameTime 60 and sec 45 give elapsed
             // 15, so the bar sits at 0.75. totalGameTime must be above zero.
-            float elapsed = (float)totalGameTime - (float)sec;
+            float elapsed = totalGameTime - sec;
             UpdateTimerBar(elapsed / totalGameTime);
         }
 
@@ -1845,12 +1843,12 @@ namespace AB1
         {
         
             ISFSObject ob = new SFSObject();
-            int mbet = 0;
+            int seatStake = 0;
             ob.PutSFSArray("undobets", betArray);
             ob.PutUtfString("cmd", "clrmb");
 
             int undoSum = 0;
-            mbet = 0;
+            seatStake = 0;
 
             if (betArray != null && betArray.Count > 0)
             {
@@ -1862,11 +1860,11 @@ namespace AB1
 
                         // Every seat in betArray must already be in seatBetDict, or the indexer
                         // throws. OnUndo receives the remaining stake, not the amount undone.
-                        mbet = seatBetDict[seatNo];
-                        mbet -= bet;
-                        seatBetDict[seatNo] = mbet;
+                        seatStake = seatBetDict[seatNo];
+                        seatStake -= bet;
+                        seatBetDict[seatNo] = seatStake;
 
-                        OnUndo(seatNo, mbet);
+                        OnUndo(seatNo, seatStake);
                     
                 }
             }
@@ -2114,7 +2112,7 @@ namespace AB1
                 {
                     ValidateRebet();
                     int clrChip = 0;
-                    int bal = 0;
+                    int rebetSum = 0;
                     List<string> eligibleSeats = new List<string>();
                     foreach (KeyValuePair<string, int> pair in seatBetDict)
                     {
@@ -2140,11 +2138,11 @@ namespace AB1
                         string seat = pair.Key;
                         UpdateChipsOnSeat(seat, chip);
                         seatBetDict[seat] = chip;
-                        bal += chip;
+                        rebetSum += chip;
                     }
 
-                    balance -= bal;
-                    inPlay += bal;
+                    balance -= rebetSum;
+                    inPlay += rebetSum;
                     UpdateBalance(balance);
                     UpdateInPlayChips(inPlay);
                     EnablePlayButton(ButtonType.REPEAT, false);
@@ -2234,7 +2232,7 @@ namespace AB1
             {
                 try
                 {
-                    int inplay = 0;
+                    int lineStake = 0;
                     ISFSArray betArray = new SFSArray();
                     int chip = curChip;
                     string keySeat = null;
@@ -2284,14 +2282,14 @@ namespace AB1
 
                         UpdateChipsOnSeat(keySeat, chip);
                         seatBetDict[keySeat] = chip;
-                        // inplay adds only the new chip per seat, because earlier stakes on those
+                        // lineStake adds only the new chip per seat, because earlier stakes on those
                         // seats were already charged.
-                        inplay += curChip;
+                        lineStake += curChip;
 
                     }
 
-                    balance -= inplay;
-                    inPlay += inplay;
+                    balance -= lineStake;
+                    inPlay += lineStake;
 
                     UpdateBalance(balance);
                     UpdateInPlayChips(inPlay);
@@ -2626,9 +2624,9 @@ namespace AB1
             for (int i = 0; i < randBetChip; i++)
             {
                 int randInt = UnityEngine.Random.Range(0, availableSlots.Count);
-                string randList = availableSlots[randInt];
-                selectedSlots.Add(randList);
-                availableSlots.Remove(randList);
+                string randSlot = availableSlots[randInt];
+                selectedSlots.Add(randSlot);
+                availableSlots.Remove(randSlot);
             }
 
             int sumChip = 0;
@@ -2695,10 +2693,10 @@ namespace AB1
         }
         public void ValidateRebet()
         {
-            int chip = 0;
+            int tableStake = 0;
             foreach (KeyValuePair<string, int> pair in seatBetDict)
             {
-                chip += pair.Value;
+                tableStake += pair.Value;
             }
             // Example: balance 30 with 20 on the table allows a rebet of up to 50.
             int prvBetBal = 0;
@@ -2707,7 +2705,7 @@ namespace AB1
                 prvBetBal += pair.Value;
             }
             // the chips on the table are given back before the rebet
-            if (prvBetBal > balance + chip)
+            if (prvBetBal > balance + tableStake)
             {
                 throw new NotEnoughCoinsException();
             }
@@ -2990,9 +2988,9 @@ namespace AB1
                 for (int i = 0; i < chip; i++)
                 {
                     int randInt = UnityEngine.Random.Range(0, availableSlots.Count);
-                    string randList = availableSlots[randInt];
-                    selectedSlots.Add(randList);
-                    availableSlots.Remove(randList);
+                    string randSlot = availableSlots[randInt];
+                    selectedSlots.Add(randSlot);
+                    availableSlots.Remove(randSlot);
                 }
 
                 foreach (string assignSlot in selectedSlots)
@@ -3079,7 +3077,7 @@ namespace AB1
         /// s the inner digit and win marking; at 8.6 s the timer bar is refilled; at 11.6 s the
         /// info panels are hidden and the slots reset. Res shows the result text at 8 s.
         /// </summary>
-        private IEnumerator Highlight(string outer, string inner, float totalWon,float single, float doubleW, float triple)
+        private IEnumerator Highlight(string outer, string inner, float totalWon,float andarW, float baharW, float doubleW)
         {
            yield return new WaitForSeconds(5.0f);
 			highlight.SetActive (true);
@@ -3097,10 +3095,7 @@ namespace AB1
 			highlight.GetComponent<HighlightAB> ().innerHighlight.transform.GetChild (0).GetComponent<Text> ().text = inner;
 			highlight.GetComponent<HighlightAB> ().PlayHighlightAnim ();
 			highlight.GetComponent<HighlightAB>().frame.SetActive (true);
-            // Highlight's last three parameters carry the andar, bahar and double wins in that
-            // order, whatever their names say. They are passed on to HighlightWonNumber in that
-            // same order.
-            HighlightWonNumber(outer+inner,totalWon,single,doubleW,triple);
+            HighlightWonNumber(outer+inner,totalWon,andarW,baharW,doubleW);
             wheel.GetComponent<WheelAB> ().StopCenterWheelRotation ("centreWheelAnim");
             // The coin shower plays only for a total win of 900 or more.
             if (totalBetWinChips >= 900.0f)
@@ -3221,56 +3216,56 @@ namespace AB1
 			var data = jsonData (url);
 			url.Dispose ();
 
-			var N = JsonMapper.ToObject (data);
-			var test = N ["data"];
+			var json = JsonMapper.ToObject (data);
+			var tickets = json ["data"];
 			GameController.Instance.gameHistory.Clear();
-			for (int i = 0; i < test.Count; i++) {
+			for (int i = 0; i < tickets.Count; i++) {
 				// Each explicit cast needs the JSON field to hold that type, or LitJSON throws and
 				// the remaining rows are not read.
-				int tId = (int)test [i] ["ticketId"];
-				int pCs = (int)test [i] ["playedChips"];
-				int wCs = (int)test [i] ["winChips"];
-				bool claimedd = (bool)test [i] ["claimed"];
-				int gameIdd = (int)test [i] ["gameId"];
-				double comm = (double)test [i] ["stokezPoints"];
-				string LN = (string)test [i] ["luckyNo"];
-				int PSV = (int)test [i] ["bonusSpinVal"];
+				int tId = (int)tickets [i] ["ticketId"];
+				int playedChips = (int)tickets [i] ["playedChips"];
+				int winChips = (int)tickets [i] ["winChips"];
+				bool claimedd = (bool)tickets [i] ["claimed"];
+				int gameIdd = (int)tickets [i] ["gameId"];
+				double comm = (double)tickets [i] ["stokezPoints"];
+				string luckyNo = (string)tickets [i] ["luckyNo"];
+				int bonusSpinVal = (int)tickets [i] ["bonusSpinVal"];
 				string drawTime = nextSpinHis;
-				string ticketTime = (string)test [i] ["ticketTime"];
-				bool canceled = (bool)test [i] ["cancelled"];
-				bool hasBonus = (bool)test [i] ["bonusSpin"];
+				string ticketTime = (string)tickets [i] ["ticketTime"];
+				bool canceled = (bool)tickets [i] ["cancelled"];
+				bool hasBonus = (bool)tickets [i] ["bonusSpin"];
 
-				string gameName = (test [i] ["gameName"]).ToString();
-				string deviceType = (test [i]["deviceType"]).ToString();
-				int sPoint = (int)test [i] ["startChips"];
-				int ePoint = (int)test [i] ["endChips"];
+				string gameName = (tickets [i] ["gameName"]).ToString();
+				string deviceType = (tickets [i]["deviceType"]).ToString();
+				int sPoint = (int)tickets [i] ["startChips"];
+				int ePoint = (int)tickets [i] ["endChips"];
 
 				List<Bets> singleBets = new List<Bets>();
 				List<Bets> doubleBets = new List<Bets>();
 				List<Bets> tripleBets = new List<Bets>();
 				List<GroupBets> groupBets = new List<GroupBets>();
 
-				string gamuI = gameIdd.ToString();
+				string ticketGameId = gameIdd.ToString();
 				// This is the same middle split as UpdateRoomID, without the case for short
 				// strings.
-				int gameIDLen = gamuI.Length / 2;
-				string gameIDPre = gamuI.Substring (0, gameIDLen);
-				string gameIDPost = gamuI.Substring (gameIDLen, gamuI.Length - gameIDLen);
-				gamuI = gameIDPre + gameIDMark + gameIDPost;
+				int gameIDLen = ticketGameId.Length / 2;
+				string gameIDPre = ticketGameId.Substring (0, gameIDLen);
+				string gameIDPost = ticketGameId.Substring (gameIDLen, ticketGameId.Length - gameIDLen);
+				ticketGameId = gameIDPre + gameIDMark + gameIDPost;
 
-				for (int j = 0; j < test [i] ["bets"].Count; j++) {
-					string seatno = (string)test [i] ["bets"] [j] ["seatNo"];
-					int chips = (int)test [i] ["bets"] [j] ["chips"];
-					Debug.Log(test [i] ["bets"] [j]);
-					double prize1 = (double)test [i] ["bets"] [j] ["prize"];
-					Bets betleng = new Bets (seatno, chips, prize1);
+				for (int j = 0; j < tickets [i] ["bets"].Count; j++) {
+					string seatno = (string)tickets [i] ["bets"] [j] ["seatNo"];
+					int chips = (int)tickets [i] ["bets"] [j] ["chips"];
+					Debug.Log(tickets [i] ["bets"] [j]);
+					double prize1 = (double)tickets [i] ["bets"] [j] ["prize"];
+					Bets bet = new Bets (seatno, chips, prize1);
 					// Bets are split by seat length; seats of any other length are dropped.
 					if (seatno.Length == 1) {
-						singleBets.Add (betleng);
+						singleBets.Add (bet);
 					} else if (seatno.Length == 2) {
-						doubleBets.Add (betleng);
+						doubleBets.Add (bet);
 					} else if (seatno.Length == 3) {
-						tripleBets.Add (betleng);
+						tripleBets.Add (bet);
 					}
 				}
 					// All seats within one list have the same length, so string order matches
@@ -3287,15 +3282,15 @@ namespace AB1
 						return x.seatNo.CompareTo(y.seatNo);
 					});
 
-				for (int j = 0; j < test [i] ["groupBets"].Count; j++) {
-					string group1 = (string)test [i] ["groupBets"] [j] ["group"];
-					string seatno = (string)test [i] ["groupBets"] [j] ["seatNo"];
-					int chips = (int)test [i] ["groupBets"] [j] ["chips"];
-					double prize1 = (double)test [i] ["groupBets"] [j] ["prize"];
-					GroupBets dats = new GroupBets (group1, seatno, chips, prize1);
-					groupBets.Add (dats);
+				for (int j = 0; j < tickets [i] ["groupBets"].Count; j++) {
+					string group1 = (string)tickets [i] ["groupBets"] [j] ["group"];
+					string seatno = (string)tickets [i] ["groupBets"] [j] ["seatNo"];
+					int chips = (int)tickets [i] ["groupBets"] [j] ["chips"];
+					double prize1 = (double)tickets [i] ["groupBets"] [j] ["prize"];
+					GroupBets groupBet = new GroupBets (group1, seatno, chips, prize1);
+					groupBets.Add (groupBet);
 				}
-				GameHistory result = new GameHistory (pCs, wCs, gamuI, PSV, LN, singleBets, doubleBets, tripleBets, groupBets);
+				GameHistory result = new GameHistory (playedChips, winChips, ticketGameId, bonusSpinVal, luckyNo, singleBets, doubleBets, tripleBets, groupBets);
 				GameController.Instance.gameHistory.Add (result);
 				
 			}

@@ -139,33 +139,33 @@ namespace AB1
 						if (section == 2) {
 							seatNo = (i + Convert.ToInt32 (this.name [1] + "") * 10).ToString ("D2");
 						} else if (section == 3) {
-							int a = tab == 0 ? 0 : tab * 100;
-							seatNo = (a + (i + Convert.ToInt32 (this.name [1] + "") * 10)).ToString ("D3");
+							int tabOffset = tab == 0 ? 0 : tab * 100;
+							seatNo = (tabOffset + (i + Convert.ToInt32 (this.name [1] + "") * 10)).ToString ("D3");
 						}
 					} else {
 						if (section == 2) {
 							seatNo = ((i * 10) + Convert.ToInt32 (this.name [1] + "")).ToString ("D2");
 						} else if (section == 3) {
-							int a = tab == 0 ? 0 : tab * 100;
-							seatNo = (a + (i * 10) + Convert.ToInt32 (this.name [1] + "")).ToString ("D3");
+							int tabOffset = tab == 0 ? 0 : tab * 100;
+							seatNo = (tabOffset + (i * 10) + Convert.ToInt32 (this.name [1] + "")).ToString ("D3");
 						}
 
 					}
 					// Only seats that already hold a bet go into the undo request; with none, an
 					// empty array is still sent.
 					if (gameS.seatBetDict.ContainsKey (seatNo)) {
-						BetButtonAB sm = null;
+						BetButtonAB betButton = null;
 						if(GameObject.Find(seatNo).GetComponent<BetButtonAB>())
 						{
-							sm = GameObject.Find (seatNo).GetComponent<BetButtonAB> ();
+							betButton = GameObject.Find (seatNo).GetComponent<BetButtonAB> ();
 						}
 						// Undo amount is the seat's most recent bet from its history, or 0 when
 						// the history is empty.
-						int betCount = sm.betHistory.LastOrDefault ();
-						SFSObject sfsObj = new SFSObject ();	// step (2) use a SFSObject to pack the parameters
+						int lastBet = betButton.betHistory.LastOrDefault ();
+						SFSObject sfsObj = new SFSObject ();
 						sfsObj.PutText("seat", seatNo);
-						sfsObj.PutInt("bet", betCount);
-						sfsArray.AddSFSObject(sfsObj);			// step (3) Add the SFSObject to the List
+						sfsObj.PutInt("bet", lastBet);
+						sfsArray.AddSFSObject(sfsObj);
 					}
 				}
 				gameS.SendUndoGroupBetRequest (sfsArray);
@@ -220,15 +220,15 @@ namespace AB1
 					if (section == 2) {
 						seatNo = (i + Convert.ToInt32 (this.name [1] + "") * 10).ToString ("D2");
 					} else if (section == 3) {
-						int a = tab == 0 ? 0 : tab * 100;
-						seatNo = (a + (i + Convert.ToInt32 (this.name [1] + "") * 10)).ToString ("D3");
+						int tabOffset = tab == 0 ? 0 : tab * 100;
+						seatNo = (tabOffset + (i + Convert.ToInt32 (this.name [1] + "") * 10)).ToString ("D3");
 					}
 				} else {
 					if (section == 2) {
 						seatNo = ((i * 10) + Convert.ToInt32 (this.name [1] + "")).ToString ("D2");
 					} else if (section == 3) {
-						int a = tab == 0 ? 0 : tab * 100;
-						seatNo = (a + (i * 10) + Convert.ToInt32 (this.name [1] + "")).ToString ("D3");
+						int tabOffset = tab == 0 ? 0 : tab * 100;
+						seatNo = (tabOffset + (i * 10) + Convert.ToInt32 (this.name [1] + "")).ToString ("D3");
 					}
 				}
 				GameObject go = gameS.GetSeatBySeatNo(seatNo);
@@ -260,8 +260,8 @@ namespace AB1
 						}
 						else if (section == 3)
 						{
-							int a = tab == 0 ? 0 : tab * 100;
-							seatNo = (a + (i + Convert.ToInt32(this.name[1] + "") * 10)).ToString("D3");
+							int tabOffset = tab == 0 ? 0 : tab * 100;
+							seatNo = (tabOffset + (i + Convert.ToInt32(this.name[1] + "") * 10)).ToString("D3");
 						}
 					}
 					else
@@ -272,8 +272,8 @@ namespace AB1
 						}
 						else if (section == 3)
 						{
-							int a = tab == 0 ? 0 : tab * 100;
-							seatNo = (a + (i * 10) + Convert.ToInt32(this.name[1] + "")).ToString("D3");
+							int tabOffset = tab == 0 ? 0 : tab * 100;
+							seatNo = (tabOffset + (i * 10) + Convert.ToInt32(this.name[1] + "")).ToString("D3");
 						}
 					}
 					GameObject go = gameS.GetSeatBySeatNo(seatNo);
