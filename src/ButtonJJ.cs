@@ -61,35 +61,35 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
                     {
                         // Finds the group by object name, so two objects sharing that name could
                         // resolve to the wrong group.
-                        GroupButtonJJ objG = GameObject.Find(parentName[groupBetCount]).GetComponent<GroupButtonJJ>();
-                        if (objG.row)
+                        GroupButtonJJ group = GameObject.Find(parentName[groupBetCount]).GetComponent<GroupButtonJJ>();
+                        if (group.row)
                         {
                             // Row groups index their children by the first character of this
                             // button's name, column groups by the second; both must be digits or
                             // int.Parse throws.
-                            if (objG.childBetValue[int.Parse(gameObject.name.Substring(0, 1))] > 0)
+                            if (group.childBetValue[int.Parse(gameObject.name.Substring(0, 1))] > 0)
                             {
-                                objG.childBetValue[int.Parse(gameObject.name.Substring(0, 1))] -= 1;
+                                group.childBetValue[int.Parse(gameObject.name.Substring(0, 1))] -= 1;
 
-                                if (objG.chipValueHistory.Count > 0)
+                                if (group.chipValueHistory.Count > 0)
                                 {
-                                    objG.chipValueHistory.RemoveAt(objG.chipValueHistory.Count - 1);
+                                    group.chipValueHistory.RemoveAt(group.chipValueHistory.Count - 1);
                                 }
                             }
-                            objG.UpdateTotalAmount();
+                            group.UpdateTotalAmount();
                         }
                         else
                         {
-                            if (objG.childBetValue[int.Parse(gameObject.name.Substring(1, 1))] > 0)
+                            if (group.childBetValue[int.Parse(gameObject.name.Substring(1, 1))] > 0)
                             {
-                                objG.childBetValue[int.Parse(gameObject.name.Substring(1, 1))] -= 1;
+                                group.childBetValue[int.Parse(gameObject.name.Substring(1, 1))] -= 1;
 
-                                if (objG.chipValueHistory.Count > 0)
+                                if (group.chipValueHistory.Count > 0)
                                 {
-                                    objG.chipValueHistory.RemoveAt(objG.chipValueHistory.Count - 1);
+                                    group.chipValueHistory.RemoveAt(group.chipValueHistory.Count - 1);
                                 }
                             }
-                            objG.UpdateTotalAmount();
+                            group.UpdateTotalAmount();
                         }
                         UIManager.Instance.UpdateTotalBalanceGroupJJ();
                     }
