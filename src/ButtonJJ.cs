@@ -229,9 +229,9 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
     /// </summary>
     public void OnUndo(int chip)
     {
-        int UndoChip = betHistory.LastOrDefault();
+        int lastStep = betHistory.LastOrDefault();
         betHistory.RemoveLast();
-        lastBet -= UndoChip;
+        lastBet -= lastStep;
         // chip is the new total from the server, while lastBet is moved down by the removed step.
         valueUpdates(chip, true);
         if (betHistory.Count <= 0)
