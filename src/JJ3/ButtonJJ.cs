@@ -73,29 +73,29 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
                     // Only group-placed bets need the parent's per-child count rolled back.
                     if (parentName[groupBetCount] != "S")
                     {
-                        var getPrarentName = GameObject.Find(parentName[groupBetCount]).GetComponent<GroupButtonJJ>();
-                        if (getPrarentName.row)
+                        var group = GameObject.Find(parentName[groupBetCount]).GetComponent<GroupButtonJJ>();
+                        if (group.row)
                         {
                             // A row group indexes its children by the first digit of this button's
                             // name, a column group by the second, so names must start with two
                             // digits.
-                            if (getPrarentName.childBetValue[int.Parse(name.Substring(0, 1))] > 0)
+                            if (group.childBetValue[int.Parse(name.Substring(0, 1))] > 0)
                             {
-                                getPrarentName.childBetValue[int.Parse(name.Substring(0, 1))] -= 1;
-                                if (getPrarentName.chipValueHistory.Count > 0)
-                                    getPrarentName.chipValueHistory.RemoveAt(getPrarentName.chipValueHistory.Count - 1);
+                                group.childBetValue[int.Parse(name.Substring(0, 1))] -= 1;
+                                if (group.chipValueHistory.Count > 0)
+                                    group.chipValueHistory.RemoveAt(group.chipValueHistory.Count - 1);
                             }
-                            getPrarentName.UpdateTotalAmount();
+                            group.UpdateTotalAmount();
                         }
                         else
                         {
-                            if (getPrarentName.childBetValue[int.Parse(name.Substring(1, 1))] > 0)
+                            if (group.childBetValue[int.Parse(name.Substring(1, 1))] > 0)
                             {
-                                getPrarentName.childBetValue[int.Parse(name.Substring(1, 1))] -= 1;
-                                if (getPrarentName.chipValueHistory.Count > 0)
-                                    getPrarentName.chipValueHistory.RemoveAt(getPrarentName.chipValueHistory.Count - 1);
+                                group.childBetValue[int.Parse(name.Substring(1, 1))] -= 1;
+                                if (group.chipValueHistory.Count > 0)
+                                    group.chipValueHistory.RemoveAt(group.chipValueHistory.Count - 1);
                             }
-                            getPrarentName.UpdateTotalAmount();
+                            group.UpdateTotalAmount();
                         }
                         gameS.UpdateTotalBalanceGroup();
                     }
@@ -274,8 +274,8 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
         {
             // GameObject.Find returns null for an inactive or missing object, so every parent name
             // must point to an active group button.
-            var getParentGroupName = GameObject.Find(item).GetComponent<GroupButtonJJ>();
-            if (getParentGroupName.ChipValue > 0)
+            var group = GameObject.Find(item).GetComponent<GroupButtonJJ>();
+            if (group.ChipValue > 0)
             {
                 count += 1;
             }
