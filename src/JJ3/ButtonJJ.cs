@@ -62,7 +62,7 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
     {
         if (eventData.button == PointerEventData.InputButton.Right)
         {
-            int indexChip = 0;
+            int lastStep = 0;
             if (betHistory.Count > 0)
             {
                 // groupBetCount is used as a stack pointer into parentName, so it must be kept
@@ -103,8 +103,8 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
                 }
                 // Sends the last recorded difference to the server; the local state is updated
                 // when the reply calls OnUndo.
-                indexChip = betHistory.LastOrDefault();
-                gameS.SendClearSingleBetRequest(indexChip, seat);
+                lastStep = betHistory.LastOrDefault();
+                gameS.SendClearSingleBetRequest(lastStep, seat);
             }
             AudioManager.Instance.PlayMusic(Music.UNDO);
         }
@@ -336,9 +336,9 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
     public void OnUndo(int chip)
     {
         // RemoveLast throws when the history is empty, so this needs a recorded bet.
-        int indexChip = betHistory.LastOrDefault();
+        int lastStep = betHistory.LastOrDefault();
         betHistory.RemoveLast();
-        lastBet -= indexChip;
+        lastBet -= lastStep;
         ValueUpdates(chip, true);
         if (betHistory.Count <= 0)
         {
