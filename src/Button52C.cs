@@ -70,9 +70,9 @@ public class Button52C : MonoBehaviour,IPointerClickHandler {
 	}
 
 	public void OnError(Exception e){
-		GameObject bettingTableBackground = UIManager.Instance.game;
+		GameObject game = UIManager.Instance.game;
 		
-		if (bettingTableBackground != null) {
+		if (game != null) {
 			if (e is NotEnoughCoinsException) {
 				UIManager.Instance.UpdateStatusMsg(Constants.NOT_ENOUGH_POINTS);
 			}else if(e is MaxLimitReachedException){
