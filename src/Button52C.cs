@@ -43,11 +43,11 @@ public class Button52C : MonoBehaviour,IPointerClickHandler {
 	/// sends nothing.
 	/// </summary>
 	internal void UndoBet(){
-		int before = default(int);
+		int lastStep = 0;
 		if (betHistory.Count > 0)
 		{
-			before = betHistory.LastOrDefault();
-			UIManager.Instance.SendClearSingleBetRequest(before, seat, false);
+			lastStep = betHistory.LastOrDefault();
+			UIManager.Instance.SendClearSingleBetRequest(lastStep, seat, false);
 		}
 	}
 
