@@ -515,7 +515,7 @@ namespace JJ3
 
 		bool hasAllConnectbuttons()
 		{
-			bool temp = false;
+			bool result = false;
 
 			// Rows check three connected seats and columns check four, so ConnectButtons must hold
 			// at least that many entries.
@@ -528,16 +528,16 @@ namespace JJ3
 				{
 					if (valueAH > 0 && valueKH > 0 && valueQH > 0)
 					{
-						temp = true;
+						result = true;
 					}
 					else
 					{
-						temp = false;
+						result = false;
 					}
 				}
 				else
 				{
-					temp = false;
+					result = false;
 				}
 
 			}
@@ -552,19 +552,19 @@ namespace JJ3
 				{
 					if (valueAl > 0 && value3 > 0 && value5 > 0 && value7 > 0)
 					{
-						temp = true;
+						result = true;
 					}
 					else
 					{
-						temp = false;
+						result = false;
 					}
 				}
 				else
 				{
-					temp = false;
+					result = false;
 				}
 			}
-			return temp;
+			return result;
 		}
 
 
