@@ -521,12 +521,12 @@ namespace JJ3
 			// at least that many entries.
 			if (row)
 			{
-				gameS.seatBetDict.TryGetValue(ConnectButtons[0], out int valueAH);
-				gameS.seatBetDict.TryGetValue(ConnectButtons[1], out int valueKH);
-				gameS.seatBetDict.TryGetValue(ConnectButtons[2], out int valueQH);
+				gameS.seatBetDict.TryGetValue(ConnectButtons[0], out int stake1);
+				gameS.seatBetDict.TryGetValue(ConnectButtons[1], out int stake2);
+				gameS.seatBetDict.TryGetValue(ConnectButtons[2], out int stake3);
 				if ((gameS.seatBetDict.ContainsKey(ConnectButtons[0])) && (gameS.seatBetDict.ContainsKey(ConnectButtons[1])) && (gameS.seatBetDict.ContainsKey(ConnectButtons[2])))
 				{
-					if (valueAH > 0 && valueKH > 0 && valueQH > 0)
+					if (stake1 > 0 && stake2 > 0 && stake3 > 0)
 					{
 						result = true;
 					}
@@ -543,14 +543,14 @@ namespace JJ3
 			}
 			else
 			{
-				gameS.seatBetDict.TryGetValue(ConnectButtons[0], out int valueAl);
-				gameS.seatBetDict.TryGetValue(ConnectButtons[1], out int value3);
-				gameS.seatBetDict.TryGetValue(ConnectButtons[2], out int value5);
-				gameS.seatBetDict.TryGetValue(ConnectButtons[3], out int value7);
+				gameS.seatBetDict.TryGetValue(ConnectButtons[0], out int stake1);
+				gameS.seatBetDict.TryGetValue(ConnectButtons[1], out int stake2);
+				gameS.seatBetDict.TryGetValue(ConnectButtons[2], out int stake3);
+				gameS.seatBetDict.TryGetValue(ConnectButtons[3], out int stake4);
 
 				if ((gameS.seatBetDict.ContainsKey(ConnectButtons[0])) && (gameS.seatBetDict.ContainsKey(ConnectButtons[1])) && (gameS.seatBetDict.ContainsKey(ConnectButtons[2])) && (gameS.seatBetDict.ContainsKey(ConnectButtons[3])))
 				{
-					if (valueAl > 0 && value3 > 0 && value5 > 0 && value7 > 0)
+					if (stake1 > 0 && stake2 > 0 && stake3 > 0 && stake4 > 0)
 					{
 						result = true;
 					}
