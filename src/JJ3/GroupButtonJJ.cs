@@ -329,19 +329,19 @@ namespace JJ3
 			for (int i = 0; i < ConnectButtons.Length; i++)
 			{
 				ButtonJJ bet = GameObject.Find(ConnectButtons[i]).GetComponent<ButtonJJ>();
-				int x = 0;
-				foreach (string parentChipValue in bet.parents)
+				int stakedGroups = 0;
+				foreach (string parent in bet.parents)
 				{
-					if (parentChipValue != seat)
+					if (parent != seat)
 					{
-						GroupButtonJJ temp = GameObject.Find(parentChipValue).GetComponent<GroupButtonJJ>();
-						if (temp.ChipValue > 0)
+						GroupButtonJJ group = GameObject.Find(parent).GetComponent<GroupButtonJJ>();
+						if (group.ChipValue > 0)
 						{
-							x++;
+							stakedGroups++;
 						}
 					}
 				}
-				if (x > 0 || bet.chipValue > 0)
+				if (stakedGroups > 0 || bet.chipValue > 0)
 				{
 					bet.EnableBetBG(true);
 				}
