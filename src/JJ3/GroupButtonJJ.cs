@@ -373,9 +373,9 @@ namespace JJ3
 		{
 			// If the history is empty, RemoveLast throws, so callers must only undo after at least
 			// one bet.
-			int i = betHistory.LastOrDefault();
+			int lastStep = betHistory.LastOrDefault();
 			betHistory.RemoveLast();
-			lastBet -= i;
+			lastBet -= lastStep;
 			ValueUpdates(chip, true);
 
 			// When the last step is undone, the group is cleared and removed from groupBetDict.
@@ -410,8 +410,8 @@ namespace JJ3
 				if (!undo)
 				{
 					// History stores increments, not totals: going from 20 to 50 adds 30.
-					int newL = chip - lastBet;
-					betHistory.AddLast(newL);
+					int step = chip - lastBet;
+					betHistory.AddLast(step);
 					lastBet = chip;
 				}
 				gameS.EnablePlayButton(GameUtils.ButtonType.DOUBLE, true);
