@@ -445,12 +445,12 @@ namespace JJ3
 		}
 		void BetButtonChipUpdate()
 		{
-			int temp = ChipValue;
+			int total = ChipValue;
 			// selectedChip must be sorted from low to high so that the last chip that fits wins.
 			// For example, 75 against 10, 50 and 100 shows the 50 sprite.
 			for (int i = 0; i < gameS.selectedChip.Length; i++)
 			{
-				if (temp >= gameS.selectedChip[i].GetComponent<HoverButton>().chips)
+				if (total >= gameS.selectedChip[i].GetComponent<HoverButton>().chips)
 				{
 					valueChipG.GetComponent<Image>().sprite = gameS.selectedChip[i].GetComponent<Image>().sprite;
 					transform.GetChild(3).GetComponent<Image>().sprite = gameS.selectedChip[i].GetComponent<Image>().sprite;
