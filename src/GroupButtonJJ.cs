@@ -159,12 +159,12 @@ public class GroupButtonJJ : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
             {
                 if (UIManager.Instance.seatBetDict.ContainsKey(seat))
                 {
-                    ButtonJJ bclear = null;
+                    ButtonJJ button = null;
                     if (GameObject.Find(seat).GetComponent<ButtonJJ>())
                     {
-                        bclear = GameObject.Find(seat).GetComponent<ButtonJJ>();
-                        bclear.groupBetCount--;
-                        bclear.parentName.Remove(name);
+                        button = GameObject.Find(seat).GetComponent<ButtonJJ>();
+                        button.groupBetCount--;
+                        button.parentName.Remove(name);
                         UpdateTotalAmount();
                     }
                     int btnValue = chipValueHistory[chipValueHistory.Count - 1];
@@ -184,14 +184,14 @@ public class GroupButtonJJ : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
             {
                 if (UIManager.Instance.seatBetDict.ContainsKey(seat))
                 {
-                    ButtonJJ bclear = null;
+                    ButtonJJ button = null;
                     if (GameObject.Find(seat).GetComponent<ButtonJJ>())
                     {
-                        bclear = GameObject.Find(seat).GetComponent<ButtonJJ>();
-                        bclear.groupBetCount--;
+                        button = GameObject.Find(seat).GetComponent<ButtonJJ>();
+                        button.groupBetCount--;
                         UpdateTotalAmount();
                     }
-                    int btnValue = bclear != null ? bclear.betHistory.LastOrDefault() : GameObject.Find(seat).GetComponent<Button52C>().betHistory.LastOrDefault();
+                    int btnValue = button != null ? button.betHistory.LastOrDefault() : GameObject.Find(seat).GetComponent<Button52C>().betHistory.LastOrDefault();
                     var data2 = new SFSObject();
                     data2.PutText("seat", seat);
                     data2.PutInt("bet", btnValue);
