@@ -135,7 +135,7 @@ public class GroupButtonJJ : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
     void Undo()
     {
         AudioManager.Instance.PlayMusic(Music.UNDO);
-        var data = new SFSArray();
+        var bets = new SFSArray();
         
         // Counters are never decremented below zero, so undoing with no bets left keeps them at
         // zero.
@@ -168,10 +168,10 @@ public class GroupButtonJJ : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
                         UpdateTotalAmount();
                     }
                     int btnValue = chipValueHistory[chipValueHistory.Count - 1];
-                    var data2 = new SFSObject();
-                    data2.PutText("seat", seat);
-                    data2.PutInt("bet", btnValue);
-                    data.AddSFSObject(data2);
+                    var bet = new SFSObject();
+                    bet.PutText("seat", seat);
+                    bet.PutInt("bet", btnValue);
+                    bets.AddSFSObject(bet);
                 }
             }
             // Popped only after the loop, so each seat in the loop reads the same last value.
@@ -192,15 +192,15 @@ public class GroupButtonJJ : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
                         UpdateTotalAmount();
                     }
                     int btnValue = button != null ? button.betHistory.LastOrDefault() : GameObject.Find(seat).GetComponent<Button52C>().betHistory.LastOrDefault();
-                    var data2 = new SFSObject();
-                    data2.PutText("seat", seat);
-                    data2.PutInt("bet", btnValue);
-                    data.AddSFSObject(data2);
+                    var bet = new SFSObject();
+                    bet.PutText("seat", seat);
+                    bet.PutInt("bet", btnValue);
+                    bets.AddSFSObject(bet);
                 }
             }
         }
         isGroupbet = false;
-        UIManager.Instance.SendUndoGroupBetRequest(data);
+        UIManager.Instance.SendUndoGroupBetRequest(bets);
     }
 
     /// <summary>
