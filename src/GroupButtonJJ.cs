@@ -257,9 +257,9 @@ public class GroupButtonJJ : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
     /// </summary>
     public void OnUndo(int chip)
     {
-        int btnValue = betHistory.LastOrDefault();
+        int lastStep = betHistory.LastOrDefault();
        betHistory.RemoveLast();       
-        lastBet -= btnValue;
+        lastBet -= lastStep;
         
         valueUpdates(chip, true);
         if (betHistory.Count <= 0)
@@ -290,8 +290,8 @@ public class GroupButtonJJ : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
             // lastBet 10 and chip 25 add 15 and set lastBet to 25.
             if (!undo)
             {
-                int btnValue = chip - lastBet;
-                betHistory.AddLast(btnValue);
+                int step = chip - lastBet;
+                betHistory.AddLast(step);
                 lastBet = chip;
             }
             UIManager.Instance.EnablePlayButton(GameUtils.ButtonType.DOUBLE, true);
