@@ -27,7 +27,7 @@ public class GroupButtonJJ : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
     public bool isGroupbet = false;
     public int[] childBetValue;
     public int GroupbetCount=0;
-    int[] a;
+    int[] betValues;
     public int temp;
     public int totalWinAmt;
     public enum GroupBetType
@@ -405,11 +405,11 @@ public class GroupButtonJJ : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
     public int GetTotalWinAmt()
     {
         totalWinAmt = 0;
-        a = childBetValue;
+        betValues = childBetValue;
         // Needs childBetValue to have at least one entry; an empty ConnectButtons throws here.
-        temp = a[0];
+        temp = betValues[0];
 
-        foreach (var n in a)
+        foreach (var n in betValues)
         {
             if (n < temp)
             {
