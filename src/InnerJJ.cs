@@ -10,8 +10,6 @@ public class InnerJJ : MonoBehaviour
     /// </summary>
     void OnXAnimComplete()
     {
-        var controller = GameController.Instance;
-
         // Needs the parent object to hold a WheelJJ.
         transform.parent.GetComponent<WheelJJ>().ShowPowerModeOnSpin(UIManager.Instance.powerSpinMode,UIManager.Instance.powerSpinValue);
     }
