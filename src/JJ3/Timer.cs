@@ -19,9 +19,9 @@ namespace JJ3
 			}
 		}
 
-		public void updateImageTimer(int timer, int totalTime) {
+		public void updateImageTimer(int secondsLeft, int totalTime) {
 			
-			float diff = timer;
+			float diff = secondsLeft;
 			
 			// Shows the elapsed fraction: 15 seconds left out of 60 gives a fill of 0.75. A
 			// totalTime of 0 gives NaN or infinity.
