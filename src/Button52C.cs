@@ -154,8 +154,8 @@ public class Button52C : MonoBehaviour,IPointerClickHandler {
 			{
 				// chip is the new running total. For example, with lastBet at 10 and chip at 25,
 				// 15 is recorded.
-				int currentbet = chip - lastBet;
-				betHistory.AddLast(currentbet);
+				int step = chip - lastBet;
+				betHistory.AddLast(step);
 				lastBet = chip;
 			}
 
