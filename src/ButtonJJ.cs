@@ -275,8 +275,8 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
             {
                 // Stores only the difference from the previous total, so the entries sum back to
                 // the current total.
-                int nChip = chip - lastBet;
-                betHistory.AddLast(nChip);
+                int step = chip - lastBet;
+                betHistory.AddLast(step);
                 lastBet = chip;
             }
             UIManager.Instance.EnablePlayButton(GameUtils.ButtonType.DOUBLE, true);
