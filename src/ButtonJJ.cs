@@ -300,12 +300,12 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
     }
     void betButtonChipUpdate()
     {
-        int tempVal = chipValue;
+        int total = chipValue;
         // Keeps the last chip whose value fits the total, so selectedChip is expected in ascending
         // chip order.
         for (int i = 0; i < UIManager.Instance.selectedChip.Length; i++)
         {
-            if (tempVal >= UIManager.Instance.selectedChip[i].GetComponent<HoverButton>().chips)
+            if (total >= UIManager.Instance.selectedChip[i].GetComponent<HoverButton>().chips)
             {
                 valueChipG.GetComponent<Image>().sprite = UIManager.Instance.selectedChip[i].GetComponent<Image>().sprite;
                 transform.GetChild(3).GetComponent<Image>().sprite = UIManager.Instance.selectedChip[i].GetComponent<Image>().sprite;
