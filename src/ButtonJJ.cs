@@ -209,18 +209,18 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
     /// </summary>
     public void Undo()
     {
-        int tempChip = 0;
+        int totalBet = 0;
         foreach (int chip in betHistory)
         {
-            tempChip += chip;
+            totalBet += chip;
         }
-        lastBet -= tempChip;
+        lastBet -= totalBet;
         // Passes undo so the total is not recorded again as a new step; clear then wipes the
         // history.
-        valueUpdates(tempChip, true);
+        valueUpdates(totalBet, true);
         UIManager.Instance.seatBetDict.Remove(seat);
         clear();				
-        UIManager.Instance.inPlay -= tempChip;
+        UIManager.Instance.inPlay -= totalBet;
         UIManager.Instance.UpdateInPlayChips(UIManager.Instance.inPlay);
     }
 
