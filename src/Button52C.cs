@@ -43,11 +43,11 @@ public class Button52C : MonoBehaviour,IPointerClickHandler {
 	/// sends nothing.
 	/// </summary>
 	internal void UndoBet(){
-		int before = default(int);
+		int lastStep = 0;
 		if (betHistory.Count > 0)
 		{
-			before = betHistory.LastOrDefault();
-			UIManager.Instance.SendClearSingleBetRequest(before, seat, false);
+			lastStep = betHistory.LastOrDefault();
+			UIManager.Instance.SendClearSingleBetRequest(lastStep, seat, false);
 		}
 	}
 
@@ -70,9 +70,9 @@ public class Button52C : MonoBehaviour,IPointerClickHandler {
 	}
 
 	public void OnError(Exception e){
-		GameObject bettingTableBackground = UIManager.Instance.game;
+		GameObject game = UIManager.Instance.game;
 		
-		if (bettingTableBackground != null) {
+		if (game != null) {
 			if (e is NotEnoughCoinsException) {
 				UIManager.Instance.UpdateStatusMsg(Constants.NOT_ENOUGH_POINTS);
 			}else if(e is MaxLimitReachedException){
@@ -154,8 +154,8 @@ public class Button52C : MonoBehaviour,IPointerClickHandler {
 			{
 				// chip is the new running total. For example, with lastBet at 10 and chip at 25,
 				// 15 is recorded.
-				int currentbet = chip - lastBet;
-				betHistory.AddLast(currentbet);
+				int step = chip - lastBet;
+				betHistory.AddLast(step);
 				lastBet = chip;
 			}
 

@@ -61,35 +61,35 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
                     {
                         // Finds the group by object name, so two objects sharing that name could
                         // resolve to the wrong group.
-                        GroupButtonJJ objG = GameObject.Find(parentName[groupBetCount]).GetComponent<GroupButtonJJ>();
-                        if (objG.row)
+                        GroupButtonJJ group = GameObject.Find(parentName[groupBetCount]).GetComponent<GroupButtonJJ>();
+                        if (group.row)
                         {
                             // Row groups index their children by the first character of this
                             // button's name, column groups by the second; both must be digits or
                             // int.Parse throws.
-                            if (objG.childBetValue[int.Parse(gameObject.name.Substring(0, 1))] > 0)
+                            if (group.childBetValue[int.Parse(gameObject.name.Substring(0, 1))] > 0)
                             {
-                                objG.childBetValue[int.Parse(gameObject.name.Substring(0, 1))] -= 1;
+                                group.childBetValue[int.Parse(gameObject.name.Substring(0, 1))] -= 1;
 
-                                if (objG.chipValueHistory.Count > 0)
+                                if (group.chipValueHistory.Count > 0)
                                 {
-                                    objG.chipValueHistory.RemoveAt(objG.chipValueHistory.Count - 1);
+                                    group.chipValueHistory.RemoveAt(group.chipValueHistory.Count - 1);
                                 }
                             }
-                            objG.UpdateTotalAmount();
+                            group.UpdateTotalAmount();
                         }
                         else
                         {
-                            if (objG.childBetValue[int.Parse(gameObject.name.Substring(1, 1))] > 0)
+                            if (group.childBetValue[int.Parse(gameObject.name.Substring(1, 1))] > 0)
                             {
-                                objG.childBetValue[int.Parse(gameObject.name.Substring(1, 1))] -= 1;
+                                group.childBetValue[int.Parse(gameObject.name.Substring(1, 1))] -= 1;
 
-                                if (objG.chipValueHistory.Count > 0)
+                                if (group.chipValueHistory.Count > 0)
                                 {
-                                    objG.chipValueHistory.RemoveAt(objG.chipValueHistory.Count - 1);
+                                    group.chipValueHistory.RemoveAt(group.chipValueHistory.Count - 1);
                                 }
                             }
-                            objG.UpdateTotalAmount();
+                            group.UpdateTotalAmount();
                         }
                         UIManager.Instance.UpdateTotalBalanceGroupJJ();
                     }
@@ -209,18 +209,18 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
     /// </summary>
     public void Undo()
     {
-        int tempChip = 0;
+        int totalBet = 0;
         foreach (int chip in betHistory)
         {
-            tempChip += chip;
+            totalBet += chip;
         }
-        lastBet -= tempChip;
+        lastBet -= totalBet;
         // Passes undo so the total is not recorded again as a new step; clear then wipes the
         // history.
-        valueUpdates(tempChip, true);
+        valueUpdates(totalBet, true);
         UIManager.Instance.seatBetDict.Remove(seat);
         clear();				
-        UIManager.Instance.inPlay -= tempChip;
+        UIManager.Instance.inPlay -= totalBet;
         UIManager.Instance.UpdateInPlayChips(UIManager.Instance.inPlay);
     }
 
@@ -229,9 +229,9 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
     /// </summary>
     public void OnUndo(int chip)
     {
-        int UndoChip = betHistory.LastOrDefault();
+        int lastStep = betHistory.LastOrDefault();
         betHistory.RemoveLast();
-        lastBet -= UndoChip;
+        lastBet -= lastStep;
         // chip is the new total from the server, while lastBet is moved down by the removed step.
         valueUpdates(chip, true);
         if (betHistory.Count <= 0)
@@ -275,8 +275,8 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
             {
                 // Stores only the difference from the previous total, so the entries sum back to
                 // the current total.
-                int nChip = chip - lastBet;
-                betHistory.AddLast(nChip);
+                int step = chip - lastBet;
+                betHistory.AddLast(step);
                 lastBet = chip;
             }
             UIManager.Instance.EnablePlayButton(GameUtils.ButtonType.DOUBLE, true);
@@ -300,12 +300,12 @@ public class ButtonJJ : MonoBehaviour, IPointerClickHandler
     }
     void betButtonChipUpdate()
     {
-        int tempVal = chipValue;
+        int total = chipValue;
         // Keeps the last chip whose value fits the total, so selectedChip is expected in ascending
         // chip order.
         for (int i = 0; i < UIManager.Instance.selectedChip.Length; i++)
         {
-            if (tempVal >= UIManager.Instance.selectedChip[i].GetComponent<HoverButton>().chips)
+            if (total >= UIManager.Instance.selectedChip[i].GetComponent<HoverButton>().chips)
             {
                 valueChipG.GetComponent<Image>().sprite = UIManager.Instance.selectedChip[i].GetComponent<Image>().sprite;
                 transform.GetChild(3).GetComponent<Image>().sprite = UIManager.Instance.selectedChip[i].GetComponent<Image>().sprite;

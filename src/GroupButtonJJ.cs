@@ -27,7 +27,7 @@ public class GroupButtonJJ : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
     public bool isGroupbet = false;
     public int[] childBetValue;
     public int GroupbetCount=0;
-    int[] a;
+    int[] betValues;
     public int temp;
     public int totalWinAmt;
     public enum GroupBetType
@@ -135,7 +135,7 @@ public class GroupButtonJJ : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
     void Undo()
     {
         AudioManager.Instance.PlayMusic(Music.UNDO);
-        var data = new SFSArray();
+        var bets = new SFSArray();
         
         // Counters are never decremented below zero, so undoing with no bets left keeps them at
         // zero.
@@ -159,19 +159,19 @@ public class GroupButtonJJ : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
             {
                 if (UIManager.Instance.seatBetDict.ContainsKey(seat))
                 {
-                    ButtonJJ bclear = null;
+                    ButtonJJ button = null;
                     if (GameObject.Find(seat).GetComponent<ButtonJJ>())
                     {
-                        bclear = GameObject.Find(seat).GetComponent<ButtonJJ>();
-                        bclear.groupBetCount--;
-                        bclear.parentName.Remove(name);
+                        button = GameObject.Find(seat).GetComponent<ButtonJJ>();
+                        button.groupBetCount--;
+                        button.parentName.Remove(name);
                         UpdateTotalAmount();
                     }
                     int btnValue = chipValueHistory[chipValueHistory.Count - 1];
-                    var data2 = new SFSObject();
-                    data2.PutText("seat", seat);
-                    data2.PutInt("bet", btnValue);
-                    data.AddSFSObject(data2);
+                    var bet = new SFSObject();
+                    bet.PutText("seat", seat);
+                    bet.PutInt("bet", btnValue);
+                    bets.AddSFSObject(bet);
                 }
             }
             // Popped only after the loop, so each seat in the loop reads the same last value.
@@ -184,23 +184,23 @@ public class GroupButtonJJ : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
             {
                 if (UIManager.Instance.seatBetDict.ContainsKey(seat))
                 {
-                    ButtonJJ bclear = null;
+                    ButtonJJ button = null;
                     if (GameObject.Find(seat).GetComponent<ButtonJJ>())
                     {
-                        bclear = GameObject.Find(seat).GetComponent<ButtonJJ>();
-                        bclear.groupBetCount--;
+                        button = GameObject.Find(seat).GetComponent<ButtonJJ>();
+                        button.groupBetCount--;
                         UpdateTotalAmount();
                     }
-                    int btnValue = bclear != null ? bclear.betHistory.LastOrDefault() : GameObject.Find(seat).GetComponent<Button52C>().betHistory.LastOrDefault();
-                    var data2 = new SFSObject();
-                    data2.PutText("seat", seat);
-                    data2.PutInt("bet", btnValue);
-                    data.AddSFSObject(data2);
+                    int btnValue = button != null ? button.betHistory.LastOrDefault() : GameObject.Find(seat).GetComponent<Button52C>().betHistory.LastOrDefault();
+                    var bet = new SFSObject();
+                    bet.PutText("seat", seat);
+                    bet.PutInt("bet", btnValue);
+                    bets.AddSFSObject(bet);
                 }
             }
         }
         isGroupbet = false;
-        UIManager.Instance.SendUndoGroupBetRequest(data);
+        UIManager.Instance.SendUndoGroupBetRequest(bets);
     }
 
     /// <summary>
@@ -257,9 +257,9 @@ public class GroupButtonJJ : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
     /// </summary>
     public void OnUndo(int chip)
     {
-        int btnValue = betHistory.LastOrDefault();
+        int lastStep = betHistory.LastOrDefault();
        betHistory.RemoveLast();       
-        lastBet -= btnValue;
+        lastBet -= lastStep;
         
         valueUpdates(chip, true);
         if (betHistory.Count <= 0)
@@ -290,8 +290,8 @@ public class GroupButtonJJ : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
             // lastBet 10 and chip 25 add 15 and set lastBet to 25.
             if (!undo)
             {
-                int btnValue = chip - lastBet;
-                betHistory.AddLast(btnValue);
+                int step = chip - lastBet;
+                betHistory.AddLast(step);
                 lastBet = chip;
             }
             UIManager.Instance.EnablePlayButton(GameUtils.ButtonType.DOUBLE, true);
@@ -405,11 +405,11 @@ public class GroupButtonJJ : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
     public int GetTotalWinAmt()
     {
         totalWinAmt = 0;
-        a = childBetValue;
+        betValues = childBetValue;
         // Needs childBetValue to have at least one entry; an empty ConnectButtons throws here.
-        temp = a[0];
+        temp = betValues[0];
 
-        foreach (var n in a)
+        foreach (var n in betValues)
         {
             if (n < temp)
             {

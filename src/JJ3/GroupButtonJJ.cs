@@ -329,19 +329,19 @@ namespace JJ3
 			for (int i = 0; i < ConnectButtons.Length; i++)
 			{
 				ButtonJJ bet = GameObject.Find(ConnectButtons[i]).GetComponent<ButtonJJ>();
-				int x = 0;
-				foreach (string parentChipValue in bet.parents)
+				int stakedGroups = 0;
+				foreach (string parent in bet.parents)
 				{
-					if (parentChipValue != seat)
+					if (parent != seat)
 					{
-						GroupButtonJJ temp = GameObject.Find(parentChipValue).GetComponent<GroupButtonJJ>();
-						if (temp.ChipValue > 0)
+						GroupButtonJJ group = GameObject.Find(parent).GetComponent<GroupButtonJJ>();
+						if (group.ChipValue > 0)
 						{
-							x++;
+							stakedGroups++;
 						}
 					}
 				}
-				if (x > 0 || bet.chipValue > 0)
+				if (stakedGroups > 0 || bet.chipValue > 0)
 				{
 					bet.EnableBetBG(true);
 				}
@@ -373,9 +373,9 @@ namespace JJ3
 		{
 			// If the history is empty, RemoveLast throws, so callers must only undo after at least
 			// one bet.
-			int i = betHistory.LastOrDefault();
+			int lastStep = betHistory.LastOrDefault();
 			betHistory.RemoveLast();
-			lastBet -= i;
+			lastBet -= lastStep;
 			ValueUpdates(chip, true);
 
 			// When the last step is undone, the group is cleared and removed from groupBetDict.
@@ -410,8 +410,8 @@ namespace JJ3
 				if (!undo)
 				{
 					// History stores increments, not totals: going from 20 to 50 adds 30.
-					int newL = chip - lastBet;
-					betHistory.AddLast(newL);
+					int step = chip - lastBet;
+					betHistory.AddLast(step);
 					lastBet = chip;
 				}
 				gameS.EnablePlayButton(GameUtils.ButtonType.DOUBLE, true);
@@ -445,12 +445,12 @@ namespace JJ3
 		}
 		void BetButtonChipUpdate()
 		{
-			int temp = ChipValue;
+			int total = ChipValue;
 			// selectedChip must be sorted from low to high so that the last chip that fits wins.
 			// For example, 75 against 10, 50 and 100 shows the 50 sprite.
 			for (int i = 0; i < gameS.selectedChip.Length; i++)
 			{
-				if (temp >= gameS.selectedChip[i].GetComponent<HoverButton>().chips)
+				if (total >= gameS.selectedChip[i].GetComponent<HoverButton>().chips)
 				{
 					valueChipG.GetComponent<Image>().sprite = gameS.selectedChip[i].GetComponent<Image>().sprite;
 					transform.GetChild(3).GetComponent<Image>().sprite = gameS.selectedChip[i].GetComponent<Image>().sprite;
@@ -515,56 +515,56 @@ namespace JJ3
 
 		bool hasAllConnectbuttons()
 		{
-			bool temp = false;
+			bool result = false;
 
 			// Rows check three connected seats and columns check four, so ConnectButtons must hold
 			// at least that many entries.
 			if (row)
 			{
-				gameS.seatBetDict.TryGetValue(ConnectButtons[0], out int valueAH);
-				gameS.seatBetDict.TryGetValue(ConnectButtons[1], out int valueKH);
-				gameS.seatBetDict.TryGetValue(ConnectButtons[2], out int valueQH);
+				gameS.seatBetDict.TryGetValue(ConnectButtons[0], out int stake1);
+				gameS.seatBetDict.TryGetValue(ConnectButtons[1], out int stake2);
+				gameS.seatBetDict.TryGetValue(ConnectButtons[2], out int stake3);
 				if ((gameS.seatBetDict.ContainsKey(ConnectButtons[0])) && (gameS.seatBetDict.ContainsKey(ConnectButtons[1])) && (gameS.seatBetDict.ContainsKey(ConnectButtons[2])))
 				{
-					if (valueAH > 0 && valueKH > 0 && valueQH > 0)
+					if (stake1 > 0 && stake2 > 0 && stake3 > 0)
 					{
-						temp = true;
+						result = true;
 					}
 					else
 					{
-						temp = false;
+						result = false;
 					}
 				}
 				else
 				{
-					temp = false;
+					result = false;
 				}
 
 			}
 			else
 			{
-				gameS.seatBetDict.TryGetValue(ConnectButtons[0], out int valueAl);
-				gameS.seatBetDict.TryGetValue(ConnectButtons[1], out int value3);
-				gameS.seatBetDict.TryGetValue(ConnectButtons[2], out int value5);
-				gameS.seatBetDict.TryGetValue(ConnectButtons[3], out int value7);
+				gameS.seatBetDict.TryGetValue(ConnectButtons[0], out int stake1);
+				gameS.seatBetDict.TryGetValue(ConnectButtons[1], out int stake2);
+				gameS.seatBetDict.TryGetValue(ConnectButtons[2], out int stake3);
+				gameS.seatBetDict.TryGetValue(ConnectButtons[3], out int stake4);
 
 				if ((gameS.seatBetDict.ContainsKey(ConnectButtons[0])) && (gameS.seatBetDict.ContainsKey(ConnectButtons[1])) && (gameS.seatBetDict.ContainsKey(ConnectButtons[2])) && (gameS.seatBetDict.ContainsKey(ConnectButtons[3])))
 				{
-					if (valueAl > 0 && value3 > 0 && value5 > 0 && value7 > 0)
+					if (stake1 > 0 && stake2 > 0 && stake3 > 0 && stake4 > 0)
 					{
-						temp = true;
+						result = true;
 					}
 					else
 					{
-						temp = false;
+						result = false;
 					}
 				}
 				else
 				{
-					temp = false;
+					result = false;
 				}
 			}
-			return temp;
+			return result;
 		}
 
 
