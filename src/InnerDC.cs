@@ -8,7 +8,6 @@ public class InnerDC : MonoBehaviour
     /// </summary>
     void OnXAnimComplete()
     {
-        Aptitude.GameController gameController = Aptitude.GameController.Instance;
         transform.parent.GetComponent<WheelDC>().ShowPowerModeOnSpin(UIManager.Instance.powerSpinValue, UIManager.Instance.powerSpinMode);
     }
 

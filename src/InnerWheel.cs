@@ -10,7 +10,6 @@ public class InnerWheel : MonoBehaviour
     /// </summary>
     void OnXAnimComplete()
     {
-        Aptitude.GameController gameController = Aptitude.GameController.Instance;
         transform.parent.GetComponent<Wheel>().ShowPowerModeOnSpin(UIManager.Instance.powerSpinValue, UIManager.Instance.powerSpinMode);
     }
 }

@@ -6,7 +6,6 @@ public class InnerWheelSTW : MonoBehaviour {
 
 	void OnXAnimComplete() {
 
-		GameController gcInstance = GameController.Instance;
         // Assumes WheelSTW sits two levels above this object; called when the wheel animation
         // finishes.
         transform.parent.parent.GetComponent<WheelSTW>().ShowPowerModeOnSpin(UIManager.Instance.powerSpinValue, UIManager.Instance.powerSpinMode);

@@ -19,7 +19,6 @@ public class WheelSTW : MonoBehaviour {
     {
 
         firstRun = true;
-        Animator animator = centerWheel.GetComponent<Animator>();
 
         // One coin burst per wheel, parented to the center wheel at its origin and scaled to two
         // thirds.
@@ -143,7 +142,6 @@ public class WheelSTW : MonoBehaviour {
 			UIManager.Instance.GetResultTxt ().transform.localPosition = new Vector3 (5f, -65f, 0f);
 		}
 
-		Image centerwheeImage = centerWheel.transform.GetChild (0).GetComponent<Image> ();
    		powerSpinImg.sprite = powerValSprite [powerSpinValue == 0 ? 0 : powerSpinValue - 1];
 		// Stops the alpha pulse before shrinking the badge back to the resting 0.3 size over one
 		// second.

@@ -15,7 +15,6 @@ namespace STW2
         /// </summary>
         void OnXAnimComplete()
         {
-            GameController game = GameController.Instance;
             Debug.Log("spin complete");
             transform.parent.parent.GetComponent<WheelSTW>().ShowPowerModeOnSpin(UIManager.Instance.powerSpinValue, UIManager.Instance.powerSpinMode);
         }

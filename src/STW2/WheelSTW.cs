@@ -19,7 +19,6 @@ namespace STW2
         {
             // Stays true until the first StartCenterWheelRotation call.
             firstRun = true;
-            Animator anim = centerWheel.GetComponent<Animator>();
             // The coin burst is made once per wheel and parented to the centre wheel, so it moves
             // and scales with it.
             coinPS = Instantiate(coinPSPrefab).GetComponent<ParticleSystem>();
@@ -175,7 +174,6 @@ namespace STW2
             {
                 UIManager.Instance.GetResultTxt().transform.localPosition = new Vector3(-4.5f, 0, 0);
             }
-            Image img = centerWheel.transform.GetChild(0).GetComponent<Image>();
             powerSpinImg.sprite = powerValSprite[powerSpinValue == 0 ? 0 : powerSpinValue - 1];
             // Cancels the blinking alpha loop before the badge shrinks to 0.3 and slides to (-4.5,
             // -49), the same rest spot ShowPowerModeAfterSpin uses.
