@@ -30,7 +30,6 @@ public class tripleNumberPanelSwitch : MonoBehaviour, IPointerEnterHandler, IPoi
     /// </summary>
     public void Switch(int panNo)
     {
-        bool flag = false;
         // Every panel is hidden first so exactly one, panNo, is left showing.
         for (int i = 0; i < 10; i++)
         {
@@ -54,7 +53,6 @@ public class tripleNumberPanelSwitch : MonoBehaviour, IPointerEnterHandler, IPoi
             }
         }
 
-        Aptitude.GameController gameController = Aptitude.GameController.Instance;
         UIManager.Instance.tripleBetTabIndex = panNo;
     }
 
@@ -207,7 +205,6 @@ public class tripleNumberPanelSwitch : MonoBehaviour, IPointerEnterHandler, IPoi
     {
         for (int i = 0; i < 10; i++)
         {
-            TabState prevState = tripleBetTabHeader[i].GetComponent<Tab>().tabState;
             if (i == 0)
             {
                 tripleBetTabHeader[i].GetComponent<Tab>().tabState = TabState.SELECTED;
