@@ -116,12 +116,6 @@ public class GroupBtnScript : MonoBehaviour, IPointerEnterHandler, IPointerExitH
         if (obj != null && obj.activeSelf)
         {
             int winAmt = grpBtnScript.GetComponent<GroupBtnScript>().GetTotalWinAmt();
-            int section = grpBtnScript.GetComponent<GroupBtnScript>().section;
-            int betPrice = 0;
-
-            if (gameController.betPriceMap.ContainsKey(section))
-                betPrice = gameController.betPriceMap[section];
-
             obj.transform.Find("WinTxt").GetComponent<Text>().text = winAmt.ToString();
         }
     }
@@ -200,7 +194,6 @@ public class GroupBtnScript : MonoBehaviour, IPointerEnterHandler, IPointerExitH
                             // objects.
                             if (seatNo.Length == 3)
                             {
-                                string tabNumber = Convert.ToString((Math.Floor(Convert.ToInt32(seatNo) / 100f)) * 100);
                                 // The first digit of the seat is its tab: seat "437" is on tab 4.
                                 int tabIndex = Convert.ToInt32(seatNo.Substring(0, 1));
 
@@ -292,12 +285,10 @@ public class GroupBtnScript : MonoBehaviour, IPointerEnterHandler, IPointerExitH
         {
             return;
         }
-        int betPrice = 0;
         // The total is shown, and this button stored for RefreshInfoUI, only when the section has
         // a price in betPriceMap.
         if (gameController.betPriceMap.ContainsKey(section))
         {
-            betPrice = gameController.betPriceMap[section];
             refObj.transform.Find("WinTxt").GetComponent<Text>().text = winAmt.ToString();
             refObj.SetActive(true);
             refObj.transform.position = transform.position + localposition;
