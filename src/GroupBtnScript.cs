@@ -44,7 +44,7 @@ public class GroupBtnScript : MonoBehaviour, IPointerEnterHandler, IPointerExitH
     public void btnClick()
     {
         AudioManager.Instance.PlayMusic(Music.BUTTON);
-        UIManager.Instance.SendBetArrayRequest(section, row, tab, name, new Action<Exception>(OnError));
+        UIManager.Instance.SendBetArrayRequest(section, row, tab, name, OnError);
     }
 
     /// <summary>
