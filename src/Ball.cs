@@ -27,8 +27,6 @@ public class Ball : MonoBehaviour
 
         // Direction Bet Ball And Target
         Vector3 dir = dest - transform.position;
-        // This Value 5 Is  Used For Longer Path
-        float longPathVal = 5f;
 
 
         if (currentNodeID <= 24)
@@ -39,8 +37,6 @@ public class Ball : MonoBehaviour
         {
             dir = dir.normalized;
             transform.Translate(dir * speed * Time.deltaTime, Space.World);
-
-            Quaternion lookRot = Quaternion.LookRotation(dir);
         }
         else
         {
@@ -58,7 +54,7 @@ public class Ball : MonoBehaviour
     void ChangeDestNode()
     {
         // Increment The Currnet NodeID
-        currentNodeID = ++currentNodeID;
+        currentNodeID++;
         Debug.Log(currentNodeID + " nodesC");
 
         // Checking The Last Node
