@@ -5,10 +5,6 @@ namespace STW2
 {
     public class InnerWheelSTW : MonoBehaviour
     {
-        public InnerWheelSTW()
-        {
-        }
-
         /// <summary>
         /// Runs at the end of the inner wheel's spin clip; the WheelSTW is expected two levels up
         /// the hierarchy.
