@@ -41,14 +41,14 @@ public class WheelR : MonoBehaviour
         if (createPaths)
         {
             // Each gizmo trigger previews the next pocket in order, wrapping after the last one.
-            if (counterccc >= numbers.Length)
+            if (previewIndex >= numbers.Length)
             {
-                counterccc = 0;
+                previewIndex = 0;
             }
 
-            winNum = numbers[counterccc].ToString();
+            winNum = numbers[previewIndex].ToString();
             SpinWheelSeq1(winNum);
-            counterccc++;
+            previewIndex++;
 
             createPaths = false;
         }
@@ -76,7 +76,7 @@ public class WheelR : MonoBehaviour
     public List<Transform> outerPathR;
     public Transform placeHolderHolder, movePathHolder, outerPathHolder;
 
-    int counterccc;
+    int previewIndex;
     public Transform startPoint;
     public void SpinWheelSeq1(string lucky)
     {
