@@ -91,12 +91,12 @@ public class WheelR : MonoBehaviour
         placeHolderPathR.Clear();
         placeholderP.Clear();
         // Stays 0 if lucky is not on the wheel, so the path starts from the first pocket.
-        int currentohsition = 0;
+        int winIndex = 0;
         for (int i = 0; i < numbers.Length; i++)
         {
             if (numbers[i] == selectedNum)
             {
-                currentohsition = i;
+                winIndex = i;
             }
         }
 
@@ -105,7 +105,7 @@ public class WheelR : MonoBehaviour
         int difference = 0;
         int moveIndex = 0;
         // Collects up to 36 pockets in wheel order, starting from the winning one.
-        for (int i = currentohsition; i < placeHolders.Length; i++)
+        for (int i = winIndex; i < placeHolders.Length; i++)
         {
             if (placeHolderPathR.Count < 36)
             {
