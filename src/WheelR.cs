@@ -424,8 +424,6 @@ public class WheelR : MonoBehaviour
 
 
         Ball1.localPosition = pointssss[0].localPosition;
-        Vector3[] myPaths = pathPoints.ToArray();
-        Transform[] tempPoints = pointssss.ToArray();
         Ball1.gameObject.SetActive(true);
         LeanTween.cancel(Ball1.gameObject);
         Ball1.GetComponent<Ball>().target = placeHolders[int.Parse(lucky)];
