@@ -282,16 +282,16 @@ public class BetButton : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
 
     public void Undo()
     {
-        int lastNum = 0;
+        int sum = 0;
         foreach (var item in betHistory)
         {
-            lastNum += item;
+            sum += item;
         }
-        lastBet -= lastNum;
-        valueUpdates(lastNum, true);
+        lastBet -= sum;
+        valueUpdates(sum, true);
         clear();
-        UIManager.Instance.inPlay -= lastNum;
-        gameController.balance += lastNum;
+        UIManager.Instance.inPlay -= sum;
+        gameController.balance += sum;
         gameS.UpdateBalance(gameController.balance);
 
         UIManager.Instance.UpdateInPlayChips(UIManager.Instance.inPlay);
