@@ -303,7 +303,7 @@ public class BetButton : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
     /// <param name="chip"></param>
     public void OnUndo(int chip)
     {
-        int lastNum = System.Linq.Enumerable.LastOrDefault(betHistory);
+        int lastNum = betHistory.LastOrDefault();
         betHistory.RemoveLast();
         lastBet -= lastNum;
 
