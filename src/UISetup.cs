@@ -41,7 +41,7 @@ public class UISetup : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler
     public GameObject ChipContainer;
     public GameObject chipImage;
 
-    private int temp;
+    private int remainder;
 
 
 
@@ -444,7 +444,7 @@ public class UISetup : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler
     void BetButtonChipUpdate()
     {
 
-        temp = chipValue;
+        remainder = chipValue;
         // GameS2W2 has its own spin component, STW2.GameSpin, whose chips carry their own sprites.
         bool isGameS2W2 = UIManager.Instance.gameType == GameUtils.GameType.GameS2W2;
         GameObject[] selectedChip = isGameS2W2 ? UIManager.Instance.game.GetComponent<STW2.GameSpin>().selectedChip : UIManager.Instance.game.GetComponent<GameSpin>().selectedChip;
@@ -453,10 +453,10 @@ public class UISetup : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler
 
         for (int i = selectedChip.Length - 1; i > -1; i--)
         {
-            if (temp >= selectedChip[i].GetComponent<HoverButton>().chips)
+            if (remainder >= selectedChip[i].GetComponent<HoverButton>().chips)
             {
                 ct[i]++;
-                temp -= selectedChip[i].GetComponent<HoverButton>().chips;
+                remainder -= selectedChip[i].GetComponent<HoverButton>().chips;
             }
         }
 

@@ -27,7 +27,7 @@ namespace STW2
 
         public GameObject ChipContainer;
         public GameObject chipImage;
-        private int temp;
+        private int remainder;
 
         void Start()
         {
@@ -114,7 +114,7 @@ namespace STW2
 
         void BetButtonChipUpdate() {
 
-            temp = chipValue;
+            remainder = chipValue;
 
             // Greedy split using the selected chip values from highest index down, taking at most
             // one chip of each value; the list is assumed to be sorted ascending. E.g. chips 1, 5,
@@ -123,9 +123,9 @@ namespace STW2
             int[] denominations = new int[UIManager.Instance.game.GetComponent<GameSpin>().selectedChip.Length];
 
             for (int i = UIManager.Instance.game.GetComponent<GameSpin>().selectedChip.Length - 1; i > -1; i--) {
-                if (temp >= UIManager.Instance.game.GetComponent<GameSpin>().selectedChip[i].GetComponent<HoverButton>().chips) {
+                if (remainder >= UIManager.Instance.game.GetComponent<GameSpin>().selectedChip[i].GetComponent<HoverButton>().chips) {
                     denominations[i]++;
-                    temp -= UIManager.Instance.game.GetComponent<GameSpin>().selectedChip[i].GetComponent<HoverButton>().chips;
+                    remainder -= UIManager.Instance.game.GetComponent<GameSpin>().selectedChip[i].GetComponent<HoverButton>().chips;
                 }
             }
 
