@@ -449,13 +449,13 @@ public class UISetup : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler
         bool isGameS2W2 = UIManager.Instance.gameType == GameUtils.GameType.GameS2W2;
         GameObject[] selectedChip = isGameS2W2 ? UIManager.Instance.game.GetComponent<STW2.GameSpin>().selectedChip : UIManager.Instance.game.GetComponent<GameSpin>().selectedChip;
 
-        int[] ct = new int[selectedChip.Length];
+        int[] chipCounts = new int[selectedChip.Length];
 
         for (int i = selectedChip.Length - 1; i > -1; i--)
         {
             if (remainder >= selectedChip[i].GetComponent<HoverButton>().chips)
             {
-                ct[i]++;
+                chipCounts[i]++;
                 remainder -= selectedChip[i].GetComponent<HoverButton>().chips;
             }
         }
@@ -469,9 +469,9 @@ public class UISetup : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler
 
             Destroy(ChipContainer.transform.GetChild(j).gameObject);
         }
-        for (int i = 0; i < ct.Length; i++)
+        for (int i = 0; i < chipCounts.Length; i++)
         {
-            for (int j = 0; j < ct[i]; j++)
+            for (int j = 0; j < chipCounts[i]; j++)
             {
 
                 GameObject ChipObj = Instantiate(chipImage, new Vector3(-50, -40, 0), Quaternion.identity, ChipContainer.transform);

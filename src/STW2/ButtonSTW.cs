@@ -120,11 +120,11 @@ namespace STW2
             // one chip of each value; the list is assumed to be sorted ascending. E.g. chips 1, 5,
             // 10 and a total of 16 give one 10, one 5 and one 1; a total of 20 gives only one 10
             // and the rest is not shown.
-            int[] denominations = new int[UIManager.Instance.game.GetComponent<GameSpin>().selectedChip.Length];
+            int[] chipCounts = new int[UIManager.Instance.game.GetComponent<GameSpin>().selectedChip.Length];
 
             for (int i = UIManager.Instance.game.GetComponent<GameSpin>().selectedChip.Length - 1; i > -1; i--) {
                 if (remainder >= UIManager.Instance.game.GetComponent<GameSpin>().selectedChip[i].GetComponent<HoverButton>().chips) {
-                    denominations[i]++;
+                    chipCounts[i]++;
                     remainder -= UIManager.Instance.game.GetComponent<GameSpin>().selectedChip[i].GetComponent<HoverButton>().chips;
                 }
             }
@@ -135,8 +135,8 @@ namespace STW2
                 Destroy(ChipContainer.transform.GetChild(i).gameObject);
             }
 
-            for (int i = 0; i < denominations.Length; i++) {
-                for (int j = 0; j < denominations[i]; j++) {
+            for (int i = 0; i < chipCounts.Length; i++) {
+                for (int j = 0; j < chipCounts[i]; j++) {
                     GameObject button = Instantiate(chipImage, new Vector3(-50f, -40f, 0), Quaternion.identity, ChipContainer.transform) as GameObject;
 
                     button.GetComponent<Image>().sprite = UIManager.Instance.game.GetComponent<GameSpin>().selectedChip[i].GetComponent<Image>().sprite;
