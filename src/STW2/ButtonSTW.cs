@@ -137,11 +137,11 @@ namespace STW2
 
             for (int i = 0; i < chipCounts.Length; i++) {
                 for (int j = 0; j < chipCounts[i]; j++) {
-                    GameObject button = Instantiate(chipImage, new Vector3(-50f, -40f, 0), Quaternion.identity, ChipContainer.transform) as GameObject;
+                    GameObject chip = Instantiate(chipImage, new Vector3(-50f, -40f, 0), Quaternion.identity, ChipContainer.transform);
 
-                    button.GetComponent<Image>().sprite = UIManager.Instance.game.GetComponent<GameSpin>().selectedChip[i].GetComponent<Image>().sprite;
+                    chip.GetComponent<Image>().sprite = UIManager.Instance.game.GetComponent<GameSpin>().selectedChip[i].GetComponent<Image>().sprite;
                     // Every chip image is placed at the same spot, so they overlap as one stack.
-                    button.transform.localPosition = new Vector3(-40f, -40f, 0);
+                    chip.transform.localPosition = new Vector3(-40f, -40f, 0);
                 }
             }
         }
