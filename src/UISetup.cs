@@ -400,13 +400,12 @@ public class UISetup : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler
                         if (gameObject.name.Length == 3)
                         {
                             int groupNo = Convert.ToInt32(gameObject.name) / 100;
-                            tripleNumberPanelSwitch test = new tripleNumberPanelSwitch();
-                            test = UIManager.Instance.game.GetComponent<Game>().tripleBetContainer.GetComponent<tripleNumberPanelSwitch>();
+                            tripleNumberPanelSwitch tripleBetScript = UIManager.Instance.game.GetComponent<Game>().tripleBetContainer.GetComponent<tripleNumberPanelSwitch>();
 
 
-                            Tab tripleBetTab = test.tripleBetTabHeader[groupNo].GetComponent<Tab>();
+                            Tab tripleBetTab = tripleBetScript.tripleBetTabHeader[groupNo].GetComponent<Tab>();
                             tripleBetTab.tabState = tripleNumberPanelSwitch.TabState.BET;
-                            test.ChangeTabSprite(groupNo, tripleNumberPanelSwitch.TabState.BET);
+                            tripleBetScript.ChangeTabSprite(groupNo, tripleNumberPanelSwitch.TabState.BET);
                         }
 
                         changeBtnBG();
