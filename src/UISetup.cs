@@ -734,11 +734,11 @@ public class UISetup : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler
                     animator.gameObject.SetActive(true);
                     animator.Play("betslot_in_anim");
                     Vector3 offset = new Vector3(0.5f, 0.7f, 0.0f);
-                    GameObject obj = UIManager.Instance.betSlotInfoUI;
+                    GameObject betInfoUI = UIManager.Instance.betSlotInfoUI;
 
                     if (seat.Length == 3)
                     {
-                        obj = UIManager.Instance.betSlotInfoRUI;
+                        betInfoUI = UIManager.Instance.betSlotInfoRUI;
                         offset = new Vector3(-0.5f, 0.7f, 0.0f);
                     }
 
@@ -748,7 +748,7 @@ public class UISetup : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler
                     // don't overlap.
                     if (insuffBalBox.activeSelf == true)
                     {
-                        obj.SetActive(false);
+                        betInfoUI.SetActive(false);
                         return;
                     }
 
@@ -761,7 +761,7 @@ public class UISetup : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler
                         int betPrice = gameController.betPriceMap[seat.Length];
 
 
-                        if (obj == null)
+                        if (betInfoUI == null)
                         {
                             return;
                         }
@@ -777,18 +777,18 @@ public class UISetup : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler
                         }
 
 
-                        obj.transform.Find("NumberTxt").GetComponent<Text>().text = seat;
-                        obj.transform.Find("PlayForTxt").GetComponent<Text>().text = seatAmount.ToString();
-                        obj.transform.Find("WinTxt").GetComponent<Text>().text = (seatAmount * betPrice).ToString();
+                        betInfoUI.transform.Find("NumberTxt").GetComponent<Text>().text = seat;
+                        betInfoUI.transform.Find("PlayForTxt").GetComponent<Text>().text = seatAmount.ToString();
+                        betInfoUI.transform.Find("WinTxt").GetComponent<Text>().text = (seatAmount * betPrice).ToString();
 
                         // The box appears only for a seat that holds a bet, but its text and
                         // position are still updated otherwise.
                         if (hasPlayInSeat)
                         {
-                            obj.SetActive(true);
+                            betInfoUI.SetActive(true);
                         }
 
-                        obj.transform.position = transform.position + offset;
+                        betInfoUI.transform.position = transform.position + offset;
                     }
                     break;
                 }
@@ -808,12 +808,12 @@ public class UISetup : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler
     private void RefreshSuggestionBox()
     {
         Vector3 offset = new Vector3(0.5f, 0.7f, 0.0f);
-        GameObject obj = UIManager.Instance.betSlotInfoUI;
+        GameObject betInfoUI = UIManager.Instance.betSlotInfoUI;
 
         if (seat.Length == 3)
         {
             offset = new Vector3(-0.5f, 0.7f, 0.0f);
-            obj = UIManager.Instance.betSlotInfoRUI;
+            betInfoUI = UIManager.Instance.betSlotInfoRUI;
         }
 
 
@@ -821,7 +821,7 @@ public class UISetup : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler
 
 
 
-        if (obj != null)
+        if (betInfoUI != null)
         {
             int seatAmount = 0;
             bool hasPlayInSeat = false;
@@ -836,15 +836,15 @@ public class UISetup : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler
             {
                 int betPrice = gameController.betPriceMap[seat.Length];
 
-                obj.transform.Find("NumberTxt").GetComponent<Text>().text = seat;
-                obj.transform.Find("PlayForTxt").GetComponent<Text>().text = seatAmount.ToString();
-                obj.transform.Find("WinTxt").GetComponent<Text>().text = (seatAmount * betPrice).ToString();
+                betInfoUI.transform.Find("NumberTxt").GetComponent<Text>().text = seat;
+                betInfoUI.transform.Find("PlayForTxt").GetComponent<Text>().text = seatAmount.ToString();
+                betInfoUI.transform.Find("WinTxt").GetComponent<Text>().text = (seatAmount * betPrice).ToString();
 
                 if (seatAmount > 0 && hasPlayInSeat && onMouseOver)
                 {
-                    obj.SetActive(true);
+                    betInfoUI.SetActive(true);
                 }
-                obj.transform.position = transform.position + offset;
+                betInfoUI.transform.position = transform.position + offset;
             }
         }
 
@@ -867,25 +867,25 @@ public class UISetup : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler
                     animator.Play("betslot_out_anim");
 
                     GameObject insuffBalBox = UIManager.Instance.insuffBalanceBox; ;
-                    GameObject obj = null;
+                    GameObject betInfoUI = null;
                     if (seat.Length == 2)
                     {
-                        obj = UIManager.Instance.betSlotInfoUI;
+                        betInfoUI = UIManager.Instance.betSlotInfoUI;
                     }
                     else if (seat.Length == 3)
                     {
-                        obj = UIManager.Instance.betSlotInfoRUI;
+                        betInfoUI = UIManager.Instance.betSlotInfoRUI;
                     }
                     else
                     {
-                        obj = UIManager.Instance.betSlotInfoUI;
+                        betInfoUI = UIManager.Instance.betSlotInfoUI;
                     }
-                    if (obj == null)
+                    if (betInfoUI == null)
                     {
                         return;
                     }
 
-                    obj.SetActive(false);
+                    betInfoUI.SetActive(false);
 
                     //Insuff Balance.... Resetting Number Panel
                     if (seat.Length == 3)
