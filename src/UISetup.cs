@@ -260,9 +260,8 @@ public class UISetup : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler
 
                     gameObject.transform.GetChild(0).GetComponent<Text>().fontSize = topTextSize;
                     gameObject.transform.GetChild(0).GetComponent<Text>().alignment = TextAnchor.LowerCenter;
-                    string chip_string = chip.ToString();
                     gameObject.transform.GetChild(0).GetComponent<Text>().color = new Color32(114, 62, 8, 255);
-                    gameObject.transform.GetChild(0).GetComponent<Text>().text = chip_string;
+                    gameObject.transform.GetChild(0).GetComponent<Text>().text = chip.ToString();
 
                     gameObject.transform.GetChild(1).GetComponent<Text>().text = gameObject.name;
                     gameObject.transform.GetChild(1).GetComponent<Text>().fontSize = bottomTextSize;
@@ -316,8 +315,7 @@ public class UISetup : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler
                     gameObject.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = gameObject.name;
 
 
-                    string chip_string = chip.ToString();
-                    gameObject.transform.GetChild(1).GetChild(0).GetComponent<Text>().text = chip_string;
+                    gameObject.transform.GetChild(1).GetChild(0).GetComponent<Text>().text = chip.ToString();
 
 
                     // chipValue must be set before BetButtonChipUpdate, which builds the chip
@@ -379,9 +377,8 @@ public class UISetup : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler
                     }
 
                     gameObject.transform.GetChild(0).GetComponent<Text>().alignment = TextAnchor.LowerCenter;
-                    string chip_string = chip.ToString();
                     gameObject.transform.GetChild(0).GetComponent<Text>().color = new Color32(114, 62, 8, 255);
-                    gameObject.transform.GetChild(0).GetComponent<Text>().text = chip_string;
+                    gameObject.transform.GetChild(0).GetComponent<Text>().text = chip.ToString();
 
                     gameObject.transform.GetChild(1).GetComponent<Text>().text = gameObject.name;
                     gameObject.transform.GetChild(1).GetComponent<Text>().fontSize = bottomTextSize;

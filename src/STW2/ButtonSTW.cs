@@ -85,8 +85,7 @@ namespace STW2
 
             gameObject.transform.GetChild(0).GetComponent<Text>().text =  gameObject.name;
 
-            string curBet = chip.ToString();
-            gameObject.transform.GetChild(1).GetChild(0).GetComponent<Text>().text = curBet;
+            gameObject.transform.GetChild(1).GetChild(0).GetComponent<Text>().text = chip.ToString();
             chipValue = chip;
 
             BetButtonChipUpdate();
