@@ -1,4 +1,4 @@
-// Controller of GameS2W, SPIN2WIN TIMER: members its callers use; the game's play is not written yet.
+// Controller of GameS2W, SPIN2WIN TIMER, which no room opens: the members its callers use, with empty bodies.
 using System;
 using System.Collections.Generic;
 using GameUtils;
