@@ -64,7 +64,7 @@ public class GroupBtnScript : MonoBehaviour, IPointerEnterHandler, IPointerExitH
         }
 
 
-        GameObject refObj = UIManager.Instance.totalPlayInfoRUI;
+        GameObject totalInfoUI = UIManager.Instance.totalPlayInfoRUI;
         GameObject box = UIManager.Instance.insuffBalanceBox;
         Vector3 localposition = new Vector3(0.5f, 0.5f, 0f);
 
@@ -74,14 +74,14 @@ public class GroupBtnScript : MonoBehaviour, IPointerEnterHandler, IPointerExitH
         {
             localposition = new Vector3(-0.5f, 0.5f, 0f);
             box = UIManager.Instance.insuffBalanceBoxR;
-            refObj = UIManager.Instance.totalPlayInfoUI;
+            totalInfoUI = UIManager.Instance.totalPlayInfoUI;
         }
 
         box.transform.position = transform.position + localposition;
         box.SetActive(true);
 
         box.transform.GetChild(0).GetComponent<Text>().text = error;
-        refObj.SetActive(false);
+        totalInfoUI.SetActive(false);
 
         // Any other exception type leaves the box text empty and posts no status message.
         if (e is NotEnoughCoinsException)
@@ -106,17 +106,17 @@ public class GroupBtnScript : MonoBehaviour, IPointerEnterHandler, IPointerExitH
         {
             return;
         }
-        GameObject obj = UIManager.Instance.totalPlayInfoRUI;
+        GameObject totalInfoUI = UIManager.Instance.totalPlayInfoRUI;
 
         if (grpBtnScript.GetComponent<GroupBtnScript>().section == 3)
-            obj = UIManager.Instance.totalPlayInfoUI;
+            totalInfoUI = UIManager.Instance.totalPlayInfoUI;
 
         // Only updates a box that is already showing, so a refresh never reopens a total the
         // pointer has left.
-        if (obj != null && obj.activeSelf)
+        if (totalInfoUI != null && totalInfoUI.activeSelf)
         {
             int winAmt = grpBtnScript.GetComponent<GroupBtnScript>().GetTotalWinAmt();
-            obj.transform.Find("WinTxt").GetComponent<Text>().text = winAmt.ToString();
+            totalInfoUI.transform.Find("WinTxt").GetComponent<Text>().text = winAmt.ToString();
         }
     }
 
@@ -261,13 +261,13 @@ public class GroupBtnScript : MonoBehaviour, IPointerEnterHandler, IPointerExitH
         // The total box sits half a unit up and right of the button; for section 3 it goes to the
         // left instead.
         Vector3 localposition = new Vector3(0.5f, 0.5f, 0f);
-        GameObject refObj = UIManager.Instance.totalPlayInfoRUI;
+        GameObject totalInfoUI = UIManager.Instance.totalPlayInfoRUI;
         GameObject box = UIManager.Instance.insuffBalanceBox;
 
         if (section == 3)
         {
             localposition = new Vector3(-0.5f, 0.5f, 0f);
-            refObj = UIManager.Instance.totalPlayInfoUI;
+            totalInfoUI = UIManager.Instance.totalPlayInfoUI;
             box = UIManager.Instance.insuffBalanceBoxR;
         }
 
@@ -276,12 +276,12 @@ public class GroupBtnScript : MonoBehaviour, IPointerEnterHandler, IPointerExitH
         // covered.
         if (box && box.activeSelf)
         {
-            refObj.SetActive(false);
+            totalInfoUI.SetActive(false);
             return;
         }
 
         int winAmt = GetTotalWinAmt();
-        if (refObj == null)
+        if (totalInfoUI == null)
         {
             return;
         }
@@ -289,9 +289,9 @@ public class GroupBtnScript : MonoBehaviour, IPointerEnterHandler, IPointerExitH
         // a price in betPriceMap.
         if (gameController.betPriceMap.ContainsKey(section))
         {
-            refObj.transform.Find("WinTxt").GetComponent<Text>().text = winAmt.ToString();
-            refObj.SetActive(true);
-            refObj.transform.position = transform.position + localposition;
+            totalInfoUI.transform.Find("WinTxt").GetComponent<Text>().text = winAmt.ToString();
+            totalInfoUI.SetActive(true);
+            totalInfoUI.transform.position = transform.position + localposition;
             grpBtnScript = gameObject;
         }
 
@@ -344,27 +344,27 @@ public class GroupBtnScript : MonoBehaviour, IPointerEnterHandler, IPointerExitH
 
     public void OnPointerExit(PointerEventData eventData)
     {
-        GameObject refObj = null;
+        GameObject totalInfoUI = null;
         if (section == 2)
         {
-            refObj = UIManager.Instance.totalPlayInfoRUI;
+            totalInfoUI = UIManager.Instance.totalPlayInfoRUI;
         }
         else if (section == 3)
         {
-            refObj = UIManager.Instance.totalPlayInfoUI;
+            totalInfoUI = UIManager.Instance.totalPlayInfoUI;
         }
         else
         {
-            refObj = UIManager.Instance.totalPlayInfoRUI;
+            totalInfoUI = UIManager.Instance.totalPlayInfoRUI;
         }
 
-        if (refObj == null)
+        if (totalInfoUI == null)
         {
 
             return;
         }
 
-        refObj.SetActive(false);
+        totalInfoUI.SetActive(false);
 
         GameObject box = UIManager.Instance.insuffBalanceBox;
 
