@@ -41,7 +41,7 @@ public class UISetup : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler
     public GameObject ChipContainer;
     public GameObject chipImage;
 
-    private int temp;
+    private int remainder;
 
 
 
@@ -260,9 +260,8 @@ public class UISetup : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler
 
                     gameObject.transform.GetChild(0).GetComponent<Text>().fontSize = topTextSize;
                     gameObject.transform.GetChild(0).GetComponent<Text>().alignment = TextAnchor.LowerCenter;
-                    string chip_string = chip.ToString();
                     gameObject.transform.GetChild(0).GetComponent<Text>().color = new Color32(114, 62, 8, 255);
-                    gameObject.transform.GetChild(0).GetComponent<Text>().text = chip_string;
+                    gameObject.transform.GetChild(0).GetComponent<Text>().text = chip.ToString();
 
                     gameObject.transform.GetChild(1).GetComponent<Text>().text = gameObject.name;
                     gameObject.transform.GetChild(1).GetComponent<Text>().fontSize = bottomTextSize;
@@ -316,8 +315,7 @@ public class UISetup : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler
                     gameObject.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = gameObject.name;
 
 
-                    string chip_string = chip.ToString();
-                    gameObject.transform.GetChild(1).GetChild(0).GetComponent<Text>().text = chip_string;
+                    gameObject.transform.GetChild(1).GetChild(0).GetComponent<Text>().text = chip.ToString();
 
 
                     // chipValue must be set before BetButtonChipUpdate, which builds the chip
@@ -379,9 +377,8 @@ public class UISetup : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler
                     }
 
                     gameObject.transform.GetChild(0).GetComponent<Text>().alignment = TextAnchor.LowerCenter;
-                    string chip_string = chip.ToString();
                     gameObject.transform.GetChild(0).GetComponent<Text>().color = new Color32(114, 62, 8, 255);
-                    gameObject.transform.GetChild(0).GetComponent<Text>().text = chip_string;
+                    gameObject.transform.GetChild(0).GetComponent<Text>().text = chip.ToString();
 
                     gameObject.transform.GetChild(1).GetComponent<Text>().text = gameObject.name;
                     gameObject.transform.GetChild(1).GetComponent<Text>().fontSize = bottomTextSize;
@@ -400,13 +397,12 @@ public class UISetup : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler
                         if (gameObject.name.Length == 3)
                         {
                             int groupNo = Convert.ToInt32(gameObject.name) / 100;
-                            tripleNumberPanelSwitch test = new tripleNumberPanelSwitch();
-                            test = UIManager.Instance.game.GetComponent<Game>().tripleBetContainer.GetComponent<tripleNumberPanelSwitch>();
+                            tripleNumberPanelSwitch tripleBetScript = UIManager.Instance.game.GetComponent<Game>().tripleBetContainer.GetComponent<tripleNumberPanelSwitch>();
 
 
-                            Tab tripleBetTab = test.tripleBetTabHeader[groupNo].GetComponent<Tab>();
+                            Tab tripleBetTab = tripleBetScript.tripleBetTabHeader[groupNo].GetComponent<Tab>();
                             tripleBetTab.tabState = tripleNumberPanelSwitch.TabState.BET;
-                            test.ChangeTabSprite(groupNo, tripleNumberPanelSwitch.TabState.BET);
+                            tripleBetScript.ChangeTabSprite(groupNo, tripleNumberPanelSwitch.TabState.BET);
                         }
 
                         changeBtnBG();
@@ -444,19 +440,19 @@ public class UISetup : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler
     void BetButtonChipUpdate()
     {
 
-        temp = chipValue;
+        remainder = chipValue;
         // GameS2W2 has its own spin component, STW2.GameSpin, whose chips carry their own sprites.
         bool isGameS2W2 = UIManager.Instance.gameType == GameUtils.GameType.GameS2W2;
         GameObject[] selectedChip = isGameS2W2 ? UIManager.Instance.game.GetComponent<STW2.GameSpin>().selectedChip : UIManager.Instance.game.GetComponent<GameSpin>().selectedChip;
 
-        int[] ct = new int[selectedChip.Length];
+        int[] chipCounts = new int[selectedChip.Length];
 
         for (int i = selectedChip.Length - 1; i > -1; i--)
         {
-            if (temp >= selectedChip[i].GetComponent<HoverButton>().chips)
+            if (remainder >= selectedChip[i].GetComponent<HoverButton>().chips)
             {
-                ct[i]++;
-                temp -= selectedChip[i].GetComponent<HoverButton>().chips;
+                chipCounts[i]++;
+                remainder -= selectedChip[i].GetComponent<HoverButton>().chips;
             }
         }
 
@@ -469,9 +465,9 @@ public class UISetup : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler
 
             Destroy(ChipContainer.transform.GetChild(j).gameObject);
         }
-        for (int i = 0; i < ct.Length; i++)
+        for (int i = 0; i < chipCounts.Length; i++)
         {
-            for (int j = 0; j < ct[i]; j++)
+            for (int j = 0; j < chipCounts[i]; j++)
             {
 
                 GameObject ChipObj = Instantiate(chipImage, new Vector3(-50, -40, 0), Quaternion.identity, ChipContainer.transform);
@@ -735,11 +731,11 @@ public class UISetup : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler
                     animator.gameObject.SetActive(true);
                     animator.Play("betslot_in_anim");
                     Vector3 offset = new Vector3(0.5f, 0.7f, 0.0f);
-                    GameObject obj = UIManager.Instance.betSlotInfoUI;
+                    GameObject betInfoUI = UIManager.Instance.betSlotInfoUI;
 
                     if (seat.Length == 3)
                     {
-                        obj = UIManager.Instance.betSlotInfoRUI;
+                        betInfoUI = UIManager.Instance.betSlotInfoRUI;
                         offset = new Vector3(-0.5f, 0.7f, 0.0f);
                     }
 
@@ -749,7 +745,7 @@ public class UISetup : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler
                     // don't overlap.
                     if (insuffBalBox.activeSelf == true)
                     {
-                        obj.SetActive(false);
+                        betInfoUI.SetActive(false);
                         return;
                     }
 
@@ -762,7 +758,7 @@ public class UISetup : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler
                         int betPrice = gameController.betPriceMap[seat.Length];
 
 
-                        if (obj == null)
+                        if (betInfoUI == null)
                         {
                             return;
                         }
@@ -778,18 +774,18 @@ public class UISetup : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler
                         }
 
 
-                        obj.transform.Find("NumberTxt").GetComponent<Text>().text = seat;
-                        obj.transform.Find("PlayForTxt").GetComponent<Text>().text = seatAmount.ToString();
-                        obj.transform.Find("WinTxt").GetComponent<Text>().text = (seatAmount * betPrice).ToString();
+                        betInfoUI.transform.Find("NumberTxt").GetComponent<Text>().text = seat;
+                        betInfoUI.transform.Find("PlayForTxt").GetComponent<Text>().text = seatAmount.ToString();
+                        betInfoUI.transform.Find("WinTxt").GetComponent<Text>().text = (seatAmount * betPrice).ToString();
 
                         // The box appears only for a seat that holds a bet, but its text and
                         // position are still updated otherwise.
                         if (hasPlayInSeat)
                         {
-                            obj.SetActive(true);
+                            betInfoUI.SetActive(true);
                         }
 
-                        obj.transform.position = transform.position + offset;
+                        betInfoUI.transform.position = transform.position + offset;
                     }
                     break;
                 }
@@ -809,12 +805,12 @@ public class UISetup : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler
     private void RefreshSuggestionBox()
     {
         Vector3 offset = new Vector3(0.5f, 0.7f, 0.0f);
-        GameObject obj = UIManager.Instance.betSlotInfoUI;
+        GameObject betInfoUI = UIManager.Instance.betSlotInfoUI;
 
         if (seat.Length == 3)
         {
             offset = new Vector3(-0.5f, 0.7f, 0.0f);
-            obj = UIManager.Instance.betSlotInfoRUI;
+            betInfoUI = UIManager.Instance.betSlotInfoRUI;
         }
 
 
@@ -822,7 +818,7 @@ public class UISetup : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler
 
 
 
-        if (obj != null)
+        if (betInfoUI != null)
         {
             int seatAmount = 0;
             bool hasPlayInSeat = false;
@@ -837,15 +833,15 @@ public class UISetup : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler
             {
                 int betPrice = gameController.betPriceMap[seat.Length];
 
-                obj.transform.Find("NumberTxt").GetComponent<Text>().text = seat;
-                obj.transform.Find("PlayForTxt").GetComponent<Text>().text = seatAmount.ToString();
-                obj.transform.Find("WinTxt").GetComponent<Text>().text = (seatAmount * betPrice).ToString();
+                betInfoUI.transform.Find("NumberTxt").GetComponent<Text>().text = seat;
+                betInfoUI.transform.Find("PlayForTxt").GetComponent<Text>().text = seatAmount.ToString();
+                betInfoUI.transform.Find("WinTxt").GetComponent<Text>().text = (seatAmount * betPrice).ToString();
 
                 if (seatAmount > 0 && hasPlayInSeat && onMouseOver)
                 {
-                    obj.SetActive(true);
+                    betInfoUI.SetActive(true);
                 }
-                obj.transform.position = transform.position + offset;
+                betInfoUI.transform.position = transform.position + offset;
             }
         }
 
@@ -868,25 +864,25 @@ public class UISetup : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler
                     animator.Play("betslot_out_anim");
 
                     GameObject insuffBalBox = UIManager.Instance.insuffBalanceBox; ;
-                    GameObject obj = null;
+                    GameObject betInfoUI = null;
                     if (seat.Length == 2)
                     {
-                        obj = UIManager.Instance.betSlotInfoUI;
+                        betInfoUI = UIManager.Instance.betSlotInfoUI;
                     }
                     else if (seat.Length == 3)
                     {
-                        obj = UIManager.Instance.betSlotInfoRUI;
+                        betInfoUI = UIManager.Instance.betSlotInfoRUI;
                     }
                     else
                     {
-                        obj = UIManager.Instance.betSlotInfoUI;
+                        betInfoUI = UIManager.Instance.betSlotInfoUI;
                     }
-                    if (obj == null)
+                    if (betInfoUI == null)
                     {
                         return;
                     }
 
-                    obj.SetActive(false);
+                    betInfoUI.SetActive(false);
 
                     //Insuff Balance.... Resetting Number Panel
                     if (seat.Length == 3)

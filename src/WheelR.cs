@@ -41,14 +41,14 @@ public class WheelR : MonoBehaviour
         if (createPaths)
         {
             // Each gizmo trigger previews the next pocket in order, wrapping after the last one.
-            if (counterccc >= numbers.Length)
+            if (previewIndex >= numbers.Length)
             {
-                counterccc = 0;
+                previewIndex = 0;
             }
 
-            winNum = numbers[counterccc].ToString();
+            winNum = numbers[previewIndex].ToString();
             SpinWheelSeq1(winNum);
-            counterccc++;
+            previewIndex++;
 
             createPaths = false;
         }
@@ -76,7 +76,7 @@ public class WheelR : MonoBehaviour
     public List<Transform> outerPathR;
     public Transform placeHolderHolder, movePathHolder, outerPathHolder;
 
-    int counterccc;
+    int previewIndex;
     public Transform startPoint;
     public void SpinWheelSeq1(string lucky)
     {
@@ -91,12 +91,12 @@ public class WheelR : MonoBehaviour
         placeHolderPathR.Clear();
         placeholderP.Clear();
         // Stays 0 if lucky is not on the wheel, so the path starts from the first pocket.
-        int currentohsition = 0;
+        int winIndex = 0;
         for (int i = 0; i < numbers.Length; i++)
         {
             if (numbers[i] == selectedNum)
             {
-                currentohsition = i;
+                winIndex = i;
             }
         }
 
@@ -105,7 +105,7 @@ public class WheelR : MonoBehaviour
         int difference = 0;
         int moveIndex = 0;
         // Collects up to 36 pockets in wheel order, starting from the winning one.
-        for (int i = currentohsition; i < placeHolders.Length; i++)
+        for (int i = winIndex; i < placeHolders.Length; i++)
         {
             if (placeHolderPathR.Count < 36)
             {
@@ -424,8 +424,6 @@ public class WheelR : MonoBehaviour
 
 
         Ball1.localPosition = pointssss[0].localPosition;
-        Vector3[] myPaths = pathPoints.ToArray();
-        Transform[] tempPoints = pointssss.ToArray();
         Ball1.gameObject.SetActive(true);
         LeanTween.cancel(Ball1.gameObject);
         Ball1.GetComponent<Ball>().target = placeHolders[int.Parse(lucky)];

@@ -27,7 +27,7 @@ namespace STW2
 
         public GameObject ChipContainer;
         public GameObject chipImage;
-        private int temp;
+        private int remainder;
 
         void Start()
         {
@@ -85,8 +85,7 @@ namespace STW2
 
             gameObject.transform.GetChild(0).GetComponent<Text>().text =  gameObject.name;
 
-            string curBet = chip.ToString();
-            gameObject.transform.GetChild(1).GetChild(0).GetComponent<Text>().text = curBet;
+            gameObject.transform.GetChild(1).GetChild(0).GetComponent<Text>().text = chip.ToString();
             chipValue = chip;
 
             BetButtonChipUpdate();
@@ -114,18 +113,18 @@ namespace STW2
 
         void BetButtonChipUpdate() {
 
-            temp = chipValue;
+            remainder = chipValue;
 
             // Greedy split using the selected chip values from highest index down, taking at most
             // one chip of each value; the list is assumed to be sorted ascending. E.g. chips 1, 5,
             // 10 and a total of 16 give one 10, one 5 and one 1; a total of 20 gives only one 10
             // and the rest is not shown.
-            int[] denominations = new int[UIManager.Instance.game.GetComponent<GameSpin>().selectedChip.Length];
+            int[] chipCounts = new int[UIManager.Instance.game.GetComponent<GameSpin>().selectedChip.Length];
 
             for (int i = UIManager.Instance.game.GetComponent<GameSpin>().selectedChip.Length - 1; i > -1; i--) {
-                if (temp >= UIManager.Instance.game.GetComponent<GameSpin>().selectedChip[i].GetComponent<HoverButton>().chips) {
-                    denominations[i]++;
-                    temp -= UIManager.Instance.game.GetComponent<GameSpin>().selectedChip[i].GetComponent<HoverButton>().chips;
+                if (remainder >= UIManager.Instance.game.GetComponent<GameSpin>().selectedChip[i].GetComponent<HoverButton>().chips) {
+                    chipCounts[i]++;
+                    remainder -= UIManager.Instance.game.GetComponent<GameSpin>().selectedChip[i].GetComponent<HoverButton>().chips;
                 }
             }
 
@@ -135,13 +134,13 @@ namespace STW2
                 Destroy(ChipContainer.transform.GetChild(i).gameObject);
             }
 
-            for (int i = 0; i < denominations.Length; i++) {
-                for (int j = 0; j < denominations[i]; j++) {
-                    GameObject button = Instantiate(chipImage, new Vector3(-50f, -40f, 0), Quaternion.identity, ChipContainer.transform) as GameObject;
+            for (int i = 0; i < chipCounts.Length; i++) {
+                for (int j = 0; j < chipCounts[i]; j++) {
+                    GameObject chip = Instantiate(chipImage, new Vector3(-50f, -40f, 0), Quaternion.identity, ChipContainer.transform);
 
-                    button.GetComponent<Image>().sprite = UIManager.Instance.game.GetComponent<GameSpin>().selectedChip[i].GetComponent<Image>().sprite;
+                    chip.GetComponent<Image>().sprite = UIManager.Instance.game.GetComponent<GameSpin>().selectedChip[i].GetComponent<Image>().sprite;
                     // Every chip image is placed at the same spot, so they overlap as one stack.
-                    button.transform.localPosition = new Vector3(-40f, -40f, 0);
+                    chip.transform.localPosition = new Vector3(-40f, -40f, 0);
                 }
             }
         }

@@ -5,17 +5,12 @@ namespace STW2
 {
     public class InnerWheelSTW : MonoBehaviour
     {
-        public InnerWheelSTW()
-        {
-        }
-
         /// <summary>
         /// Runs at the end of the inner wheel's spin clip; the WheelSTW is expected two levels up
         /// the hierarchy.
         /// </summary>
         void OnXAnimComplete()
         {
-            GameController game = GameController.Instance;
             Debug.Log("spin complete");
             transform.parent.parent.GetComponent<WheelSTW>().ShowPowerModeOnSpin(UIManager.Instance.powerSpinValue, UIManager.Instance.powerSpinMode);
         }
