@@ -199,7 +199,7 @@ namespace Aptitude
 
 					string luckyNumber = dt.GetText ("tc");
 					Debug.Log ("Lucky Number: " + luckyNumber);
-					bool isBonus = false;
+					bool hasWin = false;
 					int winAmount = 0;
 					int singleWinAmt = 0;
 					int doubleWinAmt = 0;
@@ -210,7 +210,7 @@ namespace Aptitude
 					// The "win" key marks a winning spin; without it the balance sent to the UI is
 					// the locally stored balance.
 					if (dt.ContainsKey ("win")) {
-						isBonus = true;
+						hasWin = true;
 						winAmount = dt.GetInt ("win");
 						Debug.Log ("Win Amount: " + winAmount);
 
@@ -254,7 +254,7 @@ namespace Aptitude
 						inPlay = dt.GetInt ("bet");
 					}
 
-					UIManager.Instance.UpdateLuckyResponse(luckyNumber, isBonus, inPlay, winAmount, totalWin, resultData, balanceInit, sGameID, powerSpinModeInit, powerSpinValueInit);
+					UIManager.Instance.UpdateLuckyResponse(luckyNumber, hasWin, inPlay, winAmount, totalWin, resultData, balanceInit, sGameID, powerSpinModeInit, powerSpinValueInit);
 
 					break;
 				case "betting":
