@@ -180,9 +180,9 @@ namespace Aptitude
 						}
 					}
 
-					bool gameMode = dt.GetBool ("started");
+					bool gameStarted = dt.GetBool ("started");
 
-					UIManager.Instance.UpdateInitResponse (userName, balanceInit, inPlayInit, spinNo, gTimeInit, rules, singleBetLimit, doubleBetLimit, tripleBetLimit, powerSpinModeInit, powerSpinValueInit, resultData, gameMode, string.Empty, string.Empty, false);
+					UIManager.Instance.UpdateInitResponse (userName, balanceInit, inPlayInit, spinNo, gTimeInit, rules, singleBetLimit, doubleBetLimit, tripleBetLimit, powerSpinModeInit, powerSpinValueInit, resultData, gameStarted, string.Empty, string.Empty, false);
 					break;
 				case "timer":
 					break;
