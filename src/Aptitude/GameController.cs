@@ -299,9 +299,9 @@ namespace Aptitude
 					spinNo = dt.GetInt ("spin_no").ToString ();
 					gTimeInit = dt.GetInt ("sec");
 					// game_id is read as a long, unlike the int IDs elsewhere.
-					string slotString = dt.GetLong("game_id").ToString();
+					string gameID = dt.GetLong("game_id").ToString();
 
-					UIManager.Instance.UpdateResetResponse (new GameUtils.ResetData(spinNo, gTimeInit, slotString, string.Empty, string.Empty));
+					UIManager.Instance.UpdateResetResponse (new GameUtils.ResetData(spinNo, gTimeInit, gameID, string.Empty, string.Empty));
 					break;
 				case "history":
 					break;
