@@ -88,10 +88,10 @@ namespace Aptitude
 			if (UIManager.Instance.gameTime > 0 && !lagProcessed) {
 				// lagValue is in milliseconds, e.g. 5400 gives 5.4 and triggers the disconnect
 				// path.
-				float v = (float)lagValue/1000;
+				float lagSeconds = (float)lagValue/1000;
 				// Above five seconds the game is torn down and the retry panel shown; otherwise
 				// the timer is adjusted by the lag rounded up, e.g. 1.2 gives 2.
-				if (v > 5f) {
+				if (lagSeconds > 5f) {
 					Debug.Log ("Lag greater than 5 secs");
 					RemoveListener ();
 					UIManager.Instance.ClearGame ();
@@ -107,7 +107,7 @@ namespace Aptitude
 					UIManager.Instance.alertDialog.GetComponent<AlertDialog> ().ButtonEnable (true);
 					UIManager.Instance.alertDialog.SetActive (true);
 				} else {
-					UIManager.Instance.UpdateGameTimer (Mathf.CeilToInt(v));
+					UIManager.Instance.UpdateGameTimer (Mathf.CeilToInt(lagSeconds));
 				}
 				lagProcessed = true;
 			}
