@@ -145,7 +145,7 @@ namespace Aptitude
 					List<GameUtils.SpinHistory> resultData = new List<GameUtils.SpinHistory> ();
 					foreach (ISFSObject obj in resultArr) {
 						string time = obj.GetText ("time");
-						GameUtils.SpinHistory data = new GameUtils.SpinHistory (obj.GetText ("lucky_no"), (int)obj.GetInt ("bonus"), time);
+						GameUtils.SpinHistory data = new GameUtils.SpinHistory (obj.GetText ("lucky_no"), obj.GetInt ("bonus"), time);
 						resultData.Add (data);
 
 					}
@@ -243,7 +243,7 @@ namespace Aptitude
 					resultData = new List<GameUtils.SpinHistory> ();
 					foreach (ISFSObject obj in resultArr) {
 						string time = obj.GetText ("time");
-						GameUtils.SpinHistory data = new GameUtils.SpinHistory (obj.GetText ("lucky_no"), (int)obj.GetInt ("bonus"), time);
+						GameUtils.SpinHistory data = new GameUtils.SpinHistory (obj.GetText ("lucky_no"), obj.GetInt ("bonus"), time);
 						resultData.Add (data);
 
 					}
