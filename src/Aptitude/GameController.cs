@@ -139,8 +139,7 @@ namespace Aptitude
 					Debug.Log (gTimeInit + " game Timer init");
 					string spinNo = dt.GetInt ("spin_no").ToString ();
 
-					ISFSArray resultArr = new SFSArray ();
-					resultArr = dt.GetSFSArray ("result");
+					ISFSArray resultArr = dt.GetSFSArray ("result");
 
 					List<GameUtils.SpinHistory> resultData = new List<GameUtils.SpinHistory> ();
 					foreach (ISFSObject obj in resultArr) {
