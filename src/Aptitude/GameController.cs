@@ -471,14 +471,14 @@ namespace Aptitude
 
 
 				Transform childTransform = tabFetched.transform.Find ("InnerFrame/" + opt);
-				UISetup a2 = childTransform.GetComponent<UISetup> ();
-				a2.valueUpdates (bet, false);
+				UISetup seat = childTransform.GetComponent<UISetup> ();
+				seat.valueUpdates (bet, false);
 			} else {
 				// Other seats are looked up by GameObject name; Find returns null for an unknown
 				// name, so the component call then throws.
 				if (UnityEngine.GameObject.Find (opt).GetComponent<UISetup> ()) {
-					UISetup a2 = UnityEngine.GameObject.Find (opt).GetComponent<UISetup> ();
-					a2.valueUpdates (bet, false);
+					UISetup seat = UnityEngine.GameObject.Find (opt).GetComponent<UISetup> ();
+					seat.valueUpdates (bet, false);
 				}
 			}
 		}
