@@ -1522,10 +1522,10 @@ public class UIManager : MonoBehaviour
         gameLoader.SetActive(false);
         frontPanel.SetActive(false);
         ResetHighlight();
-        var gc = GameObject.Find("Main Camera").GetComponent<GameController>();
+        var gameController = GameObject.Find("Main Camera").GetComponent<GameController>();
         SwitchTab(false);
-        gc.AddListener();
-        gc.SendSpawnRequest();
+        gameController.AddListener();
+        gameController.SendSpawnRequest();
     }
 
     private void AssignInterface()
