@@ -1498,8 +1498,8 @@ public class UIManager : MonoBehaviour
             GameObject[] rootObjects = scene.GetRootGameObjects();
             foreach (GameObject obj in rootObjects)
             {
-                Canvas test = obj.GetComponent<Canvas>();
-                if (test != null)
+                Canvas canvas = obj.GetComponent<Canvas>();
+                if (canvas != null)
                 {
                     Debug.Log("obj: " + obj.transform.GetChild(0).gameObject.name);
                     if (obj.transform.childCount > 0)
@@ -1720,10 +1720,10 @@ public class UIManager : MonoBehaviour
             GameObject[] rootObjects = scene.GetRootGameObjects();
             foreach (GameObject obj in rootObjects)
             {
-                Canvas test = obj.GetComponent<Canvas>();
-                if (test != null)
+                Canvas canvas = obj.GetComponent<Canvas>();
+                if (canvas != null)
                 {
-                    game.transform.SetParent(test.transform);
+                    game.transform.SetParent(canvas.transform);
                 }
             }
             SceneManager.UnloadSceneAsync(scene);
