@@ -1533,59 +1533,45 @@ public class UIManager : MonoBehaviour
         switch (gameType)
         {
             case GameUtils.GameType.TC1:
-                gc = new Game();
                 gc = game.GetComponent<Game>();
                 break;
             case GameUtils.GameType.GameS2W:
-                gc = new GameSpin();
                 gc = game.GetComponent<GameSpin>();
                 break;
             case GameUtils.GameType.GameS2W2:
-                gc = new STW2.GameSpin();
                 gc = game.GetComponent<STW2.GameSpin>();
                 break;
             case GameUtils.GameType.DOUBLE_CHANCE:
-                gc = new GameDC();
                 gc = game.GetComponent<GameDC>();
                 break;
             case GameUtils.GameType.GameJJ1:
-                gc = new GameJoker();
                 gc = game.GetComponent<GameJoker>();
                 break;
             case GameUtils.GameType.GameJJ2:
-                gc = new GameJoker();
                 gc = game.GetComponent<GameJoker>();
                 break;
             case GameUtils.GameType.GameJJ3:
-                gc = new JJ3.GameJoker();
                 gc = game.GetComponent<JJ3.GameJoker>();
                 break;
             case GameUtils.GameType.Game16C:
-                gc = new GameJoker16C();
                 gc = game.GetComponent<GameJoker16C>();
                 break;
 			case GameUtils.GameType.Game52C:
-				gc = new Game52C();
 				gc = game.GetComponent<Game52C>();
 				break;
             case GameUtils.GameType.RT1:
-                gc = new GameR();
                 gc = game.GetComponent<GameR>();
                 break;
             case GameUtils.GameType.ABC1:
-                gc = new ABC1.GameAB();
                 gc = game.GetComponent<ABC1.GameAB>();
                 break;
             case GameUtils.GameType.TFC1:
-                gc = new TFC1.GameTFC();
                 gc = game.GetComponent<TFC1.GameTFC>();
                 break;
             case GameUtils.GameType.HR1:
-                gc = new HR1.GameTez();
                 gc = game.GetComponent<HR1.GameTez>();
                 break;
             case GameUtils.GameType.DC_AB1:
-                gc = new AB1.GameAB();
                 gc = game.GetComponent<AB1.GameAB>();
                 break;
         }
