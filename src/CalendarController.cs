@@ -28,7 +28,7 @@ public class CalendarController : MonoBehaviour
     {
         for (int i = 0; i < itemCount; i++)
         {
-            GameObject item = Instantiate(dayItemPrefab, dayContainer) as GameObject;
+            GameObject item = Instantiate(dayItemPrefab, dayContainer);
             CalendarDateItem dateItem = item.GetComponent<CalendarDateItem>();
             dateItem._calendarInstance = this;
             item.GetComponent<Button>().onClick.AddListener(dateItem.OnDateItemClick);

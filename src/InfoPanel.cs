@@ -91,7 +91,7 @@ public class InfoPanel : MonoBehaviour
 
         foreach (GameHistory game in GameController.Instance.gameHistory)
         {
-            GameObject item = Instantiate(historyItemPrefab, historyItemContainer) as GameObject;
+            GameObject item = Instantiate(historyItemPrefab, historyItemContainer);
             item.name = game.gameId;
             item.GetComponent<Button>().onClick.AddListener(item.GetComponent<GameHistoryItem>().selectButton);
             Text label = item.GetComponentInChildren<Text>(true);

@@ -15,7 +15,7 @@ public class Timer : MonoBehaviour
         {
             if (timer == null)
             {
-                timer = FindObjectOfType<Timer>() as Timer;
+                timer = FindObjectOfType<Timer>();
             }
             return timer;
         }

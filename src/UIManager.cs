@@ -693,9 +693,9 @@ public class UIManager : MonoBehaviour
         login.GetComponent<Login>().rememberMe.isOn = false;
         rememberMe = false;
         LoadUser();
-        section1WinPS = Instantiate(winParticlePrefab) as GameObject;
-        section2WinPS = Instantiate(winParticlePrefab) as GameObject;
-        section3WinPS = Instantiate(winParticlePrefab) as GameObject;
+        section1WinPS = Instantiate(winParticlePrefab);
+        section2WinPS = Instantiate(winParticlePrefab);
+        section3WinPS = Instantiate(winParticlePrefab);
         section1WinPS.SetActive(false);
         section2WinPS.SetActive(false);
         section3WinPS.SetActive(false);
