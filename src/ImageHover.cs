@@ -36,7 +36,7 @@ IPointerClickHandler
 	public void OnPointerEnter(PointerEventData eventData)
 	{
         // Assumes text is assigned; unlike OnEnable, there is no null check here.
-        text.text = gameNameC();
+        text.text = GameTitle();
         text.gameObject.SetActive(true);
 	}
 
@@ -52,7 +52,7 @@ IPointerClickHandler
     /// <summary>
     /// Unknown codes map to an empty title, so the hover label shows blank.
     /// </summary>
-    private string gameNameC()
+    private string GameTitle()
     {
         if (gameName == "TC1")
             return "TRIPLE CHANCE TIMER";
