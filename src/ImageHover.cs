@@ -40,10 +40,10 @@ IPointerClickHandler
         text.gameObject.SetActive(true);
 	}
 
-    internal void MoveUp(bool v)
+    internal void MoveUp(bool up)
     {
         // Places the tile 105 units above or below its parent's origin.
-        if(v)
+        if(up)
             transform.localPosition = new Vector3(0, 105, 0);
         else
             transform.localPosition = new Vector3(0, -105, 0);
