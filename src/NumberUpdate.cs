@@ -13,7 +13,7 @@ public class NumberUpdate : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        WithForLoop();
+        NameChildren();
     }
 
     // Update is called once per frame
@@ -22,7 +22,7 @@ public class NumberUpdate : MonoBehaviour
 
     }
 
-    void WithForLoop()
+    void NameChildren()
     {
         int childsCount = transform.childCount;
         for (int i = 0; i < childsCount; i++)
