@@ -29,9 +29,9 @@ public class LobbyCS : MonoBehaviour
 				g.gameObject.SetActive (false);
 			// A game name that matches no button name is ignored; a button is shown only when its
 			// GameObject name equals an assigned game.
-			foreach (string r in GameController.Instance.assginedGames) {
+			foreach (string roomName in GameController.Instance.assginedGames) {
 				for (int i = 0; i < gameButtons.Length; i++) {
-					if (gameButtons [i].name == r) {
+					if (gameButtons [i].name == roomName) {
 						gameButtons [i].SetActive (true);
 
 						// Even and odd button indices get opposite hover directions, so the order
