@@ -36,14 +36,14 @@ IPointerClickHandler
 	public void OnPointerEnter(PointerEventData eventData)
 	{
         // Assumes text is assigned; unlike OnEnable, there is no null check here.
-        text.text = gameNameC();
+        text.text = GameTitle();
         text.gameObject.SetActive(true);
 	}
 
-    internal void MoveUp(bool v)
+    internal void MoveUp(bool up)
     {
         // Places the tile 105 units above or below its parent's origin.
-        if(v)
+        if(up)
             transform.localPosition = new Vector3(0, 105, 0);
         else
             transform.localPosition = new Vector3(0, -105, 0);
@@ -52,7 +52,7 @@ IPointerClickHandler
     /// <summary>
     /// Unknown codes map to an empty title, so the hover label shows blank.
     /// </summary>
-    private string gameNameC()
+    private string GameTitle()
     {
         if (gameName == "TC1")
             return "TRIPLE CHANCE TIMER";

@@ -693,9 +693,9 @@ public class UIManager : MonoBehaviour
         login.GetComponent<Login>().rememberMe.isOn = false;
         rememberMe = false;
         LoadUser();
-        section1WinPS = Instantiate(winParticlePrefab) as GameObject;
-        section2WinPS = Instantiate(winParticlePrefab) as GameObject;
-        section3WinPS = Instantiate(winParticlePrefab) as GameObject;
+        section1WinPS = Instantiate(winParticlePrefab);
+        section2WinPS = Instantiate(winParticlePrefab);
+        section3WinPS = Instantiate(winParticlePrefab);
         section1WinPS.SetActive(false);
         section2WinPS.SetActive(false);
         section3WinPS.SetActive(false);
@@ -1498,8 +1498,8 @@ public class UIManager : MonoBehaviour
             GameObject[] rootObjects = scene.GetRootGameObjects();
             foreach (GameObject obj in rootObjects)
             {
-                Canvas test = obj.GetComponent<Canvas>();
-                if (test != null)
+                Canvas canvas = obj.GetComponent<Canvas>();
+                if (canvas != null)
                 {
                     Debug.Log("obj: " + obj.transform.GetChild(0).gameObject.name);
                     if (obj.transform.childCount > 0)
@@ -1522,10 +1522,10 @@ public class UIManager : MonoBehaviour
         gameLoader.SetActive(false);
         frontPanel.SetActive(false);
         ResetHighlight();
-        var gc = GameObject.Find("Main Camera").GetComponent<GameController>();
+        var gameController = GameObject.Find("Main Camera").GetComponent<GameController>();
         SwitchTab(false);
-        gc.AddListener();
-        gc.SendSpawnRequest();
+        gameController.AddListener();
+        gameController.SendSpawnRequest();
     }
 
     private void AssignInterface()
@@ -1533,59 +1533,45 @@ public class UIManager : MonoBehaviour
         switch (gameType)
         {
             case GameUtils.GameType.TC1:
-                gc = new Game();
                 gc = game.GetComponent<Game>();
                 break;
             case GameUtils.GameType.GameS2W:
-                gc = new GameSpin();
                 gc = game.GetComponent<GameSpin>();
                 break;
             case GameUtils.GameType.GameS2W2:
-                gc = new STW2.GameSpin();
                 gc = game.GetComponent<STW2.GameSpin>();
                 break;
             case GameUtils.GameType.DOUBLE_CHANCE:
-                gc = new GameDC();
                 gc = game.GetComponent<GameDC>();
                 break;
             case GameUtils.GameType.GameJJ1:
-                gc = new GameJoker();
                 gc = game.GetComponent<GameJoker>();
                 break;
             case GameUtils.GameType.GameJJ2:
-                gc = new GameJoker();
                 gc = game.GetComponent<GameJoker>();
                 break;
             case GameUtils.GameType.GameJJ3:
-                gc = new JJ3.GameJoker();
                 gc = game.GetComponent<JJ3.GameJoker>();
                 break;
             case GameUtils.GameType.Game16C:
-                gc = new GameJoker16C();
                 gc = game.GetComponent<GameJoker16C>();
                 break;
 			case GameUtils.GameType.Game52C:
-				gc = new Game52C();
 				gc = game.GetComponent<Game52C>();
 				break;
             case GameUtils.GameType.RT1:
-                gc = new GameR();
                 gc = game.GetComponent<GameR>();
                 break;
             case GameUtils.GameType.ABC1:
-                gc = new ABC1.GameAB();
                 gc = game.GetComponent<ABC1.GameAB>();
                 break;
             case GameUtils.GameType.TFC1:
-                gc = new TFC1.GameTFC();
                 gc = game.GetComponent<TFC1.GameTFC>();
                 break;
             case GameUtils.GameType.HR1:
-                gc = new HR1.GameTez();
                 gc = game.GetComponent<HR1.GameTez>();
                 break;
             case GameUtils.GameType.DC_AB1:
-                gc = new AB1.GameAB();
                 gc = game.GetComponent<AB1.GameAB>();
                 break;
         }
@@ -1720,10 +1706,10 @@ public class UIManager : MonoBehaviour
             GameObject[] rootObjects = scene.GetRootGameObjects();
             foreach (GameObject obj in rootObjects)
             {
-                Canvas test = obj.GetComponent<Canvas>();
-                if (test != null)
+                Canvas canvas = obj.GetComponent<Canvas>();
+                if (canvas != null)
                 {
-                    game.transform.SetParent(test.transform);
+                    game.transform.SetParent(canvas.transform);
                 }
             }
             SceneManager.UnloadSceneAsync(scene);

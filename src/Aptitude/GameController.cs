@@ -88,10 +88,10 @@ namespace Aptitude
 			if (UIManager.Instance.gameTime > 0 && !lagProcessed) {
 				// lagValue is in milliseconds, e.g. 5400 gives 5.4 and triggers the disconnect
 				// path.
-				float v = (float)lagValue/1000;
+				float lagSeconds = (float)lagValue/1000;
 				// Above five seconds the game is torn down and the retry panel shown; otherwise
 				// the timer is adjusted by the lag rounded up, e.g. 1.2 gives 2.
-				if (v > 5f) {
+				if (lagSeconds > 5f) {
 					Debug.Log ("Lag greater than 5 secs");
 					RemoveListener ();
 					UIManager.Instance.ClearGame ();
@@ -107,7 +107,7 @@ namespace Aptitude
 					UIManager.Instance.alertDialog.GetComponent<AlertDialog> ().ButtonEnable (true);
 					UIManager.Instance.alertDialog.SetActive (true);
 				} else {
-					UIManager.Instance.UpdateGameTimer (Mathf.CeilToInt(v));
+					UIManager.Instance.UpdateGameTimer (Mathf.CeilToInt(lagSeconds));
 				}
 				lagProcessed = true;
 			}
@@ -139,13 +139,12 @@ namespace Aptitude
 					Debug.Log (gTimeInit + " game Timer init");
 					string spinNo = dt.GetInt ("spin_no").ToString ();
 
-					ISFSArray resultArr = new SFSArray ();
-					resultArr = dt.GetSFSArray ("result");
+					ISFSArray resultArr = dt.GetSFSArray ("result");
 
 					List<GameUtils.SpinHistory> resultData = new List<GameUtils.SpinHistory> ();
 					foreach (ISFSObject obj in resultArr) {
 						string time = obj.GetText ("time");
-						GameUtils.SpinHistory data = new GameUtils.SpinHistory (obj.GetText ("lucky_no"), (int)obj.GetInt ("bonus"), time);
+						GameUtils.SpinHistory data = new GameUtils.SpinHistory (obj.GetText ("lucky_no"), obj.GetInt ("bonus"), time);
 						resultData.Add (data);
 
 					}
@@ -180,9 +179,9 @@ namespace Aptitude
 						}
 					}
 
-					bool gameMode = dt.GetBool ("started");
+					bool gameStarted = dt.GetBool ("started");
 
-					UIManager.Instance.UpdateInitResponse (userName, balanceInit, inPlayInit, spinNo, gTimeInit, rules, singleBetLimit, doubleBetLimit, tripleBetLimit, powerSpinModeInit, powerSpinValueInit, resultData, gameMode, string.Empty, string.Empty, false);
+					UIManager.Instance.UpdateInitResponse (userName, balanceInit, inPlayInit, spinNo, gTimeInit, rules, singleBetLimit, doubleBetLimit, tripleBetLimit, powerSpinModeInit, powerSpinValueInit, resultData, gameStarted, string.Empty, string.Empty, false);
 					break;
 				case "timer":
 					break;
@@ -199,7 +198,7 @@ namespace Aptitude
 
 					string luckyNumber = dt.GetText ("tc");
 					Debug.Log ("Lucky Number: " + luckyNumber);
-					bool isBonus = false;
+					bool hasWin = false;
 					int winAmount = 0;
 					int singleWinAmt = 0;
 					int doubleWinAmt = 0;
@@ -210,7 +209,7 @@ namespace Aptitude
 					// The "win" key marks a winning spin; without it the balance sent to the UI is
 					// the locally stored balance.
 					if (dt.ContainsKey ("win")) {
-						isBonus = true;
+						hasWin = true;
 						winAmount = dt.GetInt ("win");
 						Debug.Log ("Win Amount: " + winAmount);
 
@@ -243,7 +242,7 @@ namespace Aptitude
 					resultData = new List<GameUtils.SpinHistory> ();
 					foreach (ISFSObject obj in resultArr) {
 						string time = obj.GetText ("time");
-						GameUtils.SpinHistory data = new GameUtils.SpinHistory (obj.GetText ("lucky_no"), (int)obj.GetInt ("bonus"), time);
+						GameUtils.SpinHistory data = new GameUtils.SpinHistory (obj.GetText ("lucky_no"), obj.GetInt ("bonus"), time);
 						resultData.Add (data);
 
 					}
@@ -254,7 +253,7 @@ namespace Aptitude
 						inPlay = dt.GetInt ("bet");
 					}
 
-					UIManager.Instance.UpdateLuckyResponse(luckyNumber, isBonus, inPlay, winAmount, totalWin, resultData, balanceInit, sGameID, powerSpinModeInit, powerSpinValueInit);
+					UIManager.Instance.UpdateLuckyResponse(luckyNumber, hasWin, inPlay, winAmount, totalWin, resultData, balanceInit, sGameID, powerSpinModeInit, powerSpinValueInit);
 
 					break;
 				case "betting":
@@ -299,9 +298,9 @@ namespace Aptitude
 					spinNo = dt.GetInt ("spin_no").ToString ();
 					gTimeInit = dt.GetInt ("sec");
 					// game_id is read as a long, unlike the int IDs elsewhere.
-					string slotString = dt.GetLong("game_id").ToString();
+					string gameID = dt.GetLong("game_id").ToString();
 
-					UIManager.Instance.UpdateResetResponse (new GameUtils.ResetData(spinNo, gTimeInit, slotString, string.Empty, string.Empty));
+					UIManager.Instance.UpdateResetResponse (new GameUtils.ResetData(spinNo, gTimeInit, gameID, string.Empty, string.Empty));
 					break;
 				case "history":
 					break;
@@ -472,14 +471,14 @@ namespace Aptitude
 
 
 				Transform childTransform = tabFetched.transform.Find ("InnerFrame/" + opt);
-				UISetup a2 = childTransform.GetComponent<UISetup> ();
-				a2.valueUpdates (bet, false);
+				UISetup seat = childTransform.GetComponent<UISetup> ();
+				seat.valueUpdates (bet, false);
 			} else {
 				// Other seats are looked up by GameObject name; Find returns null for an unknown
 				// name, so the component call then throws.
 				if (UnityEngine.GameObject.Find (opt).GetComponent<UISetup> ()) {
-					UISetup a2 = UnityEngine.GameObject.Find (opt).GetComponent<UISetup> ();
-					a2.valueUpdates (bet, false);
+					UISetup seat = UnityEngine.GameObject.Find (opt).GetComponent<UISetup> ();
+					seat.valueUpdates (bet, false);
 				}
 			}
 		}
